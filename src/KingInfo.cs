@@ -1,0 +1,15 @@
+/***********************************************************
+ * This is auto gen file , Don't edit this!!!
+ * description : config kinginfo
+ ***********************************************************/
+
+public struct KingInfo
+{//王者
+    /// <summary>
+    /// level counts cleared stages; socre is the total stars.
+    /// </summary>
+    public string name;//玩家名字
+    public ushort level;//冲关数
+    public uint socre; //综合星级数
+    public ushort heroId;//英雄id
+}
