@@ -85,6 +85,7 @@ public enum ENewbieGuideStep : byte
 public enum EPetSurfaceEnum
 {
     NONE = 0,
+    DEFAUTL_SURFACE = NONE,
     PET_ROOM = 1,
     PET_LIST_SURFACE = 2,
     PET_DETAIL_SURFACE = 3,

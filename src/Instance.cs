@@ -752,7 +752,7 @@ public class Instance : MonoBehaviour
         bool hasPropsItem10005Local = false;
         bool hasPropsItem10006Local = false;
 
-        foreach (FightPropInfo propInfo in GlobalRef.s_ri.m_fightPropList)
+        foreach (PropsInfo propInfo in GlobalRef.s_ri.m_fightPropList)
         {
             ushort prop_id = propInfo.propsId;
             if (prop_id == 10001)

@@ -6,7 +6,10 @@ public enum EInstanceType : byte
     /// none.
     /// </summary>
     NORMAL = 1,//主线
-    ACTIVE = 2//活动
+    ACTIVE = 2,//活动
+    CHAPTER_NORMAL = 1,
+    CHAPTER_ELITE = 2,
+    CHAPTER_MISSION = 3,
 }
 
 public enum EDifficulty : byte	//关卡难度

@@ -64,6 +64,11 @@ public class Login : MonoBehaviour
 		{
 			MainLogic.s_loginServerPort = 18004;
 		}
+		if (PlayerPrefs.HasKey("LoginServerIp"))	//本机设置
+		{
+			MainLogic.s_loginServerIp = PlayerPrefs.GetString("LoginServerIp");
+			MainLogic.s_loginServerPort = PlayerPrefs.GetInt("LoginServerPort");
+		}
 		GlobalRef.s_updateResOk = true;
 		}
 	}

@@ -212,6 +212,11 @@ public class MainLogic : MonoBehaviour
         StartCoroutine(Resend());
     }
 
+    public bool Send(byte[] msg_)
+    {
+        return Send(msg_, true);
+    }
+
     /// <summary>
     /// The message is copied before sending so Resend can replay it after a reconnect. s_client
     /// must already exist, or the Connected call throws.

@@ -116,6 +116,10 @@ public class ResourceUpdater :SceneLoader {
         mObjNotifyNeedUpdate = mObjNotify.transform.Find("obj_needUpdater").gameObject;
         
         mVerConfigPath = ResourcePath.ApplicationStreamingAssetsResDir  + "version.xml";
+        if (PlayerPrefs.HasKey("ResourceUrl"))
+        {
+            Url = PlayerPrefs.GetString("ResourceUrl");
+        }
         Debug.Log("ResourceUpdater");
 
         if (PlayerPrefs.HasKey("AppVer"))

@@ -8,6 +8,10 @@ using UnityEngine;
 /// </summary>
 public class SkillConfigManager
 {
+	public const byte WIND = (byte)ElementEnum.WIND;
+	public const byte EARTH = (byte)ElementEnum.EARTH;
+	public const byte WATER = (byte)ElementEnum.WATER;
+	public const byte FIRE = (byte)ElementEnum.FIRE;
 	/// <summary>
 	/// 技能列表 ， key：技能id  value ：技能配置
 	/// </summary>

@@ -1,0 +1,53 @@
+// The host's scene table: what Unity's scene files would hold, as root objects and their scripts
+// (shared/DESIGN.md). A screen with no script in src is an empty scene.
+using UnityEngine;
+
+public static class Scenes
+{
+    public const string First = "Start";
+
+    public static void Register()
+    {
+        Host.RegisterScene(First, () => { new GameObject("MainPanel"); new GameObject("ResourceUpdater").AddComponent<ResourceUpdater>(); });
+        Host.RegisterScene("Login", () =>
+        {
+            new GameObject("ActionLogic").AddComponent<Login>();
+            GameObject mainLogic = new GameObject("MainLogic");
+            mainLogic.AddComponent<MainLogic>();
+            mainLogic.AddComponent<NewbieGuide>();
+            mainLogic.AddComponent<GlobalRef>();
+            new GameObject("MainPanel");
+        });
+        Host.RegisterScene("Main", () => { new GameObject("MainPanel"); new GameObject("Main").AddComponent<Main>(); });
+        Host.RegisterScene("Instance", () => { new GameObject("MainPanel"); new GameObject("Instance").AddComponent<Instance>(); });
+        Host.RegisterScene("Fight", () =>
+        {
+            new GameObject("MainPanel");
+            GameObject fight = new GameObject("Fight");
+            fight.AddComponent<FightScore>();
+            fight.AddComponent<ChessPlate>();
+        });
+        Host.RegisterScene("Hero", () =>
+        {
+            GameObject hero = new GameObject("Hero");
+            hero.AddComponent<HeroScene>();
+            hero.AddComponent<HeroListSurface>();
+            hero.AddComponent<HeroDetailSurface>();
+        });
+        Host.RegisterScene("Task", () => new GameObject("Task").AddComponent<Task>());
+        Host.RegisterScene("Shop", () => new GameObject("ActionLogic").AddComponent<Shop>());
+        Host.RegisterScene("InviteFriend", () =>
+        {
+            GameObject friend = new GameObject("InviteFriend");
+            friend.AddComponent<InviteFriend>();
+            friend.AddComponent<FriendMainSurface>();
+            friend.AddComponent<MyFriendSurface>();
+            friend.AddComponent<SearchFriendSurface>();
+            friend.AddComponent<SearchResultSurface>();
+        });
+        foreach (string empty in new[] { "Achieve", "Activity", "Message", "Lottery" })
+        {
+            Host.RegisterScene(empty, () => { });
+        }
+    }
+}

@@ -1,0 +1,17 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Script of the InviteFriend scene: its root panel, shown again when a sub-surface closes, and the
+/// invite list that ParseFriend merges into.
+/// </summary>
+public class InviteFriend : MonoBehaviour
+{
+    public static List<FriendInfo> s_inviteFriendInfo = new List<FriendInfo>();
+    public GameObject m_currentSurface;
+
+    void Start()
+    {
+        m_currentSurface.SetActive(true);
+    }
+}

@@ -1,0 +1,71 @@
+// Starts the game afresh for each test, as the host does: the engine stand-in emptied, the game's
+// static state as at launch, paths in a temporary folder, the settings pointing at this machine.
+using System;
+using System.IO;
+using System.Reflection;
+using System.Threading;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+static class GameRun
+{
+    public static readonly string Root = FindRoot();
+    public static string Dir;
+
+    static string FindRoot()
+    {
+        string dir = AppContext.BaseDirectory;
+        while (!Directory.Exists(Path.Combine(dir, "Assets", "StreamingAssets"))) dir = Path.GetDirectoryName(dir);
+        return dir;
+    }
+
+    /// <summary>A fresh game whose login server setting is 127.0.0.1:loginPort_.</summary>
+    public static void Start(int loginPort_)
+    {
+        Host.Reset();
+        foreach (Type t in typeof(GlobalRef).Assembly.GetTypes())
+        {
+            if (t.IsGenericTypeDefinition || t.Name.Contains('<')) continue;
+            foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                if (!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, null);
+            t.TypeInitializer?.Invoke(null, null);
+        }
+        Dir = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(Path.Combine(Dir, "Assets"));
+        Directory.CreateSymbolicLink(Path.Combine(Dir, "Assets", "StreamingAssets"), Path.Combine(Root, "Assets", "StreamingAssets"));
+        Host.Setup(Path.Combine(Dir, "Assets"), Path.Combine(Dir, "bsm"));
+        PlayerPrefs.SetString("LoginServerIp", "127.0.0.1");
+        PlayerPrefs.SetInt("LoginServerPort", loginPort_);
+        Host.Seed(1);
+        Scenes.Register();
+    }
+
+    /// <summary>The runtime Config folder as the first run's copy leaves it, then the Login scene.</summary>
+    public static void StartAtLogin(int loginPort_)
+    {
+        Start(loginPort_);
+        Directory.CreateDirectory(Path.Combine(Dir, "bsm", "Config"));
+        foreach (string file in Directory.GetFiles(Path.Combine(Root, "Assets", "StreamingAssets", "Config")))
+            File.Copy(file, Path.Combine(Dir, "bsm", "Config", Path.GetFileName(file)));
+        Host.LoadLevel("Login");
+    }
+
+    /// <summary>Runs frames until done_ holds (network replies get a moment between frames); false if it never does.</summary>
+    public static bool RunUntil(Func<bool> done_, int maxFrames_ = 3000)
+    {
+        for (int i = 0; i < maxFrames_; i++)
+        {
+            Host.Frame();
+            if (done_()) return true;
+            Thread.Sleep(1);
+        }
+        return false;
+    }
+
+    /// <summary>The text of a label under a path.</summary>
+    public static string Label(string path_) { return Host.Find(path_).GetComponent<UILabel>().text; }
+
+    public static bool Active(string path_) { GameObject go = Host.Find(path_); return go != null && go.activeInHierarchy; }
+}
