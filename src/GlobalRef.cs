@@ -22,7 +22,6 @@ public class GlobalRef : MonoBehaviour
 
     private bool m_xmlLoaded = false;
     private bool m_playThemeMelody = false;
-    private bool m_playFight = false;
     private float m_sandglassVolume = 1f;
     private Dictionary<string, UIAtlas> m_atlases = new Dictionary<string, UIAtlas>();
 
@@ -205,12 +204,14 @@ public class GlobalRef : MonoBehaviour
     public void PlayThemeMelody()
     {
         m_playThemeMelody = !MusicClose;
-        m_playFight = false;
     }
 
+    /// <summary>
+    /// The fight's music stops; the theme plays again when a screen asks for it.
+    /// </summary>
     public void StopFight()
     {
-        m_playFight = false;
+        m_playThemeMelody = false;
     }
 
     public void DestroyLoginAS()

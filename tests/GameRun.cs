@@ -1,7 +1,10 @@
 // Starts the game afresh for each test, as the host does: the engine stand-in emptied, the game's
 // static state as at launch, paths in a temporary folder, the settings pointing at this machine.
 using System;
+using System.Collections;
+using System.Collections.Generic;
 using System.IO;
+using System.Runtime.CompilerServices;
 using System.Reflection;
 using System.Threading;
 using UnityEngine;
@@ -25,13 +28,8 @@ static class GameRun
     public static void Start(int loginPort_)
     {
         Host.Reset();
-        foreach (Type t in typeof(GlobalRef).Assembly.GetTypes())
-        {
-            if (t.IsGenericTypeDefinition || t.Name.Contains('<')) continue;
-            foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                if (!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, null);
-            t.TypeInitializer?.Invoke(null, null);
-        }
+        ResetStatics();
+        if (Dir != null) Directory.Delete(Dir, true);
         Dir = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(Path.Combine(Dir, "Assets"));
         Directory.CreateSymbolicLink(Path.Combine(Dir, "Assets", "StreamingAssets"), Path.Combine(Root, "Assets", "StreamingAssets"));
@@ -40,6 +38,37 @@ static class GameRun
         PlayerPrefs.SetInt("LoginServerPort", loginPort_);
         Host.Seed(1);
         Scenes.Register();
+    }
+
+    static Dictionary<FieldInfo, object> s_initial;
+
+    /// <summary>Puts the game's static fields back to their values at launch; collections come back empty as they started.</summary>
+    static void ResetStatics()
+    {
+        if (s_initial == null)
+        {
+            s_initial = new Dictionary<FieldInfo, object>();
+            foreach (Assembly a in new[] { typeof(GlobalRef).Assembly, typeof(UILabel).Assembly })
+                foreach (Type t in a.GetTypes())
+                {
+                    if (t.IsGenericTypeDefinition || t.Name.Contains('<')) continue;
+                    RuntimeHelpers.RunClassConstructor(t.TypeHandle);
+                    foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                        if (!f.IsLiteral) s_initial[f] = Copy(f.GetValue(null));
+                }
+        }
+        foreach (KeyValuePair<FieldInfo, object> kv in s_initial)
+        {
+            if (!kv.Key.IsInitOnly) kv.Key.SetValue(null, Copy(kv.Value));
+            else if (kv.Key.GetValue(null) is IList list && !(list is Array)) list.Clear();
+            else if (kv.Key.GetValue(null) is IDictionary dict) dict.Clear();
+        }
+    }
+
+    static object Copy(object value_)
+    {
+        if (value_ is Array array) return array.Clone();
+        return value_ is ICollection ? Activator.CreateInstance(value_.GetType(), value_) : value_;
     }
 
     /// <summary>The runtime Config folder as the first run's copy leaves it, then the Login scene.</summary>

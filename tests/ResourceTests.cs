@@ -1,0 +1,35 @@
+using System;
+using System.IO;
+using System.Security.Cryptography;
+using System.Text;
+using UnityEngine;
+using Xunit;
+
+public class ResourceTests : IDisposable
+{
+    public void Dispose() { Host.Reset(); }
+
+    [Fact]
+    public void AFileThatDiffersFromTheManifestIsDownloadedThenLoginFollows()
+    {
+        GameRun.Start(1);
+        string res = Path.Combine(GameRun.Dir, "res");
+        Directory.CreateDirectory(Path.Combine(res, "android", "Config"));
+        Directory.CreateDirectory(Path.Combine(res, "Config"));
+        string tips = "<TipsList><Tips id=\"1002\" TipsType=\"1\" TipsInfo=\"new\"/></TipsList>";
+        File.WriteAllText(Path.Combine(res, "Config", "tips.xml"), tips);
+        byte[] bytes = Encoding.UTF8.GetBytes(tips);
+        string md5 = Convert.ToHexString(MD5.HashData(bytes));
+        File.WriteAllText(Path.Combine(res, "android", "Config", "version.xml"),
+            "<Version appVer=\"1.0\" appUrl=\"\" forceUpdate=\"0\"><ResElement Name=\"tips.xml\" Type=\"0\" FileSize=\"" + bytes.Length + "\" Path=\"Config\" Md5Code=\"" + md5 + "\" Ver=\"1.0\"/></Version>");
+        PlayerPrefs.SetString("ResourceUrl", "file://" + res + "/");
+
+        Host.LoadLevel(Scenes.First);
+        Assert.True(GameRun.RunUntil(() => Application.loadedLevelName == "Login", 5000));
+
+        string dir = Path.Combine(GameRun.Dir, "bsm", "Config");
+        Assert.Equal(tips, File.ReadAllText(Path.Combine(dir, "tips.xml")));
+        Assert.Equal(File.ReadAllText(Path.Combine(GameRun.Root, "Assets", "StreamingAssets", "Config", "task.xml")), File.ReadAllText(Path.Combine(dir, "task.xml")));
+        Assert.False(Directory.Exists(Path.Combine(GameRun.Dir, "bsm", "Temp")));
+    }
+}
