@@ -27,8 +27,9 @@ public class HeroConfigManager
 
 	public bool getHeroConfById(ushort id_, out HeroConf data_)
 	{
-		data_ = m_localAllHeroConf.Find(conf => conf.id == id_);
-		return data_.attack != null;
+		int index = m_localAllHeroConf.FindIndex(conf => conf.id == id_);
+		data_ = index >= 0 ? m_localAllHeroConf[index] : new HeroConf();
+		return index >= 0;
 	}
 
 	/// <summary>

@@ -79,6 +79,31 @@ public class LoginTests : IDisposable
     }
 
     [Fact]
+    public void CreateRoleErrorsShowTheirPopups()
+    {
+        Serve(Script("newrole.txt"));
+        LoginAndEnter();
+        Assert.True(GameRun.RunUntil(() => GameRun.Active("ActionLogic/m_createRoleObj")));
+        const string error = "ActionLogic/m_createRoleObj/obj_errorMsg/lbl_errorMsg";
+
+        Host.Find("ActionLogic/m_createRoleObj").transform.FindChild("Info/obj_receive").GetComponent<UIInput>().text = "123";
+        Host.Find("ActionLogic").SendMessage("createButtonClick");
+        Assert.Equal("招待码长度不对，长度必须是10位", GameRun.Label(error));
+        Assert.DoesNotContain(0x12410002u, m_server.Requests);
+
+        GlobalRef.s_ml.AddCmd(ReplyServer.Message("12410002 u8 2", 0));
+        Host.Frame();
+        Host.Frame();
+        Assert.Equal("找不到该招代码，输入有错", GameRun.Label(error));
+
+        GlobalRef.s_ml.AddCmd(ReplyServer.Message("12410001 u8 1", 0));
+        Host.Frame();
+        Host.Frame();
+        Assert.Equal("名字不合法，请重新输入", GameRun.Label(error));
+        Assert.Equal("Login", Application.loadedLevelName);
+    }
+
+    [Fact]
     public void NoReplyWithinTenSecondsShowsTheTimeoutOverlay()
     {
         Serve("on 12345678\n");
