@@ -20,8 +20,7 @@ public class ReplyServer
 {
     readonly TcpListener m_listener;
     readonly Dictionary<uint, List<string>> m_replies = new Dictionary<uint, List<string>>();
-    readonly List<uint> m_requests = new List<uint>();
-    readonly List<byte[]> m_requestBodies = new List<byte[]>();
+    readonly List<byte[]> m_requests = new List<byte[]>();
 
     public ReplyServer(int port, string script)
     {
@@ -45,10 +44,10 @@ public class ReplyServer
     public int Port { get { return ((IPEndPoint)m_listener.LocalEndpoint).Port; } }
 
     /// <summary>Command ids of the requests received so far, in order.</summary>
-    public uint[] Requests { get { lock (m_requests) return m_requests.ToArray(); } }
+    public uint[] Requests { get { return Array.ConvertAll(RequestBodies, body => BitConverter.ToUInt32(body, 0)); } }
 
     /// <summary>The requests received so far, whole (command id and fields).</summary>
-    public byte[][] RequestBodies { get { lock (m_requests) return m_requestBodies.ToArray(); } }
+    public byte[][] RequestBodies { get { lock (m_requests) return m_requests.ToArray(); } }
 
     public void Start()
     {
@@ -76,7 +75,7 @@ public class ReplyServer
                     byte[] msg = head == null ? null : ReadExactly(stream, BitConverter.ToInt32(head, 0));
                     if (msg == null || msg.Length < 4) return;
                     uint id = BitConverter.ToUInt32(msg, 0);
-                    lock (m_requests) { m_requests.Add(id); m_requestBodies.Add(msg); }
+                    lock (m_requests) m_requests.Add(msg);
                     Console.WriteLine("request " + id.ToString("X8"));
                     List<string> replies;
                     if (!m_replies.TryGetValue(id, out replies)) continue;

@@ -137,7 +137,6 @@ namespace UnityEngine
         public Transform transform { get { return m_go.transform; } }
         public override string name { get { return m_go.name; } set { m_go.name = value; } }
         public T GetComponent<T>() where T : Component { return m_go.GetComponent<T>(); }
-        public void SendMessage(string methodName, object value) { m_go.SendMessage(methodName, value); }
     }
 
     public class Transform : Component
@@ -213,12 +212,6 @@ namespace UnityEngine
         {
             foreach (Coroutine c in Engine.s_coroutines)
                 if (c.m_owner == this && c.m_method == methodName) c.m_done = true;
-        }
-
-        public void StopAllCoroutines()
-        {
-            foreach (Coroutine c in Engine.s_coroutines)
-                if (c.m_owner == this) c.m_done = true;
         }
     }
 }
