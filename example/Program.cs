@@ -3,6 +3,7 @@
 // first scene and runs frames in real time. Each line on standard input plays the user:
 //   <object path> <method> [<object path>]   sends that message, as a tap on a scene button does
 //   show <object path>                       prints that object's tree: the game's screen here
+//   type <object path> <text>                sets the text of that object's input field, as typing does
 //   quit
 using System;
 using System.Collections.Concurrent;
@@ -51,6 +52,17 @@ public static class Program
             GameObject shown = Host.Find(parts[1]);
             if (shown == null) Console.WriteLine("no object " + parts[1]);
             else Show(shown, "");
+            return;
+        }
+        if (parts[0] == "type")
+        {
+            // the field is in the scene even before the game first looks it up
+            int slash = parts[1].IndexOf('/');
+            GameObject typed = Host.Find(slash < 0 ? parts[1] : parts[1].Substring(0, slash));
+            if (typed != null && slash >= 0) typed = typed.transform.Find(parts[1].Substring(slash + 1)).gameObject;
+            string[] words = command.Trim().Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
+            if (typed == null) Console.WriteLine("no object " + parts[1]);
+            else typed.GetComponent<UIInput>().text = words.Length > 2 ? words[2] : string.Empty;
             return;
         }
         GameObject target = Host.Find(parts[0]);
