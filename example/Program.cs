@@ -56,19 +56,24 @@ public static class Program
         }
         if (parts[0] == "type")
         {
-            // the field is in the scene even before the game first looks it up
-            int slash = parts[1].IndexOf('/');
-            GameObject typed = Host.Find(slash < 0 ? parts[1] : parts[1].Substring(0, slash));
-            if (typed != null && slash >= 0) typed = typed.transform.Find(parts[1].Substring(slash + 1)).gameObject;
+            GameObject typed = SceneObject(parts[1]);
             string[] words = command.Trim().Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
             if (typed == null) Console.WriteLine("no object " + parts[1]);
             else typed.GetComponent<UIInput>().text = words.Length > 2 ? words[2] : string.Empty;
             return;
         }
         GameObject target = Host.Find(parts[0]);
-        GameObject arg = parts.Length > 2 ? Host.Find(parts[2]) : null;
+        GameObject arg = parts.Length > 2 ? SceneObject(parts[2]) : null;
         if (target == null) Console.WriteLine("no object " + parts[0]);
         else target.SendMessage(parts[1], arg);
+    }
+
+    /// <summary>An object under a root object: a field or button is in the scene even before the game first looks it up.</summary>
+    static GameObject SceneObject(string path)
+    {
+        int slash = path.IndexOf('/');
+        GameObject root = Host.Find(slash < 0 ? path : path.Substring(0, slash));
+        return root == null || slash < 0 ? root : root.transform.Find(path.Substring(slash + 1)).gameObject;
     }
 
     static void Show(GameObject go, string indent)
@@ -82,6 +87,8 @@ public static class Program
         if (input != null) line += " input=\"" + input.text + "\"";
         if (sprite != null) line += " sprite=\"" + sprite.spriteName + "\"";
         if (slider != null) line += " slider=" + slider.sliderValue;
+        UIImageButton button = Host.Existing<UIImageButton>(go);
+        if (button != null && !button.isEnabled) line += " disabled";
         Console.WriteLine(line);
         for (int i = 0; i < go.transform.childCount; i++) Show(go.transform.GetChild(i).gameObject, indent + "  ");
     }

@@ -14,11 +14,21 @@ public static class Scenes
             new GameObject("ActionLogic").AddComponent<Login>();
             GameObject mainLogic = new GameObject("MainLogic");
             mainLogic.AddComponent<MainLogic>();
-            mainLogic.AddComponent<NewbieGuide>();
+            mainLogic.AddComponent<NewbieGuide>().m_guidePanel.SetActive(false);
             mainLogic.AddComponent<GlobalRef>();
             new GameObject("MainPanel");
         });
-        Host.RegisterScene("Main", () => { new GameObject("MainPanel"); new GameObject("Main").AddComponent<Main>(); });
+        Host.RegisterScene("Main", () =>
+        {
+            new GameObject("MainPanel");
+            Main main = new GameObject("Main").AddComponent<Main>();
+            // The popups are hidden in the scene; the daily login panel holds the seven days' slots.
+            foreach (string popup in new[] { "m_boxBuyPower", "m_VIPBoxBuyPower", "m_donotBuyPower", "m_buyPowerMore", "m_sysInfo", "m_sysInfo1", "m_rewardAmi", "m_VIPObj", "m_goShopObj", "m_getMoneyTip" })
+            {
+                main.transform.Find(popup).gameObject.SetActive(false);
+            }
+            for (int day = 1; day <= 7; day++) main.m_severRewardObj.Add(main.m_dailyLoginRewardObj.transform.Find("obj_day" + day).gameObject);
+        });
         Host.RegisterScene("Instance", () => { new GameObject("MainPanel"); new GameObject("Instance").AddComponent<Instance>(); });
         Host.RegisterScene("Fight", () =>
         {

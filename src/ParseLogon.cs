@@ -144,6 +144,7 @@ public class ParseLogon
                     GlobalRef.s_ri.m_myBase.offLineTime = BitConverter.ToUInt32(cmd_, index);
                     index += 4;
                     GlobalRef.s_ri.m_myBase.renewStaminaTime = BitConverter.ToUInt16(cmd_, index);
+                    GlobalRef.s_ri.m_renewStaminaTime = GlobalRef.s_ri.m_myBase.renewStaminaTime;
                     index += 2;
 
                     //headphoto url

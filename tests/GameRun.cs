@@ -81,6 +81,31 @@ static class GameRun
         Host.LoadLevel("Login");
     }
 
+    /// <summary>Logs in through the server stand-in, taps Enter once the area is chosen and waits for the Main screen.</summary>
+    public static void LoginToMain(ReplyServer server_)
+    {
+        StartAtLogin(server_.Port);
+        Assert.True(RunUntil(() => MainLogic.s_loginLobbyOk));
+        Host.Frame();
+        Host.Find("ActionLogic").SendMessage("OnEnterClick");
+        Assert.True(RunUntil(() => Application.loadedLevelName == "Main"));
+        Host.Frame();
+    }
+
+    /// <summary>A server stand-in answering from one of the shipped reply scripts.</summary>
+    public static ReplyServer Serve(string script_)
+    {
+        ReplyServer server = new ReplyServer(0, File.ReadAllText(Path.Combine(Root, "stubs", "GameServer", script_)));
+        server.Start();
+        return server;
+    }
+
+    /// <summary>The requests with this command id that the server has received.</summary>
+    public static byte[][] Sent(ReplyServer server_, uint id_)
+    {
+        return Array.FindAll(server_.RequestBodies, b => BitConverter.ToUInt32(b, 0) == id_);
+    }
+
     /// <summary>Runs frames until done_ holds (network replies get a moment between frames); false if it never does.</summary>
     public static bool RunUntil(Func<bool> done_, int maxFrames_ = 3000)
     {

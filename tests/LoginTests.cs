@@ -45,7 +45,7 @@ public class LoginTests : IDisposable
 
         Assert.True(GameRun.RunUntil(() => Application.loadedLevelName == "Main" && GameRun.Label("Main/m_objGold") == "1000"));
         Assert.Equal("Hero1", GlobalRef.s_ri.m_myBase.charname);
-        Assert.Equal("30/30", GameRun.Label("Main/m_objPower/lib_num"));
+        Assert.Equal("25/30", GameRun.Label("Main/m_objPower/lib_num"));
         Assert.False(GameRun.Active("MainLogic/m_reconnectErr"));
         // Login server, then gateway; the login reply is reported as a UI log (id 1).
         uint[] requests = m_server.Requests;
