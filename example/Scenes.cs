@@ -29,7 +29,33 @@ public static class Scenes
             }
             for (int day = 1; day <= 7; day++) main.m_severRewardObj.Add(main.m_dailyLoginRewardObj.transform.Find("obj_day" + day).gameObject);
         });
-        Host.RegisterScene("Instance", () => { new GameObject("MainPanel"); new GameObject("Instance").AddComponent<Instance>(); });
+        Host.RegisterScene("Instance", () =>
+        {
+            new GameObject("MainPanel");
+            Instance instance = new GameObject("Instance").AddComponent<Instance>();
+            foreach (string popup in new[] { "m_bossTips", "m_boxBuyPower", "m_VIPBoxPower", "m_objErrorMsg", "m_donotBuyPower", "m_goShopObj", "m_overlordMsg", "m_challengeMsg", "m_overlordObj" })
+            {
+                instance.transform.Find(popup).gameObject.SetActive(false);
+            }
+            // The tab buttons carry their lock sprites (locked until Start opens them); the general tab is the current one.
+            instance.m_difficultTag = instance.m_difficultButton;
+            instance.m_purgatoryTag = instance.m_purgatoryButton;
+            instance.currentButton = instance.m_generalButton;
+            instance.m_difficultButton.transform.Find("spr_lock");
+            instance.m_purgatoryButton.transform.Find("spr_lock");
+            // The six fight props, each with its name, free label, price, VIP mark and a button.
+            for (int prop = 10001; prop <= 10006; prop++)
+            {
+                Transform item = instance.m_selectToolSurface.transform.Find("obj_item_" + prop);
+                item.Find("spr_selected").gameObject.SetActive(false);
+                item.Find("spr_choosedBG").gameObject.SetActive(false);
+                item.Find("btn_item");
+                instance.m_toolName.Add(item.Find("lbl_name").GetComponent<UILabel>());
+                instance.m_coinValue1.Add(item.Find("lbl_goldValue1").GetComponent<UILabel>());
+                instance.m_coinValue2.Add(item.Find("obj_money").gameObject);
+                instance.m_VIPMark.Add(item.Find("spr_markVIP").gameObject);
+            }
+        });
         Host.RegisterScene("Fight", () =>
         {
             new GameObject("MainPanel");
