@@ -63,6 +63,7 @@ public static class Scenes
             fight.AddComponent<FightScore>();
             fight.AddComponent<ChessPlate>();
         });
+        Host.RegisterScene("Surpass", () => new GameObject("Surpass").AddComponent<Surpass>());
         Host.RegisterScene("Hero", () =>
         {
             GameObject hero = new GameObject("Hero");

@@ -4,9 +4,19 @@ using System.Collections.Generic;
 using System;
 
 /// <summary>
-/// The board half of ChessPlate: the 7x7 cells and their pieces, combos, scores per colour, the
-/// skill flags FightScore sets and reads, and the refill after a clear. Cells are packed as
-/// (x &lt;&lt; 8) + y, as in CheckAllChess.
+/// The board half of ChessPlate: the 7x7 cells and their pieces, the player's moves, combos, the
+/// score of each clear, the skill flags FightScore sets, the refill after a clear, the hint and
+/// the end of the fight. Cells are packed as (x &lt;&lt; 8) + y, as in CheckAllChess: x is the
+/// column, y the row.
+///
+/// A fight, as read from its data: the player has as many moves as the stage's enemies' step
+/// limits (EnemyMonsterConf.stepLimit) add up to. A move swaps two neighbouring pieces and must
+/// make a run of three or more. Each cleared piece scores ChessBaseScore plus its type's score
+/// (YellowScore ... CommonScore, raised by skills and props) plus, for the four colours, the
+/// hero's element value (FightScore.HeroYellowWind ...), twice that when a bomb or a red skull
+/// goes off; the sum goes to RoleInfo.m_currScore with the counters RoleInfo keeps. When the
+/// moves are used up and the board has settled, the fight is won if m_currScore reaches the
+/// enemies' score (FightScore.GetEnemyOnceScore) and its result goes to the server.
 /// </summary>
 public partial class ChessPlate : MonoBehaviour
 {
@@ -26,6 +36,13 @@ public partial class ChessPlate : MonoBehaviour
 	private float m_chessMoveTime = 0.3f;
 	private float m_lastFrameTime = 0f;
 	private float m_tipsTime = 0f;
+	private bool m_tipsShown = false;
+	private List<GameObject> m_tips = new List<GameObject>();
+	private GameObject m_firstClick;				//走棋时先点的棋子
+	private List<UInt16> m_clickList = new List<UInt16>();	//本步交换的两个格子
+	private float m_stepsLeft = 0f;					//剩余步数
+	private bool m_fightOver = false;
+	private float m_lastClearScore = 0f;
 
 	public ChessData[,] MChessesData { get { return m_chessesData; } }
 	public EChessType ClickChessType { get; set; }
@@ -72,9 +89,31 @@ public partial class ChessPlate : MonoBehaviour
 			{
 				m_chessesData[x, y] = new ChessData();
 				m_diamonds[x, y] = transform.FindChild("obj_chess/chess_" + x + "_" + y).gameObject;
+				m_diamonds[x, y].GetComponent<UIButtonMessage>().target = gameObject;
+				m_diamonds[x, y].GetComponent<UIButtonMessage>().functionName = "OnChessClick";
 				NewChess(x, y);
 			}
 		}
+		// The board is dealt again until no run is on it: points come from the player's moves.
+		while (HasRun())
+		{
+			for (byte x = 0; x < 49; ++x)
+			{
+				NewChess((byte)(x / 7), (byte)(x % 7));
+			}
+		}
+		InstanceConf conf;
+		if (InstanceConfigManager.Instance().getConfbyId(GlobalRef.s_ri.m_currClickInstanceId, out conf))
+		{
+			foreach (EnemyMonsterConf monster in conf.monsters)
+			{
+				m_stepsLeft += monster.stepLimit;
+			}
+		}
+		RoleInfo ri = GlobalRef.s_ri;
+		ri.m_currScore = 0;
+		ri.m_totalYellowNum = ri.m_totalGreenNum = ri.m_totalBlueNum = ri.m_totalRedNum = ri.m_totalPurpleNum = 0;
+		ri.m_totalCoinNum = ri.m_totalRedSkullNum = ri.m_totalGraySkullNum = ri.m_totalCommonNum = ri.m_totalTenComboNum = 0;
 		m_lblCombo.gameObject.SetActive(false);
 		m_lastFrameTime = Time.time;
 		ResetIntelligenceTips();
@@ -85,6 +124,144 @@ public partial class ChessPlate : MonoBehaviour
 	{
 		m_destroyingTime = Math.Max(0f, m_destroyingTime - (Time.time - m_lastFrameTime));
 		m_lastFrameTime = Time.time;
+		// After IntelligenceTipsTime seconds without a move the board shows a move that scores.
+		if (!m_tipsShown && !m_fightOver && SteadyChessPlate() && Time.time - m_tipsTime >= m_fightScore.IntelligenceTipsTime)
+		{
+			ShowTips();
+		}
+	}
+
+	/// <summary>
+	/// A tap on a piece: the first tap picks it, a tap on a neighbour swaps the two. A swap that
+	/// makes no run is undone; one that does costs a move and starts the clearing.
+	/// </summary>
+	void OnChessClick(GameObject chess_)
+	{
+		if (m_fightOver || m_stepsLeft <= 0 || !SteadyChessPlate())
+		{
+			return;
+		}
+		string[] xy = chess_.name.Split('_');
+		byte x = byte.Parse(xy[1]);
+		byte y = byte.Parse(xy[2]);
+		GameObject first = m_firstClick;
+		m_firstClick = chess_;
+		if (first == null || first == chess_)
+		{
+			return;
+		}
+		string[] firstXY = first.name.Split('_');
+		byte fx = byte.Parse(firstXY[1]);
+		byte fy = byte.Parse(firstXY[2]);
+		if (Math.Abs(fx - x) + Math.Abs(fy - y) != 1)
+		{
+			return;
+		}
+		m_firstClick = null;
+		Swap(fx, fy, x, y);
+		if (!HasRun())
+		{
+			Swap(fx, fy, x, y);
+			return;
+		}
+		m_clickList.Clear();
+		m_clickList.Add((UInt16)((x << 8) + y));
+		m_clickList.Add((UInt16)((fx << 8) + fy));
+		m_stepsLeft--;
+		ResetIntelligenceTips();
+		StartCoroutine(CheckAllChess());
+	}
+
+	private void Swap(byte x1_, byte y1_, byte x2_, byte y2_)
+	{
+		ChessData temp = m_chessesData[x1_, y1_];
+		m_chessesData[x1_, y1_] = m_chessesData[x2_, y2_];
+		m_chessesData[x2_, y2_] = temp;
+		m_diamonds[x1_, y1_].GetComponent<UISprite>().spriteName = ((int)m_chessesData[x1_, y1_].ChessType).ToString();
+		m_diamonds[x2_, y2_].GetComponent<UISprite>().spriteName = ((int)m_chessesData[x2_, y2_].ChessType).ToString();
+	}
+
+	/// <summary>
+	/// Whether three cells in a line clear together: one colour (a wildcard joins any but coins
+	/// and skulls), or red and gray skulls.
+	/// </summary>
+	private bool HasRun()
+	{
+		for (byte x = 0; x < 7; ++x)
+		{
+			for (byte y = 0; y < 7; ++y)
+			{
+				if ((x < 5 && IsRun(x, y, 1, 0)) || (y < 5 && IsRun(x, y, 0, 1)))
+				{
+					return true;
+				}
+			}
+		}
+		return false;
+	}
+
+	private bool IsRun(byte x_, byte y_, int dx_, int dy_)
+	{
+		EChessType type = EChessType.CHESS_COMMON;
+		for (int i = 0; i < 3; ++i)
+		{
+			ChessData data = m_chessesData[x_ + i * dx_, y_ + i * dy_];
+			if (!data.Valid)
+			{
+				return false;
+			}
+			if (data.ChessType != EChessType.CHESS_COMMON && type == EChessType.CHESS_COMMON)
+			{
+				type = data.ChessType;
+			}
+		}
+		bool skulls = type == EChessType.CHESS_REDSKULL || type == EChessType.CHESS_GRAYSKULL;
+		for (int i = 0; i < 3; ++i)
+		{
+			EChessType cell = m_chessesData[x_ + i * dx_, y_ + i * dy_].ChessType;
+			bool skull = cell == EChessType.CHESS_REDSKULL || cell == EChessType.CHESS_GRAYSKULL;
+			if (!(skulls ? skull : IsDestroyCommon((byte)(x_ + i * dx_), (byte)(y_ + i * dy_), type)))
+			{
+				return false;
+			}
+		}
+		return true;
+	}
+
+	/// <summary>
+	/// Marks (spr_tips) the first swap found that makes a run.
+	/// </summary>
+	private void ShowTips()
+	{
+		m_tipsShown = true;
+		for (byte x = 0; x < 7; ++x)
+		{
+			for (byte y = 0; y < 7; ++y)
+			{
+				for (int d = 0; d < 2; ++d)
+				{
+					byte nx = (byte)(x + 1 - d);
+					byte ny = (byte)(y + d);
+					if (nx > 6 || ny > 6)
+					{
+						continue;
+					}
+					Swap(x, y, nx, ny);
+					bool run = HasRun();
+					Swap(x, y, nx, ny);
+					if (run)
+					{
+						m_tips.Add(m_diamonds[x, y].transform.FindChild("spr_tips").gameObject);
+						m_tips.Add(m_diamonds[nx, ny].transform.FindChild("spr_tips").gameObject);
+						foreach (GameObject tips in m_tips)
+						{
+							tips.SetActive(true);
+						}
+						return;
+					}
+				}
+			}
+		}
 	}
 
 	/// <summary>
@@ -133,7 +310,7 @@ public partial class ChessPlate : MonoBehaviour
 
 	/// <summary>
 	/// Bombs in the list take their area with them (a bomb its 3x3, a cross bomb its row and
-	/// column), until no new cell is added.
+	/// column, a special bomb every piece of its colour), until no new cell is added.
 	/// </summary>
 	private void WhileCheckBomb(ref List<UInt16> lstNeedDestroyChess_)
 	{
@@ -148,8 +325,9 @@ public partial class ChessPlate : MonoBehaviour
 				{
 					bool inBomb = special == ESpecialChess.BOMB && Math.Abs(cx - x) <= 1 && Math.Abs(cy - y) <= 1;
 					bool inCross = special == ESpecialChess.CROSSBOMB && (cx == x || cy == y);
+					bool inSpecial = special == ESpecialChess.SPECIALBOMB && m_chessesData[cx, cy].ChessType == m_chessesData[x, y].ChessType;
 					UInt16 cell = (UInt16)((cx << 8) + cy);
-					if ((inBomb || inCross) && m_chessesData[cx, cy].Valid && !lstNeedDestroyChess_.Contains(cell))
+					if ((inBomb || inCross || inSpecial) && m_chessesData[cx, cy].Valid && !lstNeedDestroyChess_.Contains(cell))
 					{
 						lstNeedDestroyChess_.Add(cell);
 					}
@@ -159,7 +337,8 @@ public partial class ChessPlate : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Wildcards being cleared take the colour of the first other piece cleared with them.
+	/// Wildcards being cleared take the colour of the first other piece cleared with them, and
+	/// score as that colour.
 	/// </summary>
 	private void MakeCommonExplode(List<UInt16> lstNeedDestroyChess_)
 	{
@@ -173,7 +352,13 @@ public partial class ChessPlate : MonoBehaviour
 				break;
 			}
 		}
-		ClickChessType = colour;
+		foreach (UInt16 cell in lstNeedDestroyChess_)
+		{
+			if (m_chessesData[cell >> 8, (byte)cell].ChessType == EChessType.CHESS_COMMON)
+			{
+				m_chessesData[cell >> 8, (byte)cell].ChessType = colour;
+			}
+		}
 	}
 
 	private void ShowCombo()
@@ -198,30 +383,112 @@ public partial class ChessPlate : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Adds the base score of each cleared piece to its colour, doubled when a bomb or skull went
-	/// off, and counts the pieces for the fight result.
+	/// The first clear of a move fires the hero's skills (their flags add cells to it); then each
+	/// cleared piece is scored and counted, doubled when a bomb or skull went off.
 	/// </summary>
 	private IEnumerator CalcSelfTotalScore(List<UInt16> lstNeedDestroyChess_, bool bExplode_)
 	{
+		if (m_clickList.Count > 0)
+		{
+			// The moved piece that is cleared; its colour (a wildcard's is the run's) is the move's.
+			if (!lstNeedDestroyChess_.Contains(m_clickList[0]))
+			{
+				m_clickList.Reverse();
+			}
+			ClickChessType = m_chessesData[m_clickList[0] >> 8, (byte)m_clickList[0]].ChessType;
+			int clickTypeNum = 0;
+			int minX = 7, maxX = 0, minY = 7, maxY = 0;
+			foreach (UInt16 cell in lstNeedDestroyChess_)
+			{
+				if (m_chessesData[cell >> 8, (byte)cell].ChessType == ClickChessType)
+				{
+					clickTypeNum++;
+					minX = Math.Min(minX, cell >> 8);
+					maxX = Math.Max(maxX, cell >> 8);
+					minY = Math.Min(minY, (byte)cell);
+					maxY = Math.Max(maxY, (byte)cell);
+				}
+			}
+			BTrigger4Star = clickTypeNum >= 4;
+			BTrigger5Star = clickTypeNum >= 5;
+			BTriggerRowCol3Star = maxX > minX && maxY > minY;
+			m_fightScore.TriggerPetSkill(lstNeedDestroyChess_, m_clickList);
+			ApplySkillFlags(lstNeedDestroyChess_, (byte)(m_clickList[0] >> 8), (byte)m_clickList[0]);
+			m_clickList.Clear();
+		}
 		float ratio = bExplode_ ? 2f : 1f;
 		RoleInfo ri = GlobalRef.s_ri;
+		float total = m_fightScore.SkillExtraScore;
+		m_fightScore.SkillExtraScore = 0f;
 		foreach (UInt16 cell in lstNeedDestroyChess_.ToArray())
 		{
-			float score = ChessBaseScore * ratio;
+			float score = ChessBaseScore;
 			switch (m_chessesData[cell >> 8, (byte)cell].ChessType)
 			{
-				case EChessType.CHESS_YELLOW: YellowScore += score; ri.m_totalYellowNum++; break;
-				case EChessType.CHESS_GREEN: GreenScore += score; ri.m_totalGreenNum++; break;
-				case EChessType.CHESS_BLUE: BlueScore += score; ri.m_totalBlueNum++; break;
-				case EChessType.CHESS_RED: RedScore += score; ri.m_totalRedNum++; break;
-				case EChessType.CHESS_PURPLE: PurpleScore += score; ri.m_totalPurpleNum++; break;
-				case EChessType.CHESS_COIN: CoinScore += score; ri.m_totalCoinNum++; break;
-				case EChessType.CHESS_REDSKULL: RedSkullScore += score; ri.m_totalRedSkullNum++; break;
-				case EChessType.CHESS_GRAYSKULL: GraySkullScore += score; ri.m_totalGraySkullNum++; break;
-				default: CommonScore += score; ri.m_totalCommonNum++; break;
+				case EChessType.CHESS_YELLOW: score += YellowScore + m_fightScore.HeroYellowWind; ri.m_totalYellowNum++; break;
+				case EChessType.CHESS_GREEN: score += GreenScore + m_fightScore.HeroGreenEarth; ri.m_totalGreenNum++; break;
+				case EChessType.CHESS_BLUE: score += BlueScore + m_fightScore.HeroBlueWater; ri.m_totalBlueNum++; break;
+				case EChessType.CHESS_RED: score += RedScore + m_fightScore.HeroRedFire; ri.m_totalRedNum++; break;
+				case EChessType.CHESS_PURPLE: score += PurpleScore; ri.m_totalPurpleNum++; break;
+				case EChessType.CHESS_COIN: score += CoinScore; ri.m_totalCoinNum++; break;
+				case EChessType.CHESS_REDSKULL: score += RedSkullScore; ri.m_totalRedSkullNum++; break;
+				case EChessType.CHESS_GRAYSKULL: score += GraySkullScore; ri.m_totalGraySkullNum++; break;
+				default: score += CommonScore; ri.m_totalCommonNum++; break;
+			}
+			total += score * ratio;
+		}
+		m_lastClearScore = total;
+		ri.m_currScore += (uint)total;
+		yield return null;
+	}
+
+	/// <summary>
+	/// The board side of the skills FightScore.TriggerPetSkill fired: a column or row goes with
+	/// the move's cell (the 2nd and 4th for the "24" skills), every piece of the move's colour,
+	/// six random cells, or a bomb is made; random pieces turn into wildcards or the move's
+	/// colour. Each flag drops once used.
+	/// </summary>
+	private void ApplySkillFlags(List<UInt16> lst_, byte x_, byte y_)
+	{
+		for (byte x = 0; x < 7; ++x)
+		{
+			for (byte y = 0; y < 7; ++y)
+			{
+				if (((BDestroyCol1 || BDestroyColChess) && x == x_) || ((BDestroyRow1 || BDestroyRowChess) && y == y_)
+					|| (BDestroyCol24 && (x == 1 || x == 3)) || (BDestroyRow24 && (y == 1 || y == 3))
+					|| (BDestroyTypeChess && m_chessesData[x, y].ChessType == ClickChessType))
+				{
+					AddCell(lst_, x, y);
+				}
 			}
 		}
-		yield return null;
+		for (int i = 0; i < 6; ++i)
+		{
+			byte x = (byte)UnityEngine.Random.Range(0, 7);
+			byte y = (byte)UnityEngine.Random.Range(0, 7);
+			if (BRandom6Destroy)
+			{
+				AddCell(lst_, x, y);
+			}
+			if ((BMakeCommon && i < m_fightScore.MakeCommonNum) || BRandomChangeChess)
+			{
+				m_chessesData[x, y].ChessType = BMakeCommon ? EChessType.CHESS_COMMON : ClickChessType;
+				m_diamonds[x, y].GetComponent<UISprite>().spriteName = ((int)m_chessesData[x, y].ChessType).ToString();
+			}
+		}
+		ChessData bomb = m_chessesData[UnityEngine.Random.Range(0, 7), UnityEngine.Random.Range(0, 7)];
+		bomb.SpecialChess = BSkillBomb ? ESpecialChess.BOMB : BCrossBomb ? ESpecialChess.CROSSBOMB : BSpecialBomb ? ESpecialChess.SPECIALBOMB : bomb.SpecialChess;
+		BDestroyCol1 = BDestroyColChess = BDestroyRow1 = BDestroyRowChess = BDestroyCol24 = BDestroyRow24 = BDestroyTypeChess = false;
+		BRandom6Destroy = BMakeCommon = BRandomChangeChess = BSkillBomb = BCrossBomb = BSpecialBomb = BExtraScore3 = false;
+	}
+
+	private void AddCell(List<UInt16> lst_, byte x_, byte y_)
+	{
+		UInt16 cell = (UInt16)((x_ << 8) + y_);
+		if (m_chessesData[x_, y_].Valid && !lst_.Contains(cell))
+		{
+			lst_.Add(cell);
+		}
 	}
 
 	/// <summary>
@@ -229,7 +496,7 @@ public partial class ChessPlate : MonoBehaviour
 	/// </summary>
 	private void FlyScoreEffect(List<UInt16> lstNeedDestroyChess_)
 	{
-		m_lblCombo.text = m_comboNum + " / +" + (lstNeedDestroyChess_.Count * ChessBaseScore);
+		m_lblCombo.text = m_comboNum + " / +" + (int)m_lastClearScore;
 	}
 
 	private void DestroyChessEffect(GameObject diamond_, byte x_, byte y_)
@@ -263,7 +530,8 @@ public partial class ChessPlate : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Frozen cells cannot be cleared.
+	/// The clearing has settled: frozen cells cannot be cleared, and a fight whose moves are used
+	/// up ends here.
 	/// </summary>
 	private void CheckChessPos()
 	{
@@ -271,6 +539,39 @@ public partial class ChessPlate : MonoBehaviour
 		{
 			data.Valid = data.Frozen == 0;
 		}
+		if (m_stepsLeft <= 0 && !m_fightOver)
+		{
+			FinishFight();
+		}
+	}
+
+	/// <summary>
+	/// Sends the fight's result: won when the score reaches the enemies' (1, else 0) with the
+	/// counters for a stage, the score for an endless run, the score and counters for a king
+	/// fight. The reply shows the outcome.
+	/// </summary>
+	private void FinishFight()
+	{
+		m_fightOver = true;
+		RoleInfo ri = GlobalRef.s_ri;
+		ByteBuffer buf = new ByteBuffer();
+		if (ri.m_currentFightType == (byte)EFightType.ENDLESS)
+		{
+			buf.FormatCmd_ReqEndlessChallengeResult(ri.m_currScore);
+		}
+		else if (ri.m_currentFightType == (byte)EFightType.KING)
+		{
+			buf.FormatCmd_ReqChallengeKingResult(ri.m_currScore, ri.m_totalYellowNum, ri.m_totalGreenNum, ri.m_totalBlueNum, ri.m_totalRedNum, ri.m_totalPurpleNum,
+				ri.m_totalCoinNum, ri.m_totalRedSkullNum, ri.m_totalGraySkullNum, ri.m_totalCommonNum, ri.m_totalTenComboNum);
+		}
+		else
+		{
+			byte result = (byte)(ri.m_currScore >= m_fightScore.GetEnemyOnceScore() ? 1 : 0);
+			buf.FormatCmd_ReqChallengeResult(result, ri.m_currScore, ri.m_totalYellowNum, ri.m_totalGreenNum, ri.m_totalBlueNum, ri.m_totalRedNum, ri.m_totalPurpleNum,
+				ri.m_totalCoinNum, ri.m_totalRedSkullNum, ri.m_totalGraySkullNum, ri.m_totalCommonNum, ri.m_totalTenComboNum,
+				ri.m_totalYellowNum_temp, ri.m_totalGreenNum_temp, ri.m_totalBlueNum_temp, ri.m_totalRedNum_temp);
+		}
+		GlobalRef.s_ml.Send(buf.ToBytes(), true);
 	}
 
 	private bool CheckIsDeadGame()
@@ -302,8 +603,9 @@ public partial class ChessPlate : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Uses the first prop FightScore queued: the trigger bomb turns a random cell into a bomb and
-	/// clears again, the hint finger restarts the hint timer. False when none is queued.
+	/// Uses the first prop FightScore queued, then cools its button down: the trigger bomb turns
+	/// a random cell into a bomb and clears around it, the hint finger shows a move. False when
+	/// none is queued.
 	/// </summary>
 	public bool CheckProp()
 	{
@@ -313,14 +615,29 @@ public partial class ChessPlate : MonoBehaviour
 		}
 		UseProp prop = m_fightScore.m_usePropList[0];
 		m_fightScore.m_usePropList.RemoveAt(0);
+		m_fightScore.StartCoroutine(prop.id == 1 ? m_fightScore.CoolDownProp1(prop.cdTime) : m_fightScore.CoolDownProp2(prop.cdTime));
 		if (prop.propType == EPropType.TRIGGEREXPLODE)
 		{
-			m_chessesData[UnityEngine.Random.Range(0, 7), UnityEngine.Random.Range(0, 7)].SpecialChess = ESpecialChess.BOMB;
+			byte x = (byte)UnityEngine.Random.Range(0, 7);
+			byte y = (byte)UnityEngine.Random.Range(0, 7);
+			m_chessesData[x, y].SpecialChess = ESpecialChess.BOMB;
+			List<UInt16> lstNeedDestroyChess = new List<UInt16>();
+			AddCell(lstNeedDestroyChess, x, y);
+			WhileCheckBomb(ref lstNeedDestroyChess);
+			StartCoroutine(CalcSelfTotalScore(lstNeedDestroyChess, true));
+			foreach (UInt16 cell in lstNeedDestroyChess)
+			{
+				m_chessesData[cell >> 8, (byte)cell].Valid = false;
+				DestroyChessEffect(m_diamonds[cell >> 8, (byte)cell], (byte)(cell >> 8), (byte)cell);
+			}
+			SetLockChess(lstNeedDestroyChess);
+			ReliveDestroyChess();
 			StartCoroutine(CheckAllChess());
 		}
 		else
 		{
 			ResetIntelligenceTips();
+			ShowTips();
 		}
 		return true;
 	}
@@ -336,5 +653,11 @@ public partial class ChessPlate : MonoBehaviour
 	public void ResetIntelligenceTips()
 	{
 		m_tipsTime = Time.time;
+		m_tipsShown = false;
+		foreach (GameObject tips in m_tips)
+		{
+			tips.SetActive(false);
+		}
+		m_tips.Clear();
 	}
 }

@@ -16,6 +16,14 @@ public class ParseInstance
     //   0x08): u8 result, 0 = the fight starts; otherwise u16 the tips id of the refusal.
     public const byte CHALLENGE_INSTANCE = 2;
     public const byte ENDLESS_CHALLENGE = 8;
+    // CHALLENGE_RESULT (ReqChallengeResult 0x03): u8 result (0 = recorded), u8 won, u8 three
+    //   stars, u32 the fight's score, u32 the stage's best score, u16 extra gold, u32 gold, u64 the
+    //   player's new total score.
+    // ENDLESS_RESULT (ReqEndlessChallengeResult 0x09): u8 result, u32 the run's score, u64 the new
+    //   total score.
+    // Either then shows Surpass when the new total passes a friend who was ahead, else Instance.
+    public const byte CHALLENGE_RESULT = 3;
+    public const byte ENDLESS_RESULT = 9;
 
     public static List<uint> s_generalScore = new List<uint>();
     public static List<uint> s_difficultScore = new List<uint>();
@@ -81,11 +89,77 @@ public class ParseInstance
                     }
                     break;
                 }
+            case CHALLENGE_RESULT:
+                {
+                    int index = 4;
+                    RoleInfo ri = GlobalRef.s_ri;
+                    ri.m_instanceResult.ret = cmd_[index++];
+                    ri.m_fightWinOrFailed = cmd_[index++];
+                    ri.m_passThreeStar = cmd_[index++] != 0;
+                    ri.m_currScore = System.BitConverter.ToUInt32(cmd_, index);
+                    index += 4;
+                    uint best = System.BitConverter.ToUInt32(cmd_, index);
+                    index += 4;
+                    ri.m_instanceResult.extraGold = System.BitConverter.ToUInt16(cmd_, index);
+                    index += 2;
+                    ri.m_instanceResult.gold = System.BitConverter.ToUInt32(cmd_, index);
+                    index += 4;
+                    // The stage's slot in its mode's lists, index = stage - 1.
+                    ushort stage = ri.m_currClickInstanceId;
+                    byte mode = ri.GetInstanceType(ref stage);
+                    List<uint> scores = mode == 2 ? s_difficultScore : mode == 3 ? s_purgatoryScore : s_generalScore;
+                    List<byte> passes = mode == 2 ? s_passDifficult : mode == 3 ? s_passPurgatory : s_passGeneral;
+                    while (scores.Count < stage)
+                    {
+                        scores.Add(0);
+                        passes.Add(0);
+                    }
+                    scores[stage - 1] = best;
+                    if (ri.m_fightWinOrFailed != 0)
+                    {
+                        passes[stage - 1] = 1;
+                        if (mode == 1 && stage > ri.m_lastGeneralId) ri.m_lastGeneralId = stage;
+                        if (mode == 2 && stage > ri.m_lastDifficultId) ri.m_lastDifficultId = stage;
+                        if (mode == 3 && stage > ri.m_lastPurgatoryId) ri.m_lastPurgatoryId = stage;
+                    }
+                    ShowResult(System.BitConverter.ToUInt64(cmd_, index));
+                    break;
+                }
+            case ENDLESS_RESULT:
+                {
+                    int index = 5;
+                    GlobalRef.s_ri.m_currScore = System.BitConverter.ToUInt32(cmd_, index);
+                    index += 4;
+                    ShowResult(System.BitConverter.ToUInt64(cmd_, index));
+                    break;
+                }
             default:
                 Debug.Log("Get unknown instance param: " + type);
                 break;
         }
         return true;
+    }
+
+    /// <summary>
+    /// The player's new total score goes into the ranking; Surpass follows when it passes a friend
+    /// who was ahead at the fight's start (RoleInfo.m_topMeList), else Instance.
+    /// </summary>
+    private static void ShowResult(ulong totalScore_)
+    {
+        GlobalRef.SetActive(ELoadingType.LOADING_WAIT, false);
+        GlobalRef.s_ml.StopMyCoroutine("WaitMsgTimeout");
+        RoleInfo ri = GlobalRef.s_ri;
+        ri.m_myBase.totleScore = totalScore_;
+        for (int i = 0; i < ri.m_friendValueRankList.Count; i++)
+        {
+            if (ri.m_friendValueRankList[i].charId == ri.m_myBase.charid)
+            {
+                FriendRankInfo me = ri.m_friendValueRankList[i];
+                me.Value = (uint)totalScore_;
+                ri.m_friendValueRankList[i] = me;
+            }
+        }
+        GlobalRef.LoadSceneLevel(ri.m_topMeList.Exists(friend => friend.Value < totalScore_) ? "Surpass" : "Instance");
     }
 
     /// <summary>

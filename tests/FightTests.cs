@@ -1,0 +1,166 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class FightTests : IDisposable
+{
+    // The default replies but the fight's result, which each test hands in itself.
+    readonly ReplyServer m_server = new ReplyServer(0, System.IO.File.ReadAllText(System.IO.Path.Combine(GameRun.Root, "stubs", "GameServer", "default.txt")).Replace("on 12410203", "on 0"));
+    const string Result = "12410203 u8 0 u8 1 u8 0 u32 700 u32 700 u16 0 u32 100 u64 9000";
+
+    public FightTests() { m_server.Start(); }
+
+    public void Dispose()
+    {
+        Host.Reset();
+        m_server.Stop();
+    }
+
+    static ChessPlate Board { get { return Host.Find("Fight").GetComponent<ChessPlate>(); } }
+
+    static GameObject Cell(int x_, int y_) { return Host.Find("Fight/obj_chess/chess_" + x_ + "_" + y_); }
+
+    /// <summary>From Main: stage 9 chosen on Instance and its challenge accepted, then the Fight scene.</summary>
+    void StartFight(string heroList_ = null)
+    {
+        GameRun.LoginToMain(m_server);
+        if (heroList_ != null) GlobalRef.s_ml.AddCmd(ReplyServer.Message(heroList_, 0));
+        Host.Find("Main").SendMessage("ClickInstance");
+        Assert.True(GameRun.RunUntil(() => Application.loadedLevelName == "Instance"));
+        GameRun.RunUntil(() => false, 70);
+        GameObject instance = Host.Find("Instance");
+        instance.SendMessage("OnInstanceClick", Host.Find("Instance/m_objGrid/09"));
+        instance.SendMessage("OnStartFightClick", instance.transform.Find("btn_start").gameObject);
+        Assert.True(GameRun.RunUntil(() => Application.loadedLevelName == "Fight"));
+        Host.Frame();
+    }
+
+    /// <summary>Waits for the board's hint and plays it: the two marked pieces tapped in turn.</summary>
+    static GameObject[] PlayHint()
+    {
+        GameObject[] tips = null;
+        Assert.True(GameRun.RunUntil(() => (tips = Host.Find("Fight/obj_chess").GetComponentsInChildrenNamed("spr_tips")).Length == 2));
+        GameObject[] move = tips.Select(t => t.transform.parent.gameObject).ToArray();
+        move[0].SendMessage("OnClick");
+        move[1].SendMessage("OnClick");
+        return move;
+    }
+
+    [Fact]
+    public void AMoveThatMakesARunClearsItScoresAndRefills()
+    {
+        StartFight();
+        Assert.Equal(0u, GlobalRef.s_ri.m_currScore);
+        GameObject[] move = PlayHint();
+        int cleared = Board.MChessesData.Cast<ChessData>().Count(d => !d.Valid);
+        Assert.InRange(cleared, 3, 49);
+        Assert.Contains(move, m => !m.activeSelf);
+        Assert.True(GameRun.RunUntil(() => Board.SteadyChessPlate() && Board.MChessesData.Cast<ChessData>().All(d => d.Valid)));
+        Assert.True(GlobalRef.s_ri.m_currScore > 0);
+        Assert.True(Host.Find("Fight/obj_chess").transform.GetChildren().All(c => c.gameObject.activeSelf));
+    }
+
+    [Fact]
+    public void AMoveThatMakesNoRunIsUndone()
+    {
+        StartFight();
+        GameRun.RunUntil(() => false, 10);
+        ChessData[,] board = Board.MChessesData;
+        for (int x = 0; x < 6; x++)
+            for (int y = 0; y < 7; y++)
+            {
+                if (MayRunAfterSwap(board, x, y)) continue;
+                EChessType a = board[x, y].ChessType, b = board[x + 1, y].ChessType;
+                Cell(x, y).SendMessage("OnClick");
+                Cell(x + 1, y).SendMessage("OnClick");
+                Assert.Equal(a, Board.MChessesData[x, y].ChessType);
+                Assert.Equal(b, Board.MChessesData[x + 1, y].ChessType);
+                Assert.Equal(((int)a).ToString(), Cell(x, y).GetComponent<UISprite>().spriteName);
+                Assert.Equal(0u, GlobalRef.s_ri.m_currScore);
+                return;
+            }
+        Assert.Fail("no move without a run on this board");
+    }
+
+    /// <summary>Whether swapping (x, y) with its right neighbour could line up three: at most one colour among them, or skulls.</summary>
+    static bool MayRunAfterSwap(ChessData[,] board_, int x_, int y_)
+    {
+        EChessType[,] t = new EChessType[7, 7];
+        for (int x = 0; x < 7; x++) for (int y = 0; y < 7; y++) t[x, y] = board_[x, y].ChessType;
+        (t[x_, y_], t[x_ + 1, y_]) = (t[x_ + 1, y_], t[x_, y_]);
+        for (int x = 0; x < 7; x++)
+            for (int y = 0; y < 7; y++)
+                foreach ((int dx, int dy) in new[] { (1, 0), (0, 1) })
+                {
+                    if (x + 2 * dx > 6 || y + 2 * dy > 6) continue;
+                    EChessType[] three = { t[x, y], t[x + dx, y + dy], t[x + 2 * dx, y + 2 * dy] };
+                    if (three.Where(c => c != EChessType.CHESS_COMMON).Distinct().Count() <= 1) return true;
+                    if (three.All(c => c == EChessType.CHESS_REDSKULL || c == EChessType.CHESS_GRAYSKULL)) return true;
+                }
+        return false;
+    }
+
+    [Fact]
+    public void TheDestroyColumnSkillClearsTheMovesColumn()
+    {
+        // Hero 1 with its fourth skill (4, DESTROY_COL1) at level 90: a 100 % chance.
+        StartFight("12410101 u8 0 u16 1 u16 1 u16 5 u16 4 u16 0 u16 0 u16 0 u16 90");
+        GameObject[] move = PlayHint();
+        Assert.Contains(move, m => Enumerable.Range(0, 7).All(y => !Board.MChessesData[int.Parse(m.name.Split('_')[1]), y].Valid));
+        Assert.False(Board.BDestroyCol1);
+    }
+
+    [Fact]
+    public void TheFightsEndSendsTheScoreAndCountersThenShowsSurpass()
+    {
+        StartFight();
+        for (int i = 0; i < 5; i++) PlayHint();
+        Assert.True(GameRun.RunUntil(() => GameRun.Sent(m_server, 0x12410203).Length == 1, 5000));
+        byte[] result = GameRun.Sent(m_server, 0x12410203)[0];
+        RoleInfo ri = GlobalRef.s_ri;
+        Assert.Equal(37, result.Length);
+        Assert.Equal(ri.m_currScore, BitConverter.ToUInt32(result, 5));
+        ushort[] counters = Enumerable.Range(0, 14).Select(i => BitConverter.ToUInt16(result, 9 + 2 * i)).ToArray();
+        Assert.Equal(new ushort[] { ri.m_totalYellowNum, ri.m_totalGreenNum, ri.m_totalBlueNum, ri.m_totalRedNum, ri.m_totalPurpleNum, ri.m_totalCoinNum,
+            ri.m_totalRedSkullNum, ri.m_totalGraySkullNum, ri.m_totalCommonNum, ri.m_totalTenComboNum, 4, 4, 4, 4 }, counters);
+        Assert.True(counters.Take(9).Sum(c => c) >= 15);
+
+        // Total 9000 passes Friend1 (8000), who was ahead: Surpass shows it, then back to Instance.
+        GlobalRef.s_ml.AddCmd(ReplyServer.Message(Result, 0));
+        Assert.True(GameRun.RunUntil(() => Application.loadedLevelName == "Surpass"));
+        Host.Frame();
+        Assert.Equal("Friend1", GameRun.Label("Surpass/m_mainPanel/m_aniPref(Clone)/obj_down/lbl_nameDown"));
+        Assert.Equal(700u, ParseInstance.s_generalScore[8]);
+        Host.Find("Surpass").SendMessage("BtnSure");
+        Assert.True(GameRun.RunUntil(() => Application.loadedLevelName == "Instance"));
+    }
+
+    [Fact]
+    public void AResultThatPassesNoFriendGoesBackToInstance()
+    {
+        StartFight();
+        GlobalRef.s_ml.AddCmd(ReplyServer.Message(Result.Replace("u8 1", "u8 0").Replace("9000", "6000"), 0));
+        Assert.True(GameRun.RunUntil(() => Application.loadedLevelName == "Instance"));
+        Assert.Equal(0, GlobalRef.s_ri.m_fightWinOrFailed);
+        Assert.Equal(700u, GlobalRef.s_ri.m_currScore);
+    }
+}
+
+static class Children
+{
+    public static IEnumerable<Transform> GetChildren(this Transform t_) { for (int i = 0; i < t_.childCount; i++) yield return t_.GetChild(i); }
+
+    /// <summary>The active descendants with this name.</summary>
+    public static GameObject[] GetComponentsInChildrenNamed(this GameObject go_, string name_)
+    {
+        List<GameObject> found = new List<GameObject>();
+        foreach (Transform t in go_.transform.GetChildren())
+        {
+            if (t.name == name_ && t.gameObject.activeSelf) found.Add(t.gameObject);
+            found.AddRange(t.gameObject.GetComponentsInChildrenNamed(name_));
+        }
+        return found.ToArray();
+    }
+}
