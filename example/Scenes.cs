@@ -43,6 +43,8 @@ public static class Scenes
             instance.currentButton = instance.m_generalButton;
             instance.m_difficultButton.transform.Find("spr_lock");
             instance.m_purgatoryButton.transform.Find("spr_lock");
+            // The stamina a challenge costs, until a stage is chosen.
+            instance.m_deductionPowerEffect.transform.Find("lbl_power").GetComponent<UILabel>().text = "5";
             // The six fight props, each with its name, free label, price, VIP mark and a button.
             for (int prop = 10001; prop <= 10006; prop++)
             {

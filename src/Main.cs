@@ -1924,6 +1924,8 @@ public class Main : MonoBehaviour
 
     void KingRankClick()
     {
+		// The king ranking is the current list now: its updates are shown.
+		m_currentType = 1;
 		m_Tips.SetActive (true);
     }
 

@@ -64,31 +64,8 @@ public class ParseInstance
                 }
             case CHALLENGE_INSTANCE:
             case ENDLESS_CHALLENGE:
-                {
-                    int index = 4;
-                    byte ret = cmd_[index++];
-                    GlobalRef.SetActive(ELoadingType.LOADING_WAIT, false);
-                    GlobalRef.s_ml.StopMyCoroutine("WaitMsgTimeout");
-                    Instance instance = GlobalRef.s_ri.m_objInstance;
-                    if (ret == 0)
-                    {
-                        // The stamina deduction is shown, then the Fight scene loads.
-                        if (instance != null)
-                        {
-                            instance.Test();
-                        }
-                    }
-                    else
-                    {
-                        MainLogic.NetErrCode(type, ret);
-                        if (instance != null && instance.m_objErrorMsg != null)
-                        {
-                            instance.m_objErrorMsg.SetActive(true);
-                            instance.m_objErrorMsg.transform.FindChild("lbl_errorMsg").GetComponent<UILabel>().text = TipsConfigManager.Instance().GetTipsInfoById(System.BitConverter.ToUInt16(cmd_, index));
-                        }
-                    }
-                    break;
-                }
+                StartChallenge(cmd_);
+                break;
             case CHALLENGE_RESULT:
                 {
                     int index = 4;
@@ -138,6 +115,38 @@ public class ParseInstance
                 break;
         }
         return true;
+    }
+
+    /// <summary>
+    /// A challenge-start reply (a stage, an endless run or a king level): u8 result, 0 = the
+    /// stamina deduction is shown and the Fight scene loads; otherwise u16 the tips id of the
+    /// refusal, shown on the Instance screen.
+    /// </summary>
+    public static void StartChallenge(byte[] cmd_)
+    {
+        byte type = cmd_[0];
+        int index = 4;
+        byte ret = cmd_[index++];
+        GlobalRef.SetActive(ELoadingType.LOADING_WAIT, false);
+        GlobalRef.s_ml.StopMyCoroutine("WaitMsgTimeout");
+        Instance instance = GlobalRef.s_ri.m_objInstance;
+        if (ret == 0)
+        {
+            // The stamina deduction is shown, then the Fight scene loads.
+            if (instance != null)
+            {
+                instance.Test();
+            }
+        }
+        else
+        {
+            MainLogic.NetErrCode(type, ret);
+            if (instance != null && instance.m_objErrorMsg != null)
+            {
+                instance.m_objErrorMsg.SetActive(true);
+                instance.m_objErrorMsg.transform.FindChild("lbl_errorMsg").GetComponent<UILabel>().text = TipsConfigManager.Instance().GetTipsInfoById(System.BitConverter.ToUInt16(cmd_, index));
+            }
+        }
     }
 
     /// <summary>
