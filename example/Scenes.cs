@@ -69,8 +69,9 @@ public static class Scenes
         Host.RegisterScene("Hero", () =>
         {
             GameObject hero = new GameObject("Hero");
-            hero.AddComponent<HeroScene>();
-            hero.AddComponent<HeroListSurface>();
+            hero.AddComponent<HeroScene>().m_heroListSurface.transform.Find("obj_goShop").gameObject.SetActive(false);
+            // The tile prefab: the current hero's ring is off until a tile is the current hero's.
+            hero.AddComponent<HeroListSurface>().m_heroItemPref.transform.Find("spr_ring").gameObject.SetActive(false);
             hero.AddComponent<HeroDetailSurface>();
         });
         Host.RegisterScene("Task", () => new GameObject("Task").AddComponent<Task>());

@@ -1,0 +1,82 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class HeroTests : IDisposable
+{
+    readonly ReplyServer m_server = GameRun.Serve("default.txt");
+    const string Grid = "Hero/m_heroListSurface/obj_gridePanel/obj_grid/";
+
+    public void Dispose()
+    {
+        Host.Reset();
+        m_server.Stop();
+    }
+
+    static void Open(string method_)
+    {
+        Host.Find("Main").SendMessage(method_);
+        Assert.True(GameRun.RunUntil(() => Application.loadedLevelName == "Hero"));
+        Host.Frame();
+    }
+
+    [Fact]
+    public void TheListShowsOwnedHeroesAndTheLockedOnesOfTheRolesSex()
+    {
+        GameRun.LoginToMain(m_server);
+        GlobalRef.s_ml.AddCmd(ReplyServer.Message("12410101 u8 0 u16 2 u16 1 u16 25 u16 0 u16 6 u16 4 u16 0", 0));
+        Host.Frame();
+        Open("OnChangeHeroClick");
+        Transform grid = Host.Find(Grid.TrimEnd('/')).transform;
+        Assert.Equal(new[] { "1", "3", "5", "6", "7", "9" }, Enumerable.Range(0, grid.childCount).Select(i => grid.GetChild(i).name));
+        Assert.True(GameRun.Active(Grid + "1/spr_ring"));
+        Assert.Equal("4", GameRun.Label(Grid + "6/obj_lv/lbl_lv"));
+        Assert.False(GameRun.Active(Grid + "6/obj_unlock"));
+        Assert.True(GameRun.Active(Grid + "3/obj_unlock"));
+        Assert.Equal("2000", GameRun.Label(Grid + "3/obj_unlock/lbl_value"));
+        Assert.Equal("5", GameRun.Label(Grid + "9/obj_unlock/lbl_break"));
+    }
+
+    [Fact]
+    public void TappingAnotherOwnedHeroSendsTheChangeAndTheReplyMovesTheRing()
+    {
+        GameRun.LoginToMain(m_server);
+        Open("OnChangeHeroClick");
+        Host.Find("Hero").SendMessage("ChangeCurrenHero", Host.Find(Grid + "3"));
+        Assert.True(GameRun.RunUntil(() => GameRun.Active(Grid + "3/spr_ring")));
+        Assert.Equal(new byte[] { 9, 1, 0x41, 0x12, 3, 0 }, GameRun.Sent(m_server, 0x12410109).Single());
+        Assert.False(GameRun.Active(Grid + "1/spr_ring"));
+        Assert.Equal(3, GlobalRef.s_ri.m_myBase.heroId);
+    }
+
+    [Fact]
+    public void UnlockingChecksTheConditionsThenTheRepliesMakeTheTileOwned()
+    {
+        GameRun.LoginToMain(m_server);
+        Open("OnChangeHeroClick");
+        GameObject hero = Host.Find("Hero");
+        hero.SendMessage("UnLock", Host.Find(Grid + "5/obj_unlock/btn_unLock"));
+        Assert.True(GameRun.Active("Hero/m_heroListSurface/obj_goShop"));
+        Assert.Equal("亲，你的银币不够噢", GameRun.Label("Hero/m_heroListSurface/obj_goShop/lbl_descript"));
+        GameRun.RunUntil(() => false, 20);
+        Assert.Empty(GameRun.Sent(m_server, 0x1241010A));
+
+        hero.SendMessage("UnLock", Host.Find(Grid + "7/obj_unlock/btn_unLock"));
+        Assert.True(GameRun.RunUntil(() => GameRun.Active(Grid + "7/obj_lv")));
+        Assert.Equal(new byte[] { 0x0A, 1, 0x41, 0x12, 7, 0 }, GameRun.Sent(m_server, 0x1241010A).Single());
+        Assert.False(GameRun.Active(Grid + "7/obj_unlock"));
+        Assert.True(GameRun.Active(Grid + "7/btn_detail"));
+    }
+
+    [Fact]
+    public void OpenedOnTheDetailSurfaceItShowsTheDetailNotTheList()
+    {
+        GameRun.LoginToMain(m_server);
+        Open("OnHeroIconClick");
+        Assert.True(GameRun.Active("Hero/m_heroDetailSurface"));
+        Assert.False(GameRun.Active("Hero/m_heroListSurface"));
+        Assert.Equal(1, HeroDetailSurface.s_currentHeroId);
+        Assert.Null(Host.Find(Grid + "1"));
+    }
+}
