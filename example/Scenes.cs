@@ -75,7 +75,12 @@ public static class Scenes
             hero.AddComponent<HeroDetailSurface>();
         });
         Host.RegisterScene("Task", () => new GameObject("Task").AddComponent<Task>());
-        Host.RegisterScene("Shop", () => new GameObject("ActionLogic").AddComponent<Shop>());
+        Host.RegisterScene("Shop", () =>
+        {
+            Shop shop = new GameObject("ActionLogic").AddComponent<Shop>();
+            shop.m_confirmBuyWindow.SetActive(false);
+            shop.m_buyGoldOk.SetActive(false);
+        });
         Host.RegisterScene("InviteFriend", () =>
         {
             GameObject friend = new GameObject("InviteFriend");

@@ -2300,6 +2300,30 @@ public class Main : MonoBehaviour
 		msgPowerRecoverObj.SetActive(false);
 	}
 
+	/// <summary>
+	/// Shows the heroes a lucky draw won (m_luckyHeroId) for two seconds, then takes them away.
+	/// The flag is cleared first, so Update starts this once per award.
+	/// </summary>
+	IEnumerator MoveTheAward()
+	{
+		GlobalRef.s_ri.m_luckySuccess = false;
+		m_luckyDrawPre = Resources.Load("prefabs/LuckyDraw") as GameObject;
+		m_luckyDraw = Instantiate(m_luckyDrawPre) as GameObject;
+		m_luckyDraw.transform.parent = m_main.transform;
+		for (int i = 0; i < GlobalRef.s_ri.m_luckyHeroId.Count; i++)
+		{
+			HeroConf hc = new HeroConf();
+			if (HeroConfigManager.Instance().getHeroConfById(GlobalRef.s_ri.m_luckyHeroId[i], out hc))
+			{
+				m_luckyDraw.transform.FindChild("spr_hero" + i).GetComponent<UISprite>().spriteName = hc.iconName.ToString();
+			}
+		}
+		GlobalRef.s_ri.m_luckyHeroId.Clear();
+		yield return new WaitForSeconds(2.0f);
+		Destroy(m_luckyDraw);
+		m_luckyDrawPre = null;
+	}
+
 	void DonotBuyPowerSureClick()
 	{
 		if( m_donotBuyPower != null )
