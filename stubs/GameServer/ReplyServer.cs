@@ -41,7 +41,8 @@ public class ReplyServer
         }
     }
 
-    public int Port { get { return ((IPEndPoint)m_listener.LocalEndpoint).Port; } }
+    /// <summary>The port listened on, once started.</summary>
+    public int Port { get; private set; }
 
     /// <summary>Command ids of the requests received so far, in order.</summary>
     public uint[] Requests { get { return Array.ConvertAll(RequestBodies, body => BitConverter.ToUInt32(body, 0)); } }
@@ -52,6 +53,7 @@ public class ReplyServer
     public void Start()
     {
         m_listener.Start();
+        Port = ((IPEndPoint)m_listener.LocalEndpoint).Port;
         new Thread(() =>
         {
             try { while (true) { TcpClient client = m_listener.AcceptTcpClient(); new Thread(() => Serve(client)) { IsBackground = true }.Start(); } }
