@@ -74,7 +74,7 @@ public static class Scenes
             hero.AddComponent<HeroListSurface>().m_heroItemPref.transform.Find("spr_ring").gameObject.SetActive(false);
             hero.AddComponent<HeroDetailSurface>();
         });
-        Host.RegisterScene("Task", () => new GameObject("Task").AddComponent<Task>());
+        Host.RegisterScene("Task", () => new GameObject("Task").AddComponent<Task>().m_taskRewardAmi.SetActive(false));
         Host.RegisterScene("Shop", () =>
         {
             Shop shop = new GameObject("ActionLogic").AddComponent<Shop>();

@@ -111,6 +111,7 @@ public partial class ChessPlate : MonoBehaviour
 			}
 		}
 		RoleInfo ri = GlobalRef.s_ri;
+		ri.m_bFightingState = true;
 		ri.m_currScore = 0;
 		ri.m_totalYellowNum = ri.m_totalGreenNum = ri.m_totalBlueNum = ri.m_totalRedNum = ri.m_totalPurpleNum = 0;
 		ri.m_totalCoinNum = ri.m_totalRedSkullNum = ri.m_totalGraySkullNum = ri.m_totalCommonNum = ri.m_totalTenComboNum = 0;

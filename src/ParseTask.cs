@@ -75,6 +75,13 @@ public class ParseTask
                         {
                             GlobalRef.s_ri.m_achieveInfoList.Add(achieveInfo);
                         }
+                        // One finished during a fight is shown when the player is back on Instance.
+                        AchieveConf achieveConf;
+                        if (GlobalRef.s_ri.m_bFightingState && AchieveConfigManager.Instance().achieveDic.TryGetValue(achieveInfo.achieveid, out achieveConf)
+                            && achieveInfo.achieveidCount >= achieveConf.completeCondition)
+                        {
+                            GlobalRef.s_ri.m_fightingFinishAchieve.Add(achieveInfo.achieveid);
+                        }
                     }
 
                     GlobalRef.s_ri.m_reciveAchieveId = num1;

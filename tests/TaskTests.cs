@@ -1,0 +1,92 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class TaskTests : IDisposable
+{
+    readonly ReplyServer m_server = GameRun.Serve("default.txt");
+    const string Grid = "Task/m_itemFatherGrid/";
+
+    public void Dispose()
+    {
+        Host.Reset();
+        m_server.Stop();
+    }
+
+    static void Push(string message_) { GlobalRef.s_ml.AddCmd(ReplyServer.Message(message_, 0)); }
+
+    void OpenTask()
+    {
+        GameRun.LoginToMain(m_server);
+        Push("12410406 u8 0 u16 4 u8 1 u32 1 u32 1 u32 0 u8 0 u32 2 u32 0 u32 0 u8 0 u32 3 u32 1 u32 0 u8 0 u32 4 u32 2 u32 0");
+        Host.Frame();
+        Host.Find("Main").SendMessage("ClickTask");
+        Assert.True(GameRun.RunUntil(() => Application.loadedLevelName == "Task"));
+        Host.Frame();
+    }
+
+    [Fact]
+    public void ATaskListGivesFourRowsWithTheirProgressAndAClaimOnTheFinishedOne()
+    {
+        OpenTask();
+        Transform grid = Host.Find(Grid.TrimEnd('/')).transform;
+        Assert.Equal(new[] { "1", "2", "3", "4" }, Enumerable.Range(0, grid.childCount).Select(i => grid.GetChild(i).name));
+        Assert.True(GameRun.Active(Grid + "1/1"));
+        Assert.Equal("0/1", GameRun.Label(Grid + "2/sld_march/lbl_doneNum"));
+        Assert.Equal("2/3", GameRun.Label(Grid + "4/sld_march/lbl_doneNum"));
+        Assert.False(GameRun.Active(Grid + "4/4"));
+        Assert.True(GameRun.Active(Grid + "3/obj_haveBeenGet"));
+        Assert.Equal("task_name_4", GameRun.Label(Grid + "4/lbl_name"));
+        Assert.Equal(1, GlobalRef.s_ri.m_taskRewardNum);
+    }
+
+    [Fact]
+    public void ClaimingSendsTheTaskAndTheReplyShowsItsRewardAndClearsTheClaim()
+    {
+        OpenTask();
+        Host.Find("Task").SendMessage("ClickItem", Host.Find(Grid + "1/1"));
+        Assert.True(GameRun.RunUntil(() => GameRun.Active("Task/m_taskRewardAmi")));
+        Assert.Equal(new byte[] { 3, 4, 0x41, 0x12, 1, 0, 0, 0 }, GameRun.Sent(m_server, 0x12410403).Single());
+        Assert.Equal("100", GameRun.Label("Task/m_taskRewardAmi/lbl_num"));
+        Assert.True(GameRun.Active("Task/m_taskRewardAmi/spr_coin"));
+        Assert.True(GameRun.RunUntil(() => GameRun.Active(Grid + "1/obj_haveBeenGet")));
+        Assert.False(GameRun.Active(Grid + "1/1"));
+        Assert.Equal(0, GlobalRef.s_ri.m_taskRewardNum);
+    }
+
+    [Fact]
+    public void AchievementsFillTheListAndOneFinishedInAFightShowsOnInstance()
+    {
+        GameRun.LoginToMain(m_server);
+        Assert.True(GameRun.RunUntil(() => GlobalRef.s_ri.m_achieveInfoList.Count == 2));
+        Assert.Equal(5u, GlobalRef.s_ri.m_achieveInfoList[1].achieveidCount);
+
+        // In a fight achievement 2 reaches its 10 and 3 stays short of its 3; the result leads back to Instance.
+        GlobalRef.s_ri.m_currClickInstanceId = 9;
+        Host.LoadLevel("Fight");
+        Host.Frame();
+        Push("12410402 u16 2 u16 2 u32 10 u16 3 u32 0");
+        Push("12410203 u8 0 u8 1 u8 0 u32 700 u32 700 u16 0 u32 100 u64 6000");
+        Assert.True(GameRun.RunUntil(() => Application.loadedLevelName == "Instance"));
+        Assert.Equal(new ushort[] { 2 }, GlobalRef.s_ri.m_fightingFinishAchieve);
+        Host.Frame();
+        Assert.True(GameRun.Active("MainLogic/m_finishAchieve"));
+        Assert.Equal("a2", GameRun.Label("MainLogic/m_finishAchieve/lbl_name"));
+        Assert.True(GameRun.RunUntil(() => !GameRun.Active("MainLogic/m_finishAchieve")));
+        Assert.Empty(GlobalRef.s_ri.m_fightingFinishAchieve);
+    }
+
+    [Fact]
+    public void AnActivityListReplyFillsTheActivityList()
+    {
+        GameRun.LoginToMain(m_server);
+        Host.Find("Main").SendMessage("ClickActivity");
+        Assert.True(GameRun.RunUntil(() => GlobalRef.s_ri.m_ActivityInfoList.Count == 1));
+        Assert.Equal("Activity", Application.loadedLevelName);
+        ClientActivityInfo activity = GlobalRef.s_ri.m_ActivityInfoList[0];
+        Assert.Equal(2001u, activity.activityId);
+        Assert.Equal(new uint[] { 3 }, activity.reachedNum);
+        Assert.True(GlobalRef.s_ri.m_bDataReflashFlag);
+    }
+}
