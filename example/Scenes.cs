@@ -83,12 +83,22 @@ public static class Scenes
         });
         Host.RegisterScene("InviteFriend", () =>
         {
+            // One panel a surface, named after the fields that hold it; the friend list shows first.
             GameObject friend = new GameObject("InviteFriend");
-            friend.AddComponent<InviteFriend>();
+            friend.transform.Find("m_myFriendSurface");
+            foreach (string hidden in new[] { "m_inviteSurface", "m_searchSurface", "m_searchResultSurface" })
+            {
+                friend.transform.Find(hidden).gameObject.SetActive(false);
+            }
+            friend.AddComponent<InviteFriend>().m_currentSurface = friend.transform.Find("m_inviteSurface").gameObject;
             friend.AddComponent<FriendMainSurface>();
-            friend.AddComponent<MyFriendSurface>();
-            friend.AddComponent<SearchFriendSurface>();
-            friend.AddComponent<SearchResultSurface>();
+            MyFriendSurface myFriend = friend.AddComponent<MyFriendSurface>();
+            myFriend.m_currentSurface = friend.transform.Find("m_myFriendSurface").gameObject;
+            myFriend.m_currentSurface.transform.Find("btn_sure").gameObject.SetActive(false);
+            myFriend.m_myFriendItemPref.transform.Find("Delete").gameObject.SetActive(false);
+            friend.AddComponent<SearchFriendSurface>().m_currentSurface = friend.transform.Find("m_searchSurface").gameObject;
+            friend.AddComponent<SearchResultSurface>().m_currentSurface = friend.transform.Find("m_searchResultSurface").gameObject;
+            Object.DestroyImmediate(friend.transform.Find("m_currentSurface").gameObject);
         });
         foreach (string empty in new[] { "Achieve", "Activity", "Message", "Lottery" })
         {

@@ -3,7 +3,7 @@ using UnityEngine;
 
 /// <summary>
 /// Script of the InviteFriend scene: its root panel, shown again when a sub-surface closes, and the
-/// invite list that ParseFriend merges into.
+/// invite list that ParseFriend merges into. The scene opens on the friend list.
 /// </summary>
 public class InviteFriend : MonoBehaviour
 {
@@ -12,6 +12,6 @@ public class InviteFriend : MonoBehaviour
 
     void Start()
     {
-        m_currentSurface.SetActive(true);
+        GetComponent<MyFriendSurface>().Init();
     }
 }

@@ -259,8 +259,8 @@ public class RoleInfo
 
 	public bool GetFriendRankInfoByCharId(ulong charId_, ref FriendRankInfo data_)
 	{
-		// Searches only the star ranking list, not the value ranking list.
-		foreach (FriendRankInfo friendRankInfo in m_friendStarRankList)
+		// The friend ranking the server sends (FRIEND_RANK_DATA) is the value ranking.
+		foreach (FriendRankInfo friendRankInfo in m_friendValueRankList)
 		{
 			if (friendRankInfo.charId == charId_)
 			{

@@ -34,8 +34,7 @@ public class SearchFriendSurface : MonoBehaviour
         m_myFriendSurfaceCS = gameObject.GetComponent<MyFriendSurface>();
         m_inviteFriendCS = gameObject.GetComponent<InviteFriend>();
         // When opened from the friends list, the back button is rewired to OnCloseSearchFriend,
-        // which only closes this screen. That branch never looks up or resets the "already a
-        // friend" tip.
+        // which only closes this screen.
         if (!MyFriendSurface.m_invitePress)
         {
             if (null != m_currentSurface)
@@ -56,7 +55,9 @@ public class SearchFriendSurface : MonoBehaviour
                 m_myId = m_currentSurface.transform.FindChild("lbl_myId");
                 m_friendiD = m_currentSurface.transform.FindChild("friendId");
                 msgObj = m_currentSurface.transform.FindChild("spr_Tips").gameObject;
+                msgObjIsYourFriend = m_currentSurface.transform.FindChild("spr_TipIsYourFriend").gameObject;
                 m_currentSurface.transform.FindChild("btn_back").GetComponent<UIButtonMessage>().functionName = "OnCloseSearchFriend";
+                msgObjIsYourFriend.SetActive(false);
                 msgObj.SetActive(false);
                 RefMyId();
             }

@@ -1,0 +1,98 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class FriendTests : IDisposable
+{
+    readonly ReplyServer m_server = GameRun.Serve("default.txt");
+    const string Grid = "InviteFriend/m_myFriendSurface/obj_friend/obj_gridePanel/obj_grid/";
+
+    public void Dispose()
+    {
+        Host.Reset();
+        m_server.Stop();
+    }
+
+    static void Push(string message_) { GlobalRef.s_ml.AddCmd(ReplyServer.Message(message_, 0)); }
+
+    static GameObject Friend { get { return Host.Find("InviteFriend"); } }
+
+    void OpenFriends()
+    {
+        GameRun.LoginToMain(m_server);
+        Assert.True(GameRun.RunUntil(() => GlobalRef.s_ri.m_friendInfoList.Count == 2));
+        Host.Find("Main").SendMessage("ClickFriendList");
+        Assert.True(GameRun.RunUntil(() => Application.loadedLevelName == "InviteFriend"));
+        Host.Frame();
+    }
+
+    [Fact]
+    public void AFriendListShowsItsRowsAndTheCount()
+    {
+        OpenFriends();
+        Push("12410308 u64 500 str Late u32 700000 u16 1 u16 9");
+        Host.Frame();
+        Host.Frame();
+        Assert.Equal("3/200", GameRun.Label("InviteFriend/m_myFriendSurface/lbl_friendNumber"));
+        Assert.Equal("Friend1", GameRun.Label(Grid + "100/lbl_roleName"));
+        Assert.Equal("2天内", GameRun.Label(Grid + "101/lbl_lastTime"));
+        Assert.Equal("2周内", GameRun.Label(Grid + "500/lbl_lastTime"));
+        Assert.Equal("9", GameRun.Label(Grid + "500/lbl_roleLv"));
+    }
+
+    [Fact]
+    public void DeletingAFriendSendsItsIdAndTheReplyRemovesTheRow()
+    {
+        OpenFriends();
+        Friend.SendMessage("OnMyFriendDeleteClick");
+        Assert.True(GameRun.Active(Grid + "101/Delete"));
+        Friend.SendMessage("OnSingleDeleteClick", Host.Find(Grid + "101/Delete"));
+        Assert.True(GameRun.RunUntil(() => Host.Find(Grid + "101") == null));
+        Assert.Equal(101UL, BitConverter.ToUInt64(GameRun.Sent(m_server, 0x12410304).Single(), 4));
+        Assert.Equal("1/200", GameRun.Label("InviteFriend/m_myFriendSurface/lbl_friendNumber"));
+    }
+
+    [Fact]
+    public void SearchingAFriendShowsTheTipAndSendsNothing()
+    {
+        OpenFriends();
+        Friend.SendMessage("OnMyFriendInviteClick");
+        Assert.Equal("42", GameRun.Label("InviteFriend/m_searchSurface/lbl_myId"));
+        Host.Find("InviteFriend/m_searchSurface/friendId").GetComponent<UIInput>().text = "100";
+        Friend.SendMessage("OnStartSearchClick");
+        Assert.True(GameRun.Active("InviteFriend/m_searchSurface/spr_TipIsYourFriend"));
+        GameRun.RunUntil(() => false, 20);
+        Assert.Empty(GameRun.Sent(m_server, 0x12410306));
+    }
+
+    [Fact]
+    public void ASearchReplyShowsThePlayerAndInvitingDisablesTheButton()
+    {
+        OpenFriends();
+        Friend.SendMessage("OnMyFriendInviteClick");
+        Host.Find("InviteFriend/m_searchSurface/friendId").GetComponent<UIInput>().text = "300";
+        Friend.SendMessage("OnStartSearchClick");
+        const string row = "InviteFriend/m_searchResultSurface/obj_searchResult/obj_gridePanel/obj_grid/300/";
+        Assert.True(GameRun.RunUntil(() => GameRun.Active(row + "lbl_roleName")));
+        Assert.Equal(300UL, BitConverter.ToUInt64(GameRun.Sent(m_server, 0x12410306).Single(), 4));
+        Assert.Equal("Finder", GameRun.Label(row + "lbl_roleName"));
+        Assert.False(GameRun.Active("InviteFriend/m_myFriendSurface"));
+
+        Friend.SendMessage("OnInviteBackClick", Host.Find(row + "Button_clickInvite"));
+        Assert.False(Host.Find(row + "Button_clickInvite").GetComponent<BoxCollider>().enabled);
+        Assert.True(GameRun.Active("InviteFriend/m_searchResultSurface/spr_tips"));
+        Assert.True(GameRun.RunUntil(() => GameRun.Sent(m_server, 0x12410303).Length == 1));
+        Assert.Equal(300UL, BitConverter.ToUInt64(GameRun.Sent(m_server, 0x12410303)[0], 4));
+    }
+
+    [Fact]
+    public void AnApplicationRaisesMainsMailBadge()
+    {
+        GameRun.LoginToMain(m_server);
+        Assert.True(GameRun.RunUntil(() => GameRun.Label("Main/m_rankInfo/btn_message/lbl_Num") == "1"));
+        Push("12410304 u64 201 str Other u32 0 u32 0 u16 1 u16 1");
+        Assert.True(GameRun.RunUntil(() => GameRun.Label("Main/m_rankInfo/btn_message/lbl_Num") == "2"));
+        Assert.True(GameRun.Active("Main/m_rankInfo/btn_message/spr_numBg"));
+    }
+}
