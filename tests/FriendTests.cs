@@ -90,9 +90,9 @@ public class FriendTests : IDisposable
     public void AnApplicationRaisesMainsMailBadge()
     {
         GameRun.LoginToMain(m_server);
-        Assert.True(GameRun.RunUntil(() => GameRun.Label("Main/m_rankInfo/btn_message/lbl_Num") == "1"));
+        Assert.True(GameRun.RunUntil(() => GameRun.Label("Main/m_rankInfo/btn_message/lbl_Num") == "3"));
         Push("12410304 u64 201 str Other u32 0 u32 0 u16 1 u16 1");
-        Assert.True(GameRun.RunUntil(() => GameRun.Label("Main/m_rankInfo/btn_message/lbl_Num") == "2"));
+        Assert.True(GameRun.RunUntil(() => GameRun.Label("Main/m_rankInfo/btn_message/lbl_Num") == "4"));
         Assert.True(GameRun.Active("Main/m_rankInfo/btn_message/spr_numBg"));
     }
 }
