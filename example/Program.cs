@@ -1,8 +1,9 @@
 // The host: starts the game in the engine stand-in. It sets the paths and the settings that point
 // the client at this machine (the server stand-in and the file:// resource folder), loads the
-// first scene and runs frames in real time. Each line on standard input plays the user:
+// first scene (or the scene named after the port on its command line) and runs frames in real
+// time. Each line on standard input plays the user:
 //   <object path> <method> [<object path>]   sends that message, as a tap on a scene button does
-//   show <object path>                       prints that object's tree: the game's screen here
+//   show <object path>                       prints that object's tree (and its place): the game's screen here
 //   type <object path> <text>                sets the text of that object's input field, as typing does
 //   quit
 using System;
@@ -26,7 +27,7 @@ public static class Program
         PlayerPrefs.SetInt("LoginServerPort", port);
         PlayerPrefs.SetString("ResourceUrl", "file://" + Path.Combine(root, "example", "res") + "/");
         Scenes.Register();
-        Host.LoadLevel(Scenes.First);
+        Host.LoadLevel(args.Length > 1 ? args[1] : Scenes.First);
 
         BlockingCollection<string> lines = new BlockingCollection<string>();
         new Thread(() => { string line; while ((line = Console.ReadLine()) != null) lines.Add(line); lines.Add("quit"); }) { IsBackground = true }.Start();
@@ -89,6 +90,9 @@ public static class Program
         if (slider != null) line += " slider=" + slider.sliderValue;
         UIImageButton button = Host.Existing<UIImageButton>(go);
         if (button != null && !button.isEnabled) line += " disabled";
+        // The object shown itself also tells where it is and how it is turned, when moved.
+        string place = go.transform.localPosition + " turned " + go.transform.localEulerAngles;
+        if (indent.Length == 0 && place != Vector3.zero + " turned " + Vector3.zero) line += " at " + place;
         Console.WriteLine(line);
         for (int i = 0; i < go.transform.childCount; i++) Show(go.transform.GetChild(i).gameObject, indent + "  ");
     }

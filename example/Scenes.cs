@@ -15,7 +15,8 @@ public static class Scenes
             GameObject mainLogic = new GameObject("MainLogic");
             mainLogic.AddComponent<MainLogic>();
             mainLogic.AddComponent<NewbieGuide>().m_guidePanel.SetActive(false);
-            mainLogic.AddComponent<GlobalRef>();
+            // The wait overlay's spinner turns while the overlay shows.
+            mainLogic.AddComponent<GlobalRef>().m_loadingWait.AddComponent<Rotation>();
             new GameObject("MainPanel");
         });
         Host.RegisterScene("Main", () =>
@@ -99,6 +100,13 @@ public static class Scenes
             friend.AddComponent<SearchFriendSurface>().m_currentSurface = friend.transform.Find("m_searchSurface").gameObject;
             friend.AddComponent<SearchResultSurface>().m_currentSurface = friend.transform.Find("m_searchResultSurface").gameObject;
             Object.DestroyImmediate(friend.transform.Find("m_currentSurface").gameObject);
+        });
+        // The iTween sample scripts, a scene of their own that the host's command line can start.
+        Host.RegisterScene("Samples", () =>
+        {
+            new GameObject("Cube").AddComponent<MoveSample>();
+            new GameObject("Sphere").AddComponent<RotateSample>();
+            new GameObject("Info").AddComponent<SampleInfo>();
         });
         foreach (string empty in new[] { "Achieve", "Activity", "Message", "Lottery" })
         {

@@ -22,7 +22,6 @@ public class GlobalRef : MonoBehaviour
 
     private bool m_xmlLoaded = false;
     private bool m_playThemeMelody = false;
-    private float m_sandglassVolume = 1f;
     private Dictionary<string, UIAtlas> m_atlases = new Dictionary<string, UIAtlas>();
 
     /// <summary>
@@ -224,8 +223,11 @@ public class GlobalRef : MonoBehaviour
         m_playThemeMelody = m_playThemeMelody && MusicVolume > 0f;
     }
 
+    /// <summary>
+    /// The sandglass ticks on the wait overlay, as loud as the sound effects.
+    /// </summary>
     public void SetSandglassVolume(float volume_)
     {
-        m_sandglassVolume = volume_;
+        m_loadingWait.GetComponent<AudioSource>().volume = volume_;
     }
 }

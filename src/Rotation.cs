@@ -6,7 +6,7 @@ public class Rotation : MonoBehaviour {
 	public Transform m_target;
 	float m_lastTime;
 
-	void Enable() {
+	void OnEnable() {
 		m_lastTime = Time.time;
 	}
 

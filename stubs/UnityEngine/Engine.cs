@@ -99,12 +99,17 @@ namespace UnityEngine
             return go.AddComponent(type);
         }
 
+        /// <summary>Awake once, then OnEnable each time the behaviour comes into an active tree.</summary>
         internal static void Awake(Component c)
         {
             MonoBehaviour mb = c as MonoBehaviour;
-            if (mb == null || mb.m_awoken) return;
-            mb.m_awoken = true;
-            Call(mb, "Awake", null, false);
+            if (mb == null) return;
+            if (!mb.m_awoken)
+            {
+                mb.m_awoken = true;
+                Call(mb, "Awake", null, false);
+            }
+            Call(mb, "OnEnable", null, false);
         }
 
         internal static void AwakeTree(GameObject go)
@@ -190,6 +195,8 @@ namespace UnityEngine
             }
             s_coroutines.RemoveAll(c => c.m_done);
             foreach (MonoBehaviour mb in Behaviours()) if (!mb.m_destroyed && mb.m_started) Call(mb, "LateUpdate", null, false);
+            foreach (MonoBehaviour mb in Behaviours()) if (!mb.m_destroyed && mb.m_started) Call(mb, "OnGUI", null, false);
+            GUILayout.Draw();
             foreach (Object o in s_pendingDestroy.ToArray()) DestroyNow(o);
             s_pendingDestroy.Clear();
             if (s_pendingLevel != null) LoadPendingLevel();

@@ -138,7 +138,11 @@ namespace UnityEngine
     }
 
     public sealed class AudioClip : Object { }
-    public sealed class AudioSource : Behaviour { }
+    /// <summary>No audio device here: the volume is kept, nothing is heard.</summary>
+    public sealed class AudioSource : Behaviour
+    {
+        public float volume { get; set; } = 1f;
+    }
     public sealed class AssetBundle : Object { public void Unload(bool unloadAllLoadedObjects) { } }
 
     /// <summary>Resources.Load gives a blank placeholder: a prefab named after a game script carries that script; sounds are silent clips.</summary>
@@ -216,13 +220,30 @@ namespace UnityEngine
 
     public sealed class BoxCollider : Collider { }
 
-    /// <summary>No immediate-mode GUI in a console: layout calls do nothing and buttons are never pressed.</summary>
+    /// <summary>
+    /// The immediate-mode GUI drawn to standard output: a frame's labels and [buttons], a line each
+    /// (a horizontal group on one line), printed when it differs from the last frame's. No pointer
+    /// here, so a button is never pressed.
+    /// </summary>
     public sealed class GUILayout
     {
-        public static void Label(string text) { }
-        public static bool Button(string text) { return false; }
-        public static void BeginHorizontal() { }
-        public static void EndHorizontal() { }
+        static readonly StringBuilder s_frame = new StringBuilder();
+        static string s_shown = string.Empty;
+        static bool s_horizontal;
+
+        static void Add(string text) { s_frame.Append(text).Append(s_horizontal ? " " : "\n"); }
+        public static void Label(string text) { Add(text); }
+        public static bool Button(string text) { Add("[" + text + "]"); return false; }
+        public static void BeginHorizontal() { s_horizontal = true; }
+        public static void EndHorizontal() { s_horizontal = false; s_frame.Append('\n'); }
+
+        internal static void Draw()
+        {
+            string frame = s_frame.ToString();
+            s_frame.Clear();
+            if (frame.Length > 0 && frame != s_shown) Console.Write(frame);
+            s_shown = frame;
+        }
     }
 
     /// <summary>No Android device here: Java calls are logged and return the default value.</summary>
