@@ -4,19 +4,12 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-public class FightTests : IDisposable
+public class FightTests : ServerTest
 {
-    // The default replies but the fight's result, which each test hands in itself.
-    readonly ReplyServer m_server = new ReplyServer(0, System.IO.File.ReadAllText(System.IO.Path.Combine(GameRun.Root, "stubs", "GameServer", "default.txt")).Replace("on 12410203", "on 0"));
     const string Result = "12410203 u8 0 u8 1 u8 0 u32 700 u32 700 u16 0 u32 100 u64 9000";
 
-    public FightTests() { m_server.Start(); }
-
-    public void Dispose()
-    {
-        Host.Reset();
-        m_server.Stop();
-    }
+    // The default replies but the fight's result, which each test hands in itself.
+    public FightTests() : base(System.IO.File.ReadAllText(System.IO.Path.Combine(GameRun.Root, "stubs", "GameServer", "default.txt")).Replace("on 12410203", "on 0")) { }
 
     static ChessPlate Board { get { return Host.Find("Fight").GetComponent<ChessPlate>(); } }
 
@@ -26,7 +19,7 @@ public class FightTests : IDisposable
     void StartFight(string heroList_ = null)
     {
         GameRun.LoginToMain(m_server);
-        if (heroList_ != null) GlobalRef.s_ml.AddCmd(ReplyServer.Message(heroList_, 0));
+        if (heroList_ != null) Push(heroList_);
         Host.Find("Main").SendMessage("ClickInstance");
         Assert.True(GameRun.RunUntil(() => Application.loadedLevelName == "Instance"));
         GameRun.RunUntil(() => false, 70);
@@ -128,7 +121,7 @@ public class FightTests : IDisposable
         Assert.True(counters.Take(9).Sum(c => c) >= 15);
 
         // Total 9000 passes Friend1 (8000), who was ahead: Surpass shows it, then back to Instance.
-        GlobalRef.s_ml.AddCmd(ReplyServer.Message(Result, 0));
+        Push(Result);
         Assert.True(GameRun.RunUntil(() => Application.loadedLevelName == "Surpass"));
         Host.Frame();
         Assert.Equal("Friend1", GameRun.Label("Surpass/m_mainPanel/m_aniPref(Clone)/obj_down/lbl_nameDown"));
@@ -141,7 +134,7 @@ public class FightTests : IDisposable
     public void AResultThatPassesNoFriendGoesBackToInstance()
     {
         StartFight();
-        GlobalRef.s_ml.AddCmd(ReplyServer.Message(Result.Replace("u8 1", "u8 0").Replace("9000", "6000"), 0));
+        Push(Result.Replace("u8 1", "u8 0").Replace("9000", "6000"));
         Assert.True(GameRun.RunUntil(() => Application.loadedLevelName == "Instance"));
         Assert.Equal(0, GlobalRef.s_ri.m_fightWinOrFailed);
         Assert.Equal(700u, GlobalRef.s_ri.m_currScore);

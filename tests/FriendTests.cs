@@ -3,18 +3,9 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-public class FriendTests : IDisposable
+public class FriendTests : ServerTest
 {
-    readonly ReplyServer m_server = GameRun.Serve("default.txt");
     const string Grid = "InviteFriend/m_myFriendSurface/obj_friend/obj_gridePanel/obj_grid/";
-
-    public void Dispose()
-    {
-        Host.Reset();
-        m_server.Stop();
-    }
-
-    static void Push(string message_) { GlobalRef.s_ml.AddCmd(ReplyServer.Message(message_, 0)); }
 
     static GameObject Friend { get { return Host.Find("InviteFriend"); } }
 

@@ -92,13 +92,6 @@ static class GameRun
         Host.Frame();
     }
 
-    /// <summary>A server stand-in answering from one of the shipped reply scripts.</summary>
-    public static ReplyServer Serve(string script_)
-    {
-        ReplyServer server = new ReplyServer(0, File.ReadAllText(Path.Combine(Root, "stubs", "GameServer", script_)));
-        server.Start();
-        return server;
-    }
 
     /// <summary>The requests with this command id that the server has received.</summary>
     public static byte[][] Sent(ReplyServer server_, uint id_)
@@ -122,4 +115,25 @@ static class GameRun
     public static string Label(string path_) { return Host.Find(path_).GetComponent<UILabel>().text; }
 
     public static bool Active(string path_) { GameObject go = Host.Find(path_); return go != null && go.activeInHierarchy; }
+}
+
+/// <summary>A test of the game against the server stand-in on a reply script (the default one unless given), pushing messages of its own.</summary>
+public abstract class ServerTest : IDisposable
+{
+    protected readonly ReplyServer m_server;
+
+    protected ServerTest(string script_ = null)
+    {
+        m_server = new ReplyServer(0, script_ ?? File.ReadAllText(Path.Combine(GameRun.Root, "stubs", "GameServer", "default.txt")));
+        m_server.Start();
+    }
+
+    public void Dispose()
+    {
+        Host.Reset();
+        m_server.Stop();
+    }
+
+    /// <summary>A message from the server, handed in as the network thread does.</summary>
+    protected static void Push(string message_) { GlobalRef.s_ml.AddCmd(ReplyServer.Message(message_, 0)); }
 }

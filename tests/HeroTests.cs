@@ -3,16 +3,9 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-public class HeroTests : IDisposable
+public class HeroTests : ServerTest
 {
-    readonly ReplyServer m_server = GameRun.Serve("default.txt");
     const string Grid = "Hero/m_heroListSurface/obj_gridePanel/obj_grid/";
-
-    public void Dispose()
-    {
-        Host.Reset();
-        m_server.Stop();
-    }
 
     static void Open(string method_)
     {
@@ -25,7 +18,7 @@ public class HeroTests : IDisposable
     public void TheListShowsOwnedHeroesAndTheLockedOnesOfTheRolesSex()
     {
         GameRun.LoginToMain(m_server);
-        GlobalRef.s_ml.AddCmd(ReplyServer.Message("12410101 u8 0 u16 2 u16 1 u16 25 u16 0 u16 6 u16 4 u16 0", 0));
+        Push("12410101 u8 0 u16 2 u16 1 u16 25 u16 0 u16 6 u16 4 u16 0");
         Host.Frame();
         Open("OnChangeHeroClick");
         Transform grid = Host.Find(Grid.TrimEnd('/')).transform;

@@ -3,18 +3,8 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-public class InstanceTests : IDisposable
+public class InstanceTests : ServerTest
 {
-    readonly ReplyServer m_server = GameRun.Serve("default.txt");
-
-    public void Dispose()
-    {
-        Host.Reset();
-        m_server.Stop();
-    }
-
-    static void Push(string message_) { GlobalRef.s_ml.AddCmd(ReplyServer.Message(message_, 0)); }
-
     static void Tap(string method_, string arg_ = null)
     {
         GameObject instance = Host.Find("Instance");

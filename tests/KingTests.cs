@@ -2,18 +2,8 @@ using System;
 using UnityEngine;
 using Xunit;
 
-public class KingTests : IDisposable
+public class KingTests : ServerTest
 {
-    readonly ReplyServer m_server = GameRun.Serve("default.txt");
-
-    public void Dispose()
-    {
-        Host.Reset();
-        m_server.Stop();
-    }
-
-    static void Push(string message_) { GlobalRef.s_ml.AddCmd(ReplyServer.Message(message_, 0)); }
-
     [Fact]
     public void AKingRankingListsItsRowsOnMain()
     {

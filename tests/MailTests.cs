@@ -2,18 +2,9 @@ using System;
 using UnityEngine;
 using Xunit;
 
-public class MailTests : IDisposable
+public class MailTests : ServerTest
 {
-    readonly ReplyServer m_server = GameRun.Serve("default.txt");
     const string Badge = "Main/m_rankInfo/btn_message/lbl_Num";
-
-    public void Dispose()
-    {
-        Host.Reset();
-        m_server.Stop();
-    }
-
-    static void Push(string message_) { GlobalRef.s_ml.AddCmd(ReplyServer.Message(message_, 0)); }
 
     static string Mail(int id_, int template_) { return "u16 " + id_ + " u64 42 str Friend1 u16 " + template_ + " u32 0 u8 1 u8 0 u8 0 u8 0 u16 0 u32 0"; }
 

@@ -3,18 +3,8 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-public class MainTests : IDisposable
+public class MainTests : ServerTest
 {
-    readonly ReplyServer m_server = GameRun.Serve("default.txt");
-
-    public void Dispose()
-    {
-        Host.Reset();
-        m_server.Stop();
-    }
-
-    static void Push(string message_) { GlobalRef.s_ml.AddCmd(ReplyServer.Message(message_, 0)); }
-
     static void Tap(string method_, string arg_ = null) { Host.Find("Main").SendMessage(method_, arg_ == null ? null : Host.Find(arg_)); }
 
     [Fact]

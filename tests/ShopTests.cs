@@ -3,18 +3,8 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-public class ShopTests : IDisposable
+public class ShopTests : ServerTest
 {
-    readonly ReplyServer m_server = GameRun.Serve("default.txt");
-
-    public void Dispose()
-    {
-        Host.Reset();
-        m_server.Stop();
-    }
-
-    static void Push(string message_) { GlobalRef.s_ml.AddCmd(ReplyServer.Message(message_, 0)); }
-
     void OpenShop(string method_)
     {
         GameRun.LoginToMain(m_server);

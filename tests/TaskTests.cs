@@ -3,18 +3,9 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-public class TaskTests : IDisposable
+public class TaskTests : ServerTest
 {
-    readonly ReplyServer m_server = GameRun.Serve("default.txt");
     const string Grid = "Task/m_itemFatherGrid/";
-
-    public void Dispose()
-    {
-        Host.Reset();
-        m_server.Stop();
-    }
-
-    static void Push(string message_) { GlobalRef.s_ml.AddCmd(ReplyServer.Message(message_, 0)); }
 
     void OpenTask()
     {
