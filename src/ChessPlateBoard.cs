@@ -138,22 +138,19 @@ public partial class ChessPlate : MonoBehaviour
 	/// </summary>
 	void OnChessClick(GameObject chess_)
 	{
-		if (m_fightOver || m_stepsLeft <= 0 || !SteadyChessPlate())
+		if (m_stepsLeft <= 0 || !SteadyChessPlate())
 		{
 			return;
 		}
-		string[] xy = chess_.name.Split('_');
-		byte x = byte.Parse(xy[1]);
-		byte y = byte.Parse(xy[2]);
 		GameObject first = m_firstClick;
 		m_firstClick = chess_;
 		if (first == null || first == chess_)
 		{
 			return;
 		}
-		string[] firstXY = first.name.Split('_');
-		byte fx = byte.Parse(firstXY[1]);
-		byte fy = byte.Parse(firstXY[2]);
+		UInt16 cell = CellOf(chess_);
+		UInt16 firstCell = CellOf(first);
+		byte x = (byte)(cell >> 8), y = (byte)cell, fx = (byte)(firstCell >> 8), fy = (byte)firstCell;
 		if (Math.Abs(fx - x) + Math.Abs(fy - y) != 1)
 		{
 			return;
@@ -166,11 +163,20 @@ public partial class ChessPlate : MonoBehaviour
 			return;
 		}
 		m_clickList.Clear();
-		m_clickList.Add((UInt16)((x << 8) + y));
-		m_clickList.Add((UInt16)((fx << 8) + fy));
+		m_clickList.Add(cell);
+		m_clickList.Add(firstCell);
 		m_stepsLeft--;
 		ResetIntelligenceTips();
 		StartCoroutine(CheckAllChess());
+	}
+
+	/// <summary>
+	/// The packed cell of a piece's object, named chess_x_y.
+	/// </summary>
+	private UInt16 CellOf(GameObject chess_)
+	{
+		string[] xy = chess_.name.Split('_');
+		return (UInt16)((byte.Parse(xy[1]) << 8) + byte.Parse(xy[2]));
 	}
 
 	private void Swap(byte x1_, byte y1_, byte x2_, byte y2_)
@@ -178,8 +184,8 @@ public partial class ChessPlate : MonoBehaviour
 		ChessData temp = m_chessesData[x1_, y1_];
 		m_chessesData[x1_, y1_] = m_chessesData[x2_, y2_];
 		m_chessesData[x2_, y2_] = temp;
-		m_diamonds[x1_, y1_].GetComponent<UISprite>().spriteName = ((int)m_chessesData[x1_, y1_].ChessType).ToString();
-		m_diamonds[x2_, y2_].GetComponent<UISprite>().spriteName = ((int)m_chessesData[x2_, y2_].ChessType).ToString();
+		ShowChess(x1_, y1_);
+		ShowChess(x2_, y2_);
 	}
 
 	/// <summary>
@@ -292,7 +298,15 @@ public partial class ChessPlate : MonoBehaviour
 		m_chessesData[x_, y_].SpecialChess = ESpecialChess.NONE;
 		m_chessesData[x_, y_].Valid = true;
 		m_diamonds[x_, y_].SetActive(true);
-		m_diamonds[x_, y_].GetComponent<UISprite>().spriteName = ((int)type).ToString();
+		ShowChess(x_, y_);
+	}
+
+	/// <summary>
+	/// The cell's object shows its piece: the sprite is the chess type's number.
+	/// </summary>
+	private void ShowChess(byte x_, byte y_)
+	{
+		m_diamonds[x_, y_].GetComponent<UISprite>().spriteName = ((int)m_chessesData[x_, y_].ChessType).ToString();
 	}
 
 	/// <summary>
@@ -474,7 +488,7 @@ public partial class ChessPlate : MonoBehaviour
 			if ((BMakeCommon && i < m_fightScore.MakeCommonNum) || BRandomChangeChess)
 			{
 				m_chessesData[x, y].ChessType = BMakeCommon ? EChessType.CHESS_COMMON : ClickChessType;
-				m_diamonds[x, y].GetComponent<UISprite>().spriteName = ((int)m_chessesData[x, y].ChessType).ToString();
+				ShowChess(x, y);
 			}
 		}
 		ChessData bomb = m_chessesData[UnityEngine.Random.Range(0, 7), UnityEngine.Random.Range(0, 7)];
