@@ -166,6 +166,9 @@ public partial class ChessPlate : MonoBehaviour
 		m_clickList.Add(cell);
 		m_clickList.Add(firstCell);
 		m_stepsLeft--;
+		// Each move's chain counts its combo from the start.
+		m_comboNum = 0;
+		m_lastComboTime = 0f;
 		ResetIntelligenceTips();
 		StartCoroutine(CheckAllChess());
 	}
@@ -241,6 +244,20 @@ public partial class ChessPlate : MonoBehaviour
 	private void ShowTips()
 	{
 		m_tipsShown = true;
+		foreach (UInt16 cell in FindMove())
+		{
+			GameObject tips = m_diamonds[cell >> 8, (byte)cell].transform.FindChild("spr_tips").gameObject;
+			tips.SetActive(true);
+			m_tips.Add(tips);
+		}
+	}
+
+	/// <summary>
+	/// The two cells of the first swap found that makes a run; none when no swap does.
+	/// </summary>
+	private List<UInt16> FindMove()
+	{
+		List<UInt16> move = new List<UInt16>();
 		for (byte x = 0; x < 7; ++x)
 		{
 			for (byte y = 0; y < 7; ++y)
@@ -258,17 +275,14 @@ public partial class ChessPlate : MonoBehaviour
 					Swap(x, y, nx, ny);
 					if (run)
 					{
-						m_tips.Add(m_diamonds[x, y].transform.FindChild("spr_tips").gameObject);
-						m_tips.Add(m_diamonds[nx, ny].transform.FindChild("spr_tips").gameObject);
-						foreach (GameObject tips in m_tips)
-						{
-							tips.SetActive(true);
-						}
-						return;
+						move.Add((UInt16)((x << 8) + y));
+						move.Add((UInt16)((nx << 8) + ny));
+						return move;
 					}
 				}
 			}
 		}
+		return move;
 	}
 
 	/// <summary>
@@ -352,28 +366,65 @@ public partial class ChessPlate : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Wildcards being cleared take the colour of the first other piece cleared with them, and
-	/// score as that colour.
+	/// Wildcards being cleared take the colour of the run they are joined to (three or more cleared
+	/// cells along their row or column, through other wildcards), and score as that colour; a
+	/// wildcard in no such run stays one.
 	/// </summary>
 	private void MakeCommonExplode(List<UInt16> lstNeedDestroyChess_)
 	{
-		EChessType colour = EChessType.CHESS_COMMON;
-		foreach (UInt16 cell in lstNeedDestroyChess_)
-		{
-			EChessType type = m_chessesData[cell >> 8, (byte)cell].ChessType;
-			if (type != EChessType.CHESS_COMMON)
-			{
-				colour = type;
-				break;
-			}
-		}
+		Dictionary<UInt16, EChessType> colours = new Dictionary<UInt16, EChessType>();
 		foreach (UInt16 cell in lstNeedDestroyChess_)
 		{
 			if (m_chessesData[cell >> 8, (byte)cell].ChessType == EChessType.CHESS_COMMON)
 			{
-				m_chessesData[cell >> 8, (byte)cell].ChessType = colour;
+				colours[cell] = RunColour(lstNeedDestroyChess_, cell >> 8, (byte)cell);
 			}
 		}
+		foreach (KeyValuePair<UInt16, EChessType> colour in colours)
+		{
+			m_chessesData[colour.Key >> 8, (byte)colour.Key].ChessType = colour.Value;
+		}
+	}
+
+	/// <summary>
+	/// The colour of a run of cleared cells through the wildcard at (x_, y_): the nearest other
+	/// piece on either side along the row, then the column, whose run holds three or more.
+	/// </summary>
+	private EChessType RunColour(List<UInt16> lst_, int x_, int y_)
+	{
+		for (int d = 0; d < 4; ++d)
+		{
+			int dx = d < 2 ? 1 - 2 * d : 0;
+			int dy = d < 2 ? 0 : 5 - 2 * d;
+			EChessType colour = EChessType.CHESS_COMMON;
+			for (int x = x_ + dx, y = y_ + dy; colour == EChessType.CHESS_COMMON && InList(lst_, x, y); x += dx, y += dy)
+			{
+				colour = m_chessesData[x, y].ChessType;
+			}
+			if (colour != EChessType.CHESS_COMMON && IsDestroyCommon((byte)x_, (byte)y_, colour) && RunLength(lst_, x_, y_, dx, dy, colour) > 2)
+			{
+				return colour;
+			}
+		}
+		return EChessType.CHESS_COMMON;
+	}
+
+	private int RunLength(List<UInt16> lst_, int x_, int y_, int dx_, int dy_, EChessType colour_)
+	{
+		int length = 1;
+		for (int side = -1; side <= 1; side += 2)
+		{
+			for (int x = x_ + side * dx_, y = y_ + side * dy_; InList(lst_, x, y) && IsDestroyCommon((byte)x, (byte)y, colour_); x += side * dx_, y += side * dy_)
+			{
+				length++;
+			}
+		}
+		return length;
+	}
+
+	private bool InList(List<UInt16> lst_, int x_, int y_)
+	{
+		return x_ >= 0 && x_ < 7 && y_ >= 0 && y_ < 7 && lst_.Contains((UInt16)((x_ << 8) + y_));
 	}
 
 	private void ShowCombo()
@@ -589,20 +640,23 @@ public partial class ChessPlate : MonoBehaviour
 		GlobalRef.s_ml.Send(buf.ToBytes(), true);
 	}
 
+	/// <summary>
+	/// Dead when every cell is frozen, or, while the fight goes on, when no swap makes a run.
+	/// </summary>
 	private bool CheckIsDeadGame()
 	{
 		foreach (ChessData data in m_chessesData)
 		{
 			if (data.Valid)
 			{
-				return false;
+				return !m_fightOver && FindMove().Count == 0;
 			}
 		}
 		return true;
 	}
 
 	/// <summary>
-	/// Every cell is frozen: the ice breaks and the board is dealt again.
+	/// A dead board: the ice breaks and the board is dealt again.
 	/// </summary>
 	private void OperateDeadGame()
 	{

@@ -1,14 +1,15 @@
 /// <summary>
-/// Fight prop ids as the shop sells them (items 10001-10006): 10000 plus the EPropType value.
+/// Fight prop ids as the shop sells them (items 10001-10006). The fight's two active props come
+/// first: FightScore.InitPropStatus reads their counts from items 10001 and 10002.
 /// </summary>
 public enum EPropId
 {
     NOPROP = 0,
-    CROSSBOMB = 10001,
-    SAMECHESSBOMB = 10002,
+    HINTFINGER = 10001,
+    TRIGGEREXPLODE = 10002,
     ADDRATIO = 10003,
     STRONGHEART = 10004,
     DRAGONTEAR = 10005,
-    HINTFINGER = 10007,
-    TRIGGEREXPLODE = 10008,
+    CROSSBOMB = 10007,
+    SAMECHESSBOMB = 10008,
 };

@@ -15,8 +15,8 @@ public class FightTests : ServerTest
 
     static GameObject Cell(int x_, int y_) { return Host.Find("Fight/obj_chess/chess_" + x_ + "_" + y_); }
 
-    /// <summary>From Main: stage 9 chosen on Instance and its challenge accepted, then the Fight scene.</summary>
-    void StartFight(string heroList_ = null)
+    /// <summary>From Main: stage 9 and the props chosen on Instance and its challenge accepted, then the Fight scene.</summary>
+    void StartFight(string heroList_ = null, params string[] props_)
     {
         GameRun.LoginToMain(m_server);
         if (heroList_ != null) Push(heroList_);
@@ -25,6 +25,7 @@ public class FightTests : ServerTest
         GameRun.RunUntil(() => false, 70);
         GameObject instance = Host.Find("Instance");
         instance.SendMessage("OnInstanceClick", Host.Find("Instance/m_objGrid/09"));
+        foreach (string prop in props_) instance.SendMessage("OnFightItemClick", Host.Find("Instance/m_selectToolSurface/obj_item_" + prop + "/btn_item"));
         instance.SendMessage("OnStartFightClick", instance.transform.Find("btn_start").gameObject);
         Assert.True(GameRun.RunUntil(() => Application.loadedLevelName == "Fight"));
         Host.Frame();
@@ -96,6 +97,57 @@ public class FightTests : ServerTest
     }
 
     [Fact]
+    public void PropsPickedOnInstanceActWhenTheirButtonsAreTapped()
+    {
+        StartFight(null, "10001", "10002");
+        RoleInfo ri = GlobalRef.s_ri;
+        // The trigger bomb clears at least a corner's four cells and scores them.
+        Host.Find("Fight").SendMessage("BtnProp2");
+        Assert.True(ri.m_totalYellowNum + ri.m_totalGreenNum + ri.m_totalBlueNum + ri.m_totalRedNum + ri.m_totalPurpleNum + ri.m_totalCoinNum
+            + ri.m_totalRedSkullNum + ri.m_totalGraySkullNum + ri.m_totalCommonNum >= 4);
+        Assert.True(ri.m_currScore > 0);
+        Assert.Equal("2", GameRun.Label("Fight/m_mainPanel/btn_prop2/lbl_propNum2"));
+        // The hint finger shows a move at once.
+        Assert.True(GameRun.RunUntil(() => Board.SteadyChessPlate()));
+        Host.Find("Fight").SendMessage("BtnProp1");
+        Assert.Equal(2, Host.Find("Fight/obj_chess").GetComponentsInChildrenNamed("spr_tips").Length);
+        Assert.Equal("2", GameRun.Label("Fight/m_mainPanel/btn_prop1/lbl_propNum1"));
+    }
+
+    /// <summary>A board in five colours on which no run stands and no swap makes one.</summary>
+    static ChessData[,] DeadBoard()
+    {
+        ChessData[,] board = Board.MChessesData;
+        for (int x = 0; x < 7; x++) for (int y = 0; y < 7; y++) board[x, y].ChessType = (EChessType)((x + 2 * y) % 5 + 1);
+        return board;
+    }
+
+    [Fact]
+    public void ABoardWithNoMoveLeftIsDealtAgain()
+    {
+        StartFight();
+        ChessData[,] board = DeadBoard();
+        // The check after a clear.
+        Host.Find("Fight").SendMessage("CheckAllChess");
+        Assert.Contains(board.Cast<ChessData>().Select((d, i) => (d.ChessType, i)), c => (int)c.ChessType != (c.i / 7 + 2 * (c.i % 7)) % 5 + 1);
+        PlayHint();
+    }
+
+    [Fact]
+    public void AWildcardScoresAsTheRunItIsJoinedTo()
+    {
+        StartFight();
+        ChessData[,] board = DeadBoard();
+        // Two runs: red at column 0 first, then blue, wildcard, blue at column 4.
+        for (int y = 0; y < 3; y++) board[0, y].ChessType = EChessType.CHESS_RED;
+        board[4, 0].ChessType = board[4, 2].ChessType = EChessType.CHESS_BLUE;
+        board[4, 1].ChessType = EChessType.CHESS_COMMON;
+        Host.Find("Fight").SendMessage("CheckAllChess");
+        RoleInfo ri = GlobalRef.s_ri;
+        Assert.Equal((3, 3, 0), ((int)ri.m_totalRedNum, (int)ri.m_totalBlueNum, (int)ri.m_totalCommonNum));
+    }
+
+    [Fact]
     public void TheDestroyColumnSkillClearsTheMovesColumn()
     {
         // Hero 1 with its fourth skill (4, DESTROY_COL1) at level 90: a 100 % chance.
@@ -109,7 +161,12 @@ public class FightTests : ServerTest
     public void TheFightsEndSendsTheScoreAndCountersThenShowsSurpass()
     {
         StartFight();
-        for (int i = 0; i < 5; i++) PlayHint();
+        for (int i = 0; i < 5; i++)
+        {
+            PlayHint();
+            // Each move's first clear counts its combo from the start.
+            Assert.StartsWith("0 / ", GameRun.Label("Fight/m_lblCombo"));
+        }
         Assert.True(GameRun.RunUntil(() => GameRun.Sent(m_server, 0x12410203).Length == 1, 5000));
         byte[] result = GameRun.Sent(m_server, 0x12410203)[0];
         RoleInfo ri = GlobalRef.s_ri;
