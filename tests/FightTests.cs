@@ -6,11 +6,6 @@ using Xunit;
 
 public class FightTests : ServerTest
 {
-    const string Result = "12410203 u8 0 u8 1 u8 0 u32 700 u32 700 u16 0 u32 100 u64 9000";
-
-    // The default replies but the fight's result, which each test hands in itself.
-    public FightTests() : base(System.IO.File.ReadAllText(System.IO.Path.Combine(GameRun.Root, "stubs", "GameServer", "default.txt")).Replace("on 12410203", "on 0")) { }
-
     static ChessPlate Board { get { return Host.Find("Fight").GetComponent<ChessPlate>(); } }
 
     static GameObject Cell(int x_, int y_) { return Host.Find("Fight/obj_chess/chess_" + x_ + "_" + y_); }
@@ -177,12 +172,13 @@ public class FightTests : ServerTest
             ri.m_totalRedSkullNum, ri.m_totalGraySkullNum, ri.m_totalCommonNum, ri.m_totalTenComboNum, 4, 4, 4, 4 }, counters);
         Assert.True(counters.Take(9).Sum(c => c) >= 15);
 
-        // Total 9000 passes Friend1 (8000), who was ahead: Surpass shows it, then back to Instance.
-        Push(Result);
+        // The reply: the fight's score is the stage's best; total 9000 passes Friend1 (8000), who was
+        // ahead: Surpass shows it, then back to Instance.
+        uint score = ri.m_currScore;
         Assert.True(GameRun.RunUntil(() => Application.loadedLevelName == "Surpass"));
         Host.Frame();
         Assert.Equal("Friend1", GameRun.Label("Surpass/m_mainPanel/m_aniPref(Clone)/obj_down/lbl_nameDown"));
-        Assert.Equal(700u, ParseInstance.s_generalScore[8]);
+        Assert.Equal(score, ParseInstance.s_generalScore[8]);
         Host.Find("Surpass").SendMessage("BtnSure");
         Assert.True(GameRun.RunUntil(() => Application.loadedLevelName == "Instance"));
     }
@@ -191,7 +187,7 @@ public class FightTests : ServerTest
     public void AResultThatPassesNoFriendGoesBackToInstance()
     {
         StartFight();
-        Push(Result.Replace("u8 1", "u8 0").Replace("9000", "6000"));
+        Push("12410203 u8 0 u8 0 u8 0 u32 700 u32 700 u16 0 u32 100 u64 6000");
         Assert.True(GameRun.RunUntil(() => Application.loadedLevelName == "Instance"));
         Assert.Equal(0, GlobalRef.s_ri.m_fightWinOrFailed);
         Assert.Equal(700u, GlobalRef.s_ri.m_currScore);

@@ -37,10 +37,11 @@ public class FriendTests : ServerTest
     {
         OpenFriends();
         Friend.SendMessage("OnMyFriendDeleteClick");
-        Assert.True(GameRun.Active(Grid + "101/Delete"));
-        Friend.SendMessage("OnSingleDeleteClick", Host.Find(Grid + "101/Delete"));
-        Assert.True(GameRun.RunUntil(() => Host.Find(Grid + "101") == null));
-        Assert.Equal(101UL, BitConverter.ToUInt64(GameRun.Sent(m_server, 0x12410304).Single(), 4));
+        Assert.True(GameRun.Active(Grid + "100/Delete"));
+        Friend.SendMessage("OnSingleDeleteClick", Host.Find(Grid + "100/Delete"));
+        Assert.True(GameRun.RunUntil(() => Host.Find(Grid + "100") == null));
+        Assert.NotNull(Host.Find(Grid + "101"));
+        Assert.Equal(100UL, BitConverter.ToUInt64(GameRun.Sent(m_server, 0x12410304).Single(), 4));
         Assert.Equal("1/200", GameRun.Label("InviteFriend/m_myFriendSurface/lbl_friendNumber"));
     }
 
@@ -62,11 +63,11 @@ public class FriendTests : ServerTest
     {
         OpenFriends();
         Friend.SendMessage("OnMyFriendInviteClick");
-        Host.Find("InviteFriend/m_searchSurface/friendId").GetComponent<UIInput>().text = "300";
+        Host.Find("InviteFriend/m_searchSurface/friendId").GetComponent<UIInput>().text = "500";
         Friend.SendMessage("OnStartSearchClick");
-        const string row = "InviteFriend/m_searchResultSurface/obj_searchResult/obj_gridePanel/obj_grid/300/";
+        const string row = "InviteFriend/m_searchResultSurface/obj_searchResult/obj_gridePanel/obj_grid/500/";
         Assert.True(GameRun.RunUntil(() => GameRun.Active(row + "lbl_roleName")));
-        Assert.Equal(300UL, BitConverter.ToUInt64(GameRun.Sent(m_server, 0x12410306).Single(), 4));
+        Assert.Equal(500UL, BitConverter.ToUInt64(GameRun.Sent(m_server, 0x12410306).Single(), 4));
         Assert.Equal("Finder", GameRun.Label(row + "lbl_roleName"));
         Assert.False(GameRun.Active("InviteFriend/m_myFriendSurface"));
 
@@ -74,7 +75,7 @@ public class FriendTests : ServerTest
         Assert.False(Host.Find(row + "Button_clickInvite").GetComponent<BoxCollider>().enabled);
         Assert.True(GameRun.Active("InviteFriend/m_searchResultSurface/spr_tips"));
         Assert.True(GameRun.RunUntil(() => GameRun.Sent(m_server, 0x12410303).Length == 1));
-        Assert.Equal(300UL, BitConverter.ToUInt64(GameRun.Sent(m_server, 0x12410303)[0], 4));
+        Assert.Equal(500UL, BitConverter.ToUInt64(GameRun.Sent(m_server, 0x12410303)[0], 4));
     }
 
     [Fact]

@@ -55,11 +55,12 @@ public class HeroTests : ServerTest
         GameRun.RunUntil(() => false, 20);
         Assert.Empty(GameRun.Sent(m_server, 0x1241010A));
 
-        hero.SendMessage("UnLock", Host.Find(Grid + "7/obj_unlock/btn_unLock"));
-        Assert.True(GameRun.RunUntil(() => GameRun.Active(Grid + "7/obj_lv")));
-        Assert.Equal(new byte[] { 0x0A, 1, 0x41, 0x12, 7, 0 }, GameRun.Sent(m_server, 0x1241010A).Single());
-        Assert.False(GameRun.Active(Grid + "7/obj_unlock"));
-        Assert.True(GameRun.Active(Grid + "7/btn_detail"));
+        // Hero 9: stamina 10 and stage 5 passed.
+        hero.SendMessage("UnLock", Host.Find(Grid + "9/obj_unlock/btn_unLock"));
+        Assert.True(GameRun.RunUntil(() => GameRun.Active(Grid + "9/obj_lv")));
+        Assert.Equal(new byte[] { 0x0A, 1, 0x41, 0x12, 9, 0 }, GameRun.Sent(m_server, 0x1241010A).Single());
+        Assert.False(GameRun.Active(Grid + "9/obj_unlock"));
+        Assert.True(GameRun.Active(Grid + "9/btn_detail"));
     }
 
     [Fact]

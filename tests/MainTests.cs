@@ -83,12 +83,12 @@ public class MainTests : ServerTest
         GameRun.LoginToMain(m_server);
         Tap("VIPOnClick");
         Assert.Equal("40", GameRun.Label("Main/m_VIPObj/obj_before/lbl_maxPower"));
-        Host.Find("Main").SendMessage("VIPBuy", Host.Find("Main/m_VIPObj").transform.Find("obj_before/btn_buy_1").gameObject);
+        Host.Find("Main").SendMessage("VIPBuy", Host.Find("Main/m_VIPObj").transform.Find("obj_before/btn_buy_2").gameObject);
         Assert.True(GameRun.RunUntil(() => GameRun.Active("Main/m_VIPObj/obj_after")));
-        Assert.Equal(new byte[] { 9, 5, 0x41, 0x12, 1, 0 }, GameRun.Sent(m_server, 0x12410509).Single());
+        Assert.Equal(new byte[] { 9, 5, 0x41, 0x12, 2, 0 }, GameRun.Sent(m_server, 0x12410509).Single());
         Assert.Equal("30", GameRun.Label("Main/m_VIPObj/obj_after/lbl_remainingDay"));
-        Assert.Equal("100", GameRun.Label("Main/m_VIPObj/obj_after/lbl_money"));
-        Assert.Equal("25/40", GameRun.Label("Main/m_objPower/lib_num"));
+        Assert.Equal("200", GameRun.Label("Main/m_VIPObj/obj_after/lbl_money"));
+        Assert.Equal("25/50", GameRun.Label("Main/m_objPower/lib_num"));
         Assert.True(GameRun.Active("Main/m_VIPObj/obj_after/btn_getMoney"));
 
         Tap("ClickOnGetMoney");
@@ -111,10 +111,10 @@ public class MainTests : ServerTest
         Assert.False(Host.Find(grid + "42/DemanStamina").GetComponent<UIImageButton>().isEnabled);
         Assert.True(Host.Find(grid + "100/DemanStamina").GetComponent<UIImageButton>().isEnabled);
 
-        Tap("OnDemandStamina", grid + "100/DemanStamina");
-        Assert.True(GameRun.RunUntil(() => !Host.Find(grid + "100/DemanStamina").GetComponent<UIImageButton>().isEnabled));
-        Assert.Equal(100UL, BitConverter.ToUInt64(GameRun.Sent(m_server, 0x12410606).Single(), 4));
-        Assert.True(Host.Find(grid + "101/DemanStamina").GetComponent<UIImageButton>().isEnabled);
+        Tap("OnDemandStamina", grid + "101/DemanStamina");
+        Assert.True(GameRun.RunUntil(() => !Host.Find(grid + "101/DemanStamina").GetComponent<UIImageButton>().isEnabled));
+        Assert.Equal(101UL, BitConverter.ToUInt64(GameRun.Sent(m_server, 0x12410606).Single(), 4));
+        Assert.True(Host.Find(grid + "100/DemanStamina").GetComponent<UIImageButton>().isEnabled);
         Assert.Equal(1, GlobalRef.s_ri.m_myBase.demandNum);
     }
 

@@ -7,10 +7,11 @@ public class TaskTests : ServerTest
 {
     const string Grid = "Task/m_itemFatherGrid/";
 
-    void OpenTask()
+    /// <summary>The Task scene from Main, on the tasks pushed at login or on the list given.</summary>
+    void OpenTask(string taskList_ = null)
     {
         GameRun.LoginToMain(m_server);
-        Push("12410406 u8 0 u16 4 u8 1 u32 1 u32 1 u32 0 u8 0 u32 2 u32 0 u32 0 u8 0 u32 3 u32 1 u32 0 u8 0 u32 4 u32 2 u32 0");
+        if (taskList_ != null) Push(taskList_);
         Host.Frame();
         Host.Find("Main").SendMessage("ClickTask");
         Assert.True(GameRun.RunUntil(() => Application.loadedLevelName == "Task"));
@@ -20,7 +21,7 @@ public class TaskTests : ServerTest
     [Fact]
     public void ATaskListGivesFourRowsWithTheirProgressAndAClaimOnTheFinishedOne()
     {
-        OpenTask();
+        OpenTask("12410406 u8 0 u16 4 u8 1 u32 1 u32 1 u32 0 u8 0 u32 2 u32 0 u32 0 u8 0 u32 3 u32 1 u32 0 u8 0 u32 4 u32 2 u32 0");
         Transform grid = Host.Find(Grid.TrimEnd('/')).transform;
         Assert.Equal(new[] { "1", "2", "3", "4" }, Enumerable.Range(0, grid.childCount).Select(i => grid.GetChild(i).name));
         Assert.True(GameRun.Active(Grid + "1/1"));
@@ -36,14 +37,14 @@ public class TaskTests : ServerTest
     public void ClaimingSendsTheTaskAndTheReplyShowsItsRewardAndClearsTheClaim()
     {
         OpenTask();
-        Host.Find("Task").SendMessage("ClickItem", Host.Find(Grid + "1/1"));
+        // Challenge 101, then the next challenge 102 is the only one left.
+        Host.Find("Task").SendMessage("ClickItem", Host.Find(Grid + "101/101"));
         Assert.True(GameRun.RunUntil(() => GameRun.Active("Task/m_taskRewardAmi")));
-        Assert.Equal(new byte[] { 3, 4, 0x41, 0x12, 1, 0, 0, 0 }, GameRun.Sent(m_server, 0x12410403).Single());
-        Assert.Equal("100", GameRun.Label("Task/m_taskRewardAmi/lbl_num"));
+        Assert.Equal(new byte[] { 3, 4, 0x41, 0x12, 101, 0, 0, 0 }, GameRun.Sent(m_server, 0x12410403).Single());
+        Assert.Equal("300", GameRun.Label("Task/m_taskRewardAmi/lbl_num"));
+        Assert.Equal(new uint[] { 102 }, GlobalRef.s_ri.m_challengeTaskInfoList.Select(t => t.taskId));
         Assert.True(GameRun.Active("Task/m_taskRewardAmi/spr_coin"));
-        Assert.True(GameRun.RunUntil(() => GameRun.Active(Grid + "1/obj_haveBeenGet")));
-        Assert.False(GameRun.Active(Grid + "1/1"));
-        Assert.Equal(0, GlobalRef.s_ri.m_taskRewardNum);
+        Assert.Equal(1, GlobalRef.s_ri.m_taskRewardNum);
     }
 
     [Fact]

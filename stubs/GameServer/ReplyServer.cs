@@ -1,13 +1,17 @@
 // Stand-in for the game server (login server and gateway alike): not the game's server and no game
 // rules. It listens on 127.0.0.1, reads length-prefixed requests (4-byte little-endian length, then
 // the message) and answers each with the replies its reply script lists for that request's
-// command id; a request with no entry gets no reply. It prints each request's command id.
+// command id; a request with no entry gets no reply. It prints each request whole: its command
+// id, then its fields' bytes in hex.
 //
 // Reply script, one entry a line ('#' starts a comment):
 //   on <request command id, hex>
 //   reply <reply command id, hex> <type> <value> ...   types: u8 u16 u32 u64 i32 float str
 // "str" is a u16 byte length and UTF-8 bytes. $HOST and $PORT stand for this server's own address
-// and port, so a login reply can send the client here as its gateway.
+// and port, so a login reply can send the client here as its gateway. @N stands for the request's
+// bytes at offset N (the command id is at 0), read as the field's type (a str: its u16 length and
+// bytes), so a reply can name what was asked: "reply 12410306 u64 @4" answers a friend deletion
+// with the friend id the request held.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -78,12 +82,12 @@ public class ReplyServer
                     if (msg == null || msg.Length < 4) return;
                     uint id = BitConverter.ToUInt32(msg, 0);
                     lock (m_requests) m_requests.Add(msg);
-                    Console.WriteLine("request " + id.ToString("X8"));
+                    Console.WriteLine("request " + id.ToString("X8") + " " + Convert.ToHexString(msg, 4, msg.Length - 4));
                     List<string> replies;
                     if (!m_replies.TryGetValue(id, out replies)) continue;
                     foreach (string reply in replies)
                     {
-                        byte[] body = Message(reply, Port);
+                        byte[] body = Message(reply, Port, msg);
                         stream.Write(BitConverter.GetBytes(body.Length), 0, 4);
                         stream.Write(body, 0, body.Length);
                     }
@@ -93,8 +97,10 @@ public class ReplyServer
         }
     }
 
-    /// <summary>One message from a reply line: "&lt;command id, hex&gt; &lt;type&gt; &lt;value&gt; ...", $PORT being the given port.</summary>
-    public static byte[] Message(string reply, int port)
+    static readonly Dictionary<string, int> s_sizes = new Dictionary<string, int> { { "u8", 1 }, { "u16", 2 }, { "u32", 4 }, { "u64", 8 }, { "i32", 4 }, { "float", 4 }, { "str", 2 } };
+
+    /// <summary>One message from a reply line: "&lt;command id, hex&gt; &lt;type&gt; &lt;value&gt; ...", $PORT being the given port and @N the request's bytes at offset N.</summary>
+    public static byte[] Message(string reply, int port, byte[] request = null)
     {
         string[] words = reply.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
         MemoryStream body = new MemoryStream();
@@ -103,6 +109,12 @@ public class ReplyServer
         for (int i = 1; i + 1 < words.Length; i += 2)
         {
             string v = words[i + 1].Replace("$HOST", "127.0.0.1").Replace("$PORT", port.ToString());
+            if (v.StartsWith("@") && request != null)
+            {
+                int at = int.Parse(v.Substring(1));
+                w.Write(request, at, s_sizes[words[i]] + (words[i] == "str" ? BitConverter.ToUInt16(request, at) : 0));
+                continue;
+            }
             switch (words[i])
             {
                 case "u8": w.Write(byte.Parse(v)); break;
