@@ -74,7 +74,7 @@ public static class Program
     {
         int slash = path.IndexOf('/');
         GameObject root = Host.Find(slash < 0 ? path : path.Substring(0, slash));
-        return root == null || slash < 0 ? root : root.transform.Find(path.Substring(slash + 1)).gameObject;
+        return root == null || slash < 0 ? root : Host.Find(path) ?? root.transform.Find(path.Substring(slash + 1)).gameObject;
     }
 
     static void Show(GameObject go, string indent)

@@ -8,7 +8,14 @@ public static class Scenes
 
     public static void Register()
     {
-        Host.RegisterScene(First, () => { new GameObject("MainPanel"); new GameObject("ResourceUpdater").AddComponent<ResourceUpdater>(); });
+        Host.RegisterScene(First, () =>
+        {
+            // The notices start hidden: the force update's and the failure's.
+            Transform notify = new GameObject("MainPanel").transform.Find("obj_notify");
+            notify.Find("obj_needUpdater").gameObject.SetActive(false);
+            notify.Find("obj_notifyErr").gameObject.SetActive(false);
+            new GameObject("ResourceUpdater").AddComponent<ResourceUpdater>();
+        });
         Host.RegisterScene("Login", () =>
         {
             new GameObject("ActionLogic").AddComponent<Login>();
@@ -75,7 +82,15 @@ public static class Scenes
             hero.AddComponent<HeroListSurface>().m_heroItemPref.transform.Find("spr_ring").gameObject.SetActive(false);
             hero.AddComponent<HeroDetailSurface>();
         });
-        Host.RegisterScene("Task", () => new GameObject("Task").AddComponent<Task>().m_taskRewardAmi.SetActive(false));
+        Host.RegisterScene("Task", () =>
+        {
+            Task task = new GameObject("Task").AddComponent<Task>();
+            task.m_taskRewardAmi.SetActive(false);
+            // The challenge row's slots one above the other: the next challenge waits above the
+            // current one, a claimed one leaves below.
+            task.m_upPositionObj.transform.localPosition = new Vector3(0f, 160f, 0f);
+            task.m_underPositionObj.transform.localPosition = new Vector3(0f, -160f, 0f);
+        });
         Host.RegisterScene("Shop", () =>
         {
             Shop shop = new GameObject("ActionLogic").AddComponent<Shop>();

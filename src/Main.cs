@@ -1924,8 +1924,10 @@ public class Main : MonoBehaviour
 
     void KingRankClick()
     {
-		// The king ranking is the current list now: its updates are shown.
+		// The king ranking is the current list now: the one the role holds shows, and its updates.
 		m_currentType = 1;
+		RefreshKingRank(m_bFirstKingPage);
+		m_bFirstKingPage = false;
 		m_Tips.SetActive (true);
     }
 

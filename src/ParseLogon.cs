@@ -92,8 +92,10 @@ public class ParseLogon
                         if (ret == (byte)ELogonErrcode.LOGON_ERR_NAMETRUE)
                         {
                             // This error code also clears the role-name flag, which the name-entry
-                            // UI can read.
+                            // UI can read, and ends the create request's wait.
                             GlobalRef.s_ri.m_roleNameIsTrue = false;
+                            GlobalRef.SetActive(ELoadingType.LOADING_WAIT, false);
+                            GlobalRef.s_ml.StopMyCoroutine("WaitMsgTimeout");
                         }
                     }
                     else

@@ -181,6 +181,7 @@ public class ResourceUpdater :SceneLoader {
         else
         {
             Debug.Log("download");
+            mErrCode = NOTIFY_UPDATING_RES_FAILED;
             bCopyOrDLFailed = true;
         }
     }
@@ -711,8 +712,9 @@ public class ResourceUpdater :SceneLoader {
                         {
                             objErrMsg.GetComponent<UILabel>().text = "初始化资源出错!!!";
                         }
-                        
+                        mObjNotifyErr.SetActive(true);
                     }
+                    mObjNotify.SetActive(true);
 
                     bShowNotify = true;
                 }

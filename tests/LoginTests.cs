@@ -81,7 +81,8 @@ public class LoginTests : IDisposable
     [Fact]
     public void CreateRoleErrorsShowTheirPopups()
     {
-        Serve(Script("newrole.txt"));
+        // The server refuses every name.
+        Serve(Script("newrole.txt").Replace("on 12410002", "on 12410002\nreply 12410001 u8 1\non 0"));
         LoginAndEnter();
         Assert.True(GameRun.RunUntil(() => GameRun.Active("ActionLogic/m_createRoleObj")));
         const string error = "ActionLogic/m_createRoleObj/obj_errorMsg/lbl_errorMsg";
@@ -96,10 +97,14 @@ public class LoginTests : IDisposable
         Host.Frame();
         Assert.Equal("找不到该招代码，输入有错", GameRun.Label(error));
 
-        GlobalRef.s_ml.AddCmd(ReplyServer.Message("12410001 u8 1", 0));
-        Host.Frame();
-        Host.Frame();
-        Assert.Equal("名字不合法，请重新输入", GameRun.Label(error));
+        Host.Find("ActionLogic/m_createRoleObj").transform.FindChild("Info/obj_receive").GetComponent<UIInput>().text = "";
+        Host.Find("ActionLogic").SendMessage("createButtonClick");
+        Assert.True(GameRun.Active("MainLogic/m_loadingWait"));
+        Assert.True(GameRun.RunUntil(() => GameRun.Label(error) == "名字不合法，请重新输入"));
+        // The refusal ends the wait: no overlay, and no timeout over the panel.
+        Assert.False(GameRun.Active("MainLogic/m_loadingWait"));
+        GameRun.RunUntil(() => false, 400);
+        Assert.False(GameRun.Active("MainLogic/m_waitMsgTimeout"));
         Assert.Equal("Login", Application.loadedLevelName);
     }
 

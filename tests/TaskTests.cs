@@ -45,6 +45,10 @@ public class TaskTests : ServerTest
         Assert.Equal(new uint[] { 102 }, GlobalRef.s_ri.m_challengeTaskInfoList.Select(t => t.taskId));
         Assert.True(GameRun.Active("Task/m_taskRewardAmi/spr_coin"));
         Assert.Equal(1, GlobalRef.s_ri.m_taskRewardNum);
+        // The claimed row slides out below and 102 slides into its place.
+        Assert.True(GameRun.RunUntil(() => GameRun.Active(Grid + "102")));
+        Assert.Null(Host.Find(Grid + "101"));
+        Assert.True(GameRun.Active(Grid + "4"));
     }
 
     [Fact]

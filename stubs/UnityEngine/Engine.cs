@@ -368,8 +368,8 @@ namespace UnityEngine
 
         public static void Frame() { Engine.Frame(); }
 
-        /// <summary>Looks an object up by path without creating it; null when it is not there.</summary>
-        public static GameObject Find(string path) { return Engine.FindPath(path, false); }
+        /// <summary>Looks an object up by path without creating it, an active one where there is one (as a user only taps what shows); null when it is not there.</summary>
+        public static GameObject Find(string path) { return Engine.FindPath(path, true) ?? Engine.FindPath(path, false); }
 
         /// <summary>The object's component of type T, or null: unlike GetComponent, never adds one.</summary>
         public static T Existing<T>(GameObject go) where T : Component
