@@ -95,6 +95,9 @@ public class FightTests : ServerTest
     public void PropsPickedOnInstanceActWhenTheirButtonsAreTapped()
     {
         StartFight(null, "10001", "10002");
+        // Stage 9 with the two props, at its cost of 8 stamina.
+        Assert.Equal(new byte[] { 2, 2, 0x41, 0x12, 9, 0, 2, 0, 0x11, 0x27, 0x12, 0x27 }, GameRun.Sent(m_server, 0x12410202).Single());
+        Assert.Equal(8, GlobalRef.s_ri.m_currentDeductPower);
         RoleInfo ri = GlobalRef.s_ri;
         // The trigger bomb clears at least a corner's four cells and scores them.
         Host.Find("Fight").SendMessage("BtnProp2");
@@ -181,6 +184,11 @@ public class FightTests : ServerTest
         Assert.Equal(score, ParseInstance.s_generalScore[8]);
         Host.Find("Surpass").SendMessage("BtnSure");
         Assert.True(GameRun.RunUntil(() => Application.loadedLevelName == "Instance"));
+        // Achievement 2, finished with the result, pops up on Instance.
+        Assert.True(GameRun.RunUntil(() => GameRun.Active("MainLogic/m_finishAchieve")));
+        Assert.Equal("a2", GameRun.Label("MainLogic/m_finishAchieve/lbl_name"));
+        Assert.True(GameRun.RunUntil(() => !GameRun.Active("MainLogic/m_finishAchieve")));
+        Assert.Empty(GlobalRef.s_ri.m_fightingFinishAchieve);
     }
 
     [Fact]

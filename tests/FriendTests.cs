@@ -33,6 +33,17 @@ public class FriendTests : ServerTest
     }
 
     [Fact]
+    public void ADemandFromTheFriendPageSendsItAndItsReplyDisablesThatRow()
+    {
+        OpenFriends();
+        Assert.True(Host.Find(Grid + "101/Demand").GetComponent<UIImageButton>().isEnabled);
+        Friend.SendMessage("OnDemandClick", Host.Find(Grid + "101/Demand"));
+        Assert.True(GameRun.RunUntil(() => !Host.Find(Grid + "101/Demand").GetComponent<UIImageButton>().isEnabled));
+        Assert.Equal(101UL, BitConverter.ToUInt64(GameRun.Sent(m_server, 0x12410606).Single(), 4));
+        Assert.True(Host.Find(Grid + "100/Demand").GetComponent<UIImageButton>().isEnabled);
+    }
+
+    [Fact]
     public void DeletingAFriendSendsItsIdAndTheReplyRemovesTheRow()
     {
         OpenFriends();

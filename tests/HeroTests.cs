@@ -64,13 +64,13 @@ public class HeroTests : ServerTest
     }
 
     [Fact]
-    public void OpenedOnTheDetailSurfaceItShowsTheDetailNotTheList()
+    public void ATilesDetailButtonOpensTheDetailSurfaceOnThatHero()
     {
         GameRun.LoginToMain(m_server);
-        Open("OnHeroIconClick");
-        Assert.True(GameRun.Active("Hero/m_heroDetailSurface"));
-        Assert.False(GameRun.Active("Hero/m_heroListSurface"));
-        Assert.Equal(1, HeroDetailSurface.s_currentHeroId);
-        Assert.Null(Host.Find(Grid + "1"));
+        Open("OnChangeHeroClick");
+        Host.Find("Hero").SendMessage("OnDetail", Host.Find(Grid + "3/btn_detail"));
+        Assert.True(GameRun.RunUntil(() => GameRun.Active("Hero/m_heroDetailSurface")));
+        Assert.Equal(3, GlobalRef.s_ri.m_goToDetailHeroId);
+        Assert.Equal(EPetSurfaceEnum.HERO_LIST_SURFACE, HeroDetailSurface.s_heroDetailReturnState);
     }
 }

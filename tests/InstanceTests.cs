@@ -5,6 +5,9 @@ using Xunit;
 
 public class InstanceTests : ServerTest
 {
+    // The default replies, but a stage challenge is refused: too few diamonds (tip 1002).
+    public InstanceTests() : base(System.IO.File.ReadAllText(System.IO.Path.Combine(GameRun.Root, "stubs", "GameServer", "default.txt")).Replace("reply 12410202 u8 0", "reply 12410202 u8 1 u16 1002")) { }
+
     static void Tap(string method_, string arg_ = null)
     {
         GameObject instance = Host.Find("Instance");
@@ -39,7 +42,7 @@ public class InstanceTests : ServerTest
     }
 
     [Fact]
-    public void TwoPropsGoOutWithTheChallengeAndItsReplyLoadsTheFight()
+    public void TwoPropsGoOutWithTheChallengeAndARefusalStaysOnInstanceWithItsTip()
     {
         GameRun.LoginToMain(m_server);
         OpenInstance();
@@ -47,11 +50,15 @@ public class InstanceTests : ServerTest
         Tap("OnFightItemClick", "m_selectToolSurface/obj_item_10003/btn_item");
         Assert.True(GameRun.RunUntil(() => GameRun.Label("Instance/m_giveGold") == "700"));
         Tap("OnStartFightClick", "btn_start");
+        Assert.True(GameRun.Active("MainLogic/m_loadingWait"));
 
-        Assert.True(GameRun.RunUntil(() => Application.loadedLevelName == "Fight"));
+        Assert.True(GameRun.RunUntil(() => GameRun.Active("Instance/m_objErrorMsg")));
+        Assert.Equal("钻石不足", GameRun.Label("Instance/m_objErrorMsg/lbl_errorMsg"));
         byte[] challenge = GameRun.Sent(m_server, 0x12410202).Single();
         Assert.Equal(new byte[] { 2, 2, 0x41, 0x12, 10, 0, 2, 0, 0x11, 0x27, 0x13, 0x27 }, challenge);
-        Assert.Equal(5, GlobalRef.s_ri.m_currentDeductPower);
+        GameRun.RunUntil(() => false, 60);
+        Assert.Equal("Instance", Application.loadedLevelName);
+        Assert.False(GameRun.Active("MainLogic/m_loadingWait"));
     }
 
     [Fact]
@@ -65,17 +72,5 @@ public class InstanceTests : ServerTest
         Assert.Equal("体力不足", GameRun.Label("Instance/m_objErrorMsg/lbl_errorMsg"));
         GameRun.RunUntil(() => false, 30);
         Assert.Empty(GameRun.Sent(m_server, 0x12410202));
-    }
-
-    [Fact]
-    public void ARefusedChallengeStaysOnInstanceWithItsTip()
-    {
-        GameRun.LoginToMain(m_server);
-        OpenInstance();
-        Push("12410202 u8 1 u16 1002");
-        GameRun.RunUntil(() => false, 60);
-        Assert.Equal("Instance", Application.loadedLevelName);
-        Assert.Equal("钻石不足", GameRun.Label("Instance/m_objErrorMsg/lbl_errorMsg"));
-        Assert.False(GameRun.Active("MainLogic/m_loadingWait"));
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -20,14 +21,20 @@ public class KingTests : ServerTest
         Assert.Null(Host.Find("Main/m_rankInfo/obj_kingGridePanel/obj_kingGrid/1"));
     }
 
-    [Fact]
-    public void LookingAKingUpOpensInstanceWithThatPlayersLevels()
+    /// <summary>From Main's king ranking, the second row's player looked up: Instance on that player's levels.</summary>
+    void LookUpAKing()
     {
         GameRun.LoginToMain(m_server);
         Host.Find("Main").SendMessage("KingRankClick");
         Assert.True(GameRun.RunUntil(() => Host.Find("Main/m_rankInfo/obj_kingGridePanel/obj_kingGrid/1/obj_watch") != null));
         Host.Find("Main").SendMessage("ClickKingWatch", Host.Find("Main/m_rankInfo/obj_kingGridePanel/obj_kingGrid/1/obj_watch"));
         Assert.True(GameRun.RunUntil(() => Application.loadedLevelName == "Instance" && Host.Find("Instance/m_overlordGrid/03") != null));
+    }
+
+    [Fact]
+    public void LookingAKingUpOpensInstanceWithThatPlayersLevels()
+    {
+        LookUpAKing();
         Assert.Equal(42UL, BitConverter.ToUInt64(GameRun.Sent(m_server, 0x12410901)[0], 4));
         Assert.Equal("Hero1", GlobalRef.s_ri.m_lookUpKingName);
         Assert.Equal("2600", GameRun.Label("Instance/m_overlordGrid/02/lbl_score"));
@@ -51,18 +58,18 @@ public class KingTests : ServerTest
     }
 
     [Fact]
-    public void AKingResultForYourWinShowsTheWinPanelWithTheScore()
+    public void AKingFightsResultForYourWinShowsTheWinPanelWithTheScore()
     {
-        GameRun.LoginToMain(m_server);
-        GlobalRef.s_ri.m_currentFightType = (byte)EFightType.KING;
-        GlobalRef.s_ri.m_currClickInstanceId = 3;
-        Host.LoadLevel("Fight");
+        LookUpAKing();
+        GameRun.RunUntil(() => false, 70);
+        Host.Find("Instance").SendMessage("OnStartFightClick", Host.Find("Instance/btn_start"));
+        Assert.True(GameRun.RunUntil(() => Application.loadedLevelName == "Fight"));
+        Assert.Equal(new byte[] { 2, 9, 0x41, 0x12, 1, 0 }, GameRun.Sent(m_server, 0x12410902).Single().Take(6));
         Host.Frame();
-        GlobalRef.s_ri.m_currScore = 1234;
         Push("12410903 u8 1");
         Host.Frame();
         Host.Frame();
-        Assert.Equal("1234", GameRun.Label("MainPanel/KingResult(Clone)/win/lbl_score"));
+        Assert.Equal(GlobalRef.s_ri.m_currScore.ToString(), GameRun.Label("MainPanel/KingResult(Clone)/win/lbl_score"));
         Assert.Equal("Hero1", GameRun.Label("MainPanel/KingResult(Clone)/win/lbl_name"));
         Assert.False(ParseKing.s_isKingSelf);
         Host.Find("Fight").SendMessage("KingResultSure");

@@ -8,13 +8,16 @@ public class MainTests : ServerTest
     static void Tap(string method_, string arg_ = null) { Host.Find("Main").SendMessage(method_, arg_ == null ? null : Host.Find(arg_)); }
 
     [Fact]
-    public void TheCountdownReachingZeroAddsOneStamina()
+    public void TheCountdownFromTheLoginReplyReachingZeroAddsOneStamina()
     {
-        GameRun.LoginToMain(m_server);
-        Push("12410005 u16 25 u16 2");
+        // The login reply gives 2 s to the next stamina.
+        ReplyServer server = new ReplyServer(0, System.IO.File.ReadAllText(System.IO.Path.Combine(GameRun.Root, "stubs", "GameServer", "default.txt")).Replace("u16 300 str", "u16 2 str"));
+        server.Start();
+        GameRun.LoginToMain(server);
         Assert.True(GameRun.RunUntil(() => GameRun.Label("Main/m_objPower/lib_time") == "00:01"));
         Assert.True(GameRun.RunUntil(() => GameRun.Label("Main/m_objPower/lib_num") == "26/30"));
         Assert.Equal(300, GlobalRef.s_ri.m_renewStaminaTime);
+        server.Stop();
     }
 
     [Fact]

@@ -7,7 +7,7 @@ public class SettingsTests : IDisposable
     public void Dispose() { Host.Reset(); }
 
     [Fact]
-    public void MusicSwitchedOffIsStoredAndANewPopupShowsItOff()
+    public void MusicAndSoundSwitchedOffAreStoredAndANewPopupShowsThemOff()
     {
         GameRun.StartAtLogin(1);
         GameObject login = Host.Find("ActionLogic");
@@ -16,19 +16,20 @@ public class SettingsTests : IDisposable
         GameObject popup = Host.Find("ActionLogic/m_mainPanelObj/SetGame(Clone)");
         Assert.True(GameRun.Active("ActionLogic/m_mainPanelObj/SetGame(Clone)/set_body/set_music/spr_yes"));
         popup.SendMessage("SetMusic");
+        popup.SendMessage("SetSound");
         popup.SendMessage("CloseSetGame", popup);
         Assert.False(popup.activeSelf);
         Assert.True(GlobalRef.MusicClose);
-        Assert.False(GlobalRef.SoundClose);
+        Assert.True(GlobalRef.SoundClose);
         Assert.Equal(0f, GlobalRef.MusicVolume);
-        Assert.Equal(1f, Host.Find("MainLogic/m_loadingWait").GetComponent<AudioSource>().volume);
+        Assert.Equal(0f, Host.Find("MainLogic/m_loadingWait").GetComponent<AudioSource>().volume);
 
         Host.Setup(Application.dataPath, Application.persistentDataPath);
         popup.name = "closed";
         login.SendMessage("ClickSet");
         Host.Frame();
         Assert.False(GameRun.Active("ActionLogic/m_mainPanelObj/SetGame(Clone)/set_body/set_music/spr_yes"));
-        Assert.True(GameRun.Active("ActionLogic/m_mainPanelObj/SetGame(Clone)/set_body/set_sound/spr_yes"));
+        Assert.False(GameRun.Active("ActionLogic/m_mainPanelObj/SetGame(Clone)/set_body/set_sound/spr_yes"));
     }
 
     [Fact]

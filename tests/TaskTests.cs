@@ -52,25 +52,11 @@ public class TaskTests : ServerTest
     }
 
     [Fact]
-    public void AchievementsFillTheListAndOneFinishedInAFightShowsOnInstance()
+    public void MainsQueryFillsTheAchievementList()
     {
         GameRun.LoginToMain(m_server);
         Assert.True(GameRun.RunUntil(() => GlobalRef.s_ri.m_achieveInfoList.Count == 2));
         Assert.Equal(5u, GlobalRef.s_ri.m_achieveInfoList[1].achieveidCount);
-
-        // In a fight achievement 2 reaches its 10 and 3 stays short of its 3; the result leads back to Instance.
-        GlobalRef.s_ri.m_currClickInstanceId = 9;
-        Host.LoadLevel("Fight");
-        Host.Frame();
-        Push("12410402 u16 2 u16 2 u32 10 u16 3 u32 0");
-        Push("12410203 u8 0 u8 1 u8 0 u32 700 u32 700 u16 0 u32 100 u64 6000");
-        Assert.True(GameRun.RunUntil(() => Application.loadedLevelName == "Instance"));
-        Assert.Equal(new ushort[] { 2 }, GlobalRef.s_ri.m_fightingFinishAchieve);
-        Host.Frame();
-        Assert.True(GameRun.Active("MainLogic/m_finishAchieve"));
-        Assert.Equal("a2", GameRun.Label("MainLogic/m_finishAchieve/lbl_name"));
-        Assert.True(GameRun.RunUntil(() => !GameRun.Active("MainLogic/m_finishAchieve")));
-        Assert.Empty(GlobalRef.s_ri.m_fightingFinishAchieve);
     }
 
     [Fact]
