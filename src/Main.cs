@@ -1924,10 +1924,9 @@ public class Main : MonoBehaviour
 
     void KingRankClick()
     {
-		// The king ranking is the current list now: the one the role holds shows, and its updates.
+		// The king ranking is the current list now: Update shows the one the role holds, and its updates.
 		m_currentType = 1;
-		RefreshKingRank(m_bFirstKingPage);
-		m_bFirstKingPage = false;
+		ParseKing.s_rankListUpdate = true;
 		m_Tips.SetActive (true);
     }
 

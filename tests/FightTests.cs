@@ -125,9 +125,10 @@ public class FightTests : ServerTest
     {
         StartFight();
         ChessData[,] board = DeadBoard();
+        EChessType[] dead = board.Cast<ChessData>().Select(d => d.ChessType).ToArray();
         // The check after a clear.
         Host.Find("Fight").SendMessage("CheckAllChess");
-        Assert.Contains(board.Cast<ChessData>().Select((d, i) => (d.ChessType, i)), c => (int)c.ChessType != (c.i / 7 + 2 * (c.i % 7)) % 5 + 1);
+        Assert.NotEqual(dead, board.Cast<ChessData>().Select(d => d.ChessType).ToArray());
         PlayHint();
     }
 

@@ -63,6 +63,7 @@ public class ReplyServer
             try { while (true) { TcpClient client = m_listener.AcceptTcpClient(); new Thread(() => Serve(client)) { IsBackground = true }.Start(); } }
             catch (SocketException) { }
             catch (ObjectDisposedException) { }
+            catch (InvalidOperationException) { } // stopped before the loop first listened
         }) { IsBackground = true }.Start();
     }
 
