@@ -846,11 +846,13 @@ public class ResourceUpdater :SceneLoader {
             else
             {
                 Debug.Log("download Error:\n" + download.error);
+                mErrCode = NOTIFY_UPDATING_RES_FAILED;
                 ChangeState(State.E_UpdaterFailed);
             }
         }
         else
         {
+            mErrCode = NOTIFY_UPDATING_RES_FAILED;
             ChangeState(State.E_UpdaterFailed);
         }
     }

@@ -73,7 +73,7 @@ public class LoginTests : IDisposable
         name.text = "Abc";
         login.SendMessage("createButtonClick");
         Assert.True(GameRun.RunUntil(() => Application.loadedLevelName == "Main"));
-        Assert.Equal("NewHero", GlobalRef.s_ri.m_myBase.charname);
+        Assert.Equal("Abc", GlobalRef.s_ri.m_myBase.charname);
         byte[] create = m_server.RequestBodies.First(b => BitConverter.ToUInt32(b, 0) == 0x12410002);
         Assert.Equal(new byte[] { 2, 0, 0x41, 0x12, 1, 3, 0, (byte)'A', (byte)'b', (byte)'c' }, create.Take(10).ToArray());
     }

@@ -32,4 +32,16 @@ public class ResourceTests : IDisposable
         Assert.Equal(File.ReadAllText(Path.Combine(GameRun.Root, "Assets", "StreamingAssets", "Config", "task.xml")), File.ReadAllText(Path.Combine(dir, "task.xml")));
         Assert.False(Directory.Exists(Path.Combine(GameRun.Dir, "bsm", "Temp")));
     }
+
+    [Fact]
+    public void AServerConfigThatCannotBeHadShowsTheDownloadFailure()
+    {
+        GameRun.Start(1);
+        PlayerPrefs.SetString("ResourceUrl", "file://" + Path.Combine(GameRun.Dir, "none") + "/");
+
+        Host.LoadLevel(Scenes.First);
+        Assert.True(GameRun.RunUntil(() => GameRun.Active("MainPanel/obj_notify/obj_notifyErr"), 500));
+        Assert.Equal("下载资源出错,请重新再试!!!", GameRun.Label("MainPanel/obj_notify/obj_notifyErr/lbl_msg"));
+        Assert.NotEqual("Login", Application.loadedLevelName);
+    }
 }
