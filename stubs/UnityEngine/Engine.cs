@@ -371,10 +371,11 @@ namespace UnityEngine
         /// <summary>Looks an object up by path without creating it, an active one where there is one (as a user only taps what shows), else one under an active parent; null when it is not there.</summary>
         public static GameObject Find(string path)
         {
+            GameObject hit = Engine.FindPath(path, true);
             int cut = path.LastIndexOf('/');
-            GameObject parent = cut < 0 ? null : Engine.FindPath(path.Substring(0, cut), true);
+            GameObject parent = hit != null || cut < 0 ? null : Engine.FindPath(path.Substring(0, cut), true);
             Transform under = parent == null ? null : parent.transform.m_children.Find(c => c.name == path.Substring(cut + 1) && !c.m_go.m_destroyed);
-            return Engine.FindPath(path, true) ?? (under != null ? under.gameObject : Engine.FindPath(path, false));
+            return hit ?? (under != null ? under.gameObject : Engine.FindPath(path, false));
         }
 
         /// <summary>The object's component of type T, or null: unlike GetComponent, never adds one.</summary>
