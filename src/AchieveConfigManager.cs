@@ -52,6 +52,7 @@ public class AchieveConfigManager
 				loadfile = false;
 				UnityEngine.Debug.Log("achieve xml length:" + xmlFile_.Length);
 			}
+			wWW.Dispose();
 		}
 		if (!loadfile)
 		{

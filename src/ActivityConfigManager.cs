@@ -4,8 +4,8 @@ using System.Xml.Linq;
 using UnityEngine;
 
 /// <summary>
-/// Single shared instance. activityDic is never cleared, so reloading repeats ids and throws.
-/// heroActivityList is cleared, and the dial activity is overwritten.
+/// Single shared instance. A reload clears activityDic and heroActivityList, and reloads the dial
+/// activity.
 /// </summary>
 public class ActivityConfigManager
 {
@@ -47,6 +47,7 @@ public class ActivityConfigManager
 				loadfile = false;
 				UnityEngine.Debug.Log("Task Config xml length:" + xmlFile_.Length);
 			}
+			wWW.Dispose();
 		}
 		if (!loadfile)
 		{
@@ -63,6 +64,7 @@ public class ActivityConfigManager
 		// The root must contain commonActivity, heroActivity and randomActivity. A missing section
 		// is null, and its foreach throws.
 		XElement xElement = xDocument.Root.Element("commonActivity");
+		this.activityDic.Clear();
 		foreach (XElement current in xElement.Elements())
 		{
 			ActivityConf activityConf = new ActivityConf();
@@ -221,11 +223,10 @@ public class ActivityConfigManager
 			}
 		}
 		XElement xElement3 = xDocument.Root.Element("randomActivity");
+		// Reset once; the dialActivity child fills it, whatever other children follow.
+		this.BszzlActivity = default(BSZZLActivityConf);
 		foreach (XElement current3 in xElement3.Elements())
 		{
-			// Reset for every child, including non-dial ones. Only the last child counts: if it is
-			// not dialActivity, the result is default with id 0.
-			this.BszzlActivity = default(BSZZLActivityConf);
 			if (current3.Name == "dialActivity")
 			{
 				this.BszzlActivity.id = Convert.ToUInt32(current3.Attribute("id").Value);

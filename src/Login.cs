@@ -490,7 +490,10 @@ public class Login : MonoBehaviour
 		string tmpUrl = url + path_;//根据路径链接
 		WWW configWWW = new WWW(tmpUrl);
 		yield return configWWW;
-		FormatTransform(configWWW.text, Application.streamingAssetsPath +"/"+  path_);
+		if (configWWW.error == null)	//下载出错不覆盖本地文件
+		{
+			FormatTransform(configWWW.text, Application.streamingAssetsPath +"/"+  path_);
+		}
 		if (configWWW.assetBundle != null)
 		{
 			configWWW.assetBundle.Unload(true);

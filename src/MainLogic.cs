@@ -189,6 +189,7 @@ public class MainLogic : MonoBehaviour
         Debug.Log("Connect Dir server:" + s_loginServerIp + ":" + s_loginServerPort);
         GlobalRef.SetActive(ELoadingType.LOADING_WAIT, true);
         yield return new WaitForSeconds(1f);
+        Reset();
         s_client = new TCPClient(s_loginServerIp, s_loginServerPort);
         if (s_client.Connect())
         {

@@ -51,7 +51,7 @@ public class ParseFriend {
 					bNewFriend = true;
 				}
 			}
-			if (bNewFriend) 
+			if (bNewFriend || count == 0) 
 			{
 				s_friendListUpdate = true;
 			}
@@ -100,7 +100,7 @@ public class ParseFriend {
 				}
 
 			}
-			if(bNewFriend)
+			if(bNewFriend || count == 0)
 			{
 				s_messageListUpdate = true;
 			}
@@ -383,7 +383,6 @@ public class ParseFriend {
 					it.Value 			= System.BitConverter.ToUInt32(cmd_, index);
 					index += 4;
 					it.isPresent 		= cmd_[index++];
-					it.isPresent		= 1;
 					it.presentNum 		= cmd_[index++];
 					it.isDemand 		= cmd_[index++];
 

@@ -82,6 +82,10 @@ public class ParseHero {
 						}
 					}
 				}
+				else
+				{
+					index += (ushort)(ListSkillLvCount * 2);	//无配置的武将 跳过技能等级
+				}
 
 				HeroConf heroConf = new HeroConf();
 				if (HeroConfigManager.Instance().getHeroConfById( it.heroId, out heroConf))

@@ -83,9 +83,8 @@ public class ParseMail
                         }
                       
                     }
-                    // Listeners are told only if at least one mail was added. If both lists were
-                    // cleared and nothing was added, the flag is not raised.
-                    if (bcontain)
+                    // Listeners are told if a mail was added, or if the list came empty.
+                    if (bcontain || mailcount == 0)
                     {
                         ParseFriend.s_messageListUpdate = true;
                     }
@@ -369,9 +368,8 @@ public class ParseMail
                     }
                     if (!bcontain)
                     {
-                        // This lookup uses mailId, while the other mail parsers look up by
-                        // mailContentId.
-                        if (MailConfigManager.Instance().GetMailConfById(mailInfo.mailId, out conf))
+                        // Looked up by mailContentId, as the other mail parsers do.
+                        if (MailConfigManager.Instance().GetMailConfById(mailInfo.mailContentId, out conf))
                         {
                             //这里先直接用邮件的mailid判定是否是系统信件，以后有需要变动改成判断文本
                             if (conf.Type == 1)

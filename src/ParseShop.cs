@@ -139,7 +139,7 @@ public class ParseShop
                         int i = MsgStruct.MSGHEAD_LEN;
                         byte ret = cmd_[i];
 
-                        GameObject objActionLogic = GameObject.Find("ActionLogic").gameObject;
+                        GameObject objActionLogic = GameObject.Find("ActionLogic");
                         // The new Shop is only a placeholder; it is replaced when ActionLogic
                         // exists.
                         Shop script = new Shop();
@@ -148,8 +148,6 @@ public class ParseShop
                         {
                             script = objActionLogic.GetComponent<Shop>();
                         }
-                        // The success path checks the script, but the failure path calls it
-                        // without a check.
                         if (ret == 0)
                         {
                             if (script)
@@ -161,7 +159,10 @@ public class ParseShop
                         }
                         else
                         {
-                            script.ShowBuyGoldOk(false);
+                            if (script)
+                            {
+                                script.ShowBuyGoldOk(false);
+                            }
                             Debug.Log("Buy Gold Fail ");
                         }
 

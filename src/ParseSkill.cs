@@ -122,8 +122,9 @@ public class ParseSkill
                     GlobalRef.s_ml.StopMyCoroutine("WaitMsgTimeout");
                     break;
                 }
-            // Unlike AddLockSkill, the level here is a single byte, so the payload is 5 bytes. An
-            // id not already in m_skillList is dropped and s_updateSkillInfo stays unset.
+            // Unlike AddLockSkill, the level here is a single byte, so the payload is 5 bytes. A
+            // skill with no entry of this hero in m_skillList is dropped and s_updateSkillInfo
+            // stays unset.
             case SkillPROTOCOL.UpdateLockSkill:
                 {
                     ushort j = MsgStruct.MSGHEAD_LEN;
@@ -142,11 +143,10 @@ public class ParseSkill
                     skillInfo.skillId = skillId;
                     skillInfo.skillValue = GlobalRef.s_ri.GetSkillCurrentAttack(skillId, skillLevel);
 
-                    // Every list entry with a matching skillId is replaced, not only the first
-                    // one.
+                    // Only this hero's entry of the skill is replaced.
                     for (int z = 0; z < GlobalRef.s_ri.m_skillList.Count; z++)
                     {
-                        if (GlobalRef.s_ri.m_skillList[z].skillId == skillInfo.skillId)
+                        if (GlobalRef.s_ri.m_skillList[z].skillId == skillInfo.skillId && GlobalRef.s_ri.m_skillList[z].heroId == skillInfo.heroId)
                         {
                             GlobalRef.s_ri.m_skillList[z] = skillInfo;
                             HeroInfo hero;

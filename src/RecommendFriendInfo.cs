@@ -9,7 +9,7 @@ public struct RecommendFriendInfo
     /// ulong role id, matching the other friend records.
     /// </summary>
     public ulong charId;//原id 
-    public char name;//名字
+    public string name;//名字
     public ushort petlevel;//宠物等级
     public ushort petid;//卡牌id 
     /// <summary>

@@ -297,6 +297,7 @@ public class ResourceUpdater :SceneLoader {
             case State.E_GetNeedUpdateFileList:
 				mContentNotify = "检测更新资源";
                 s_needDLConfig.Clear();
+                s_realDLConfig.Clear();
                 //略过相同内容 取出不同资源文件，通过清单匹配流程
                 foreach (KeyValuePair<string, VerInfo> item in s_serverConfig)
                 {
@@ -779,6 +780,8 @@ public class ResourceUpdater :SceneLoader {
             String content = download.text;
             if (content.Length > 0)
             {
+              try
+              {
 
                 Debug.Log(content);
 
@@ -793,7 +796,7 @@ public class ResourceUpdater :SceneLoader {
                 Debug.Log("appUrl " + appUrl);
 
 
-                if (Convert.ToUInt16(root.Attribute("forceUpdate").Value) == 1 &&  appUrl.StartsWith("http://"))
+                if (Convert.ToUInt16(root.Attribute("forceUpdate").Value) == 1 &&  (appUrl.StartsWith("http://") || appUrl.StartsWith("https://")))
                 {
 					
 					mSrvAppVersion = root.Attribute("appVer").Value;
@@ -842,6 +845,12 @@ public class ResourceUpdater :SceneLoader {
 						ChangeState(State.E_UpdaterFinishAndStartGame);
 					}
                 }
+              }
+              catch (Exception)	//版本配置不完整
+              {
+                mErrCode = NOTIFY_UPDATING_RES_FAILED;
+                ChangeState(State.E_UpdaterFailed);
+              }
             }
             else
             {

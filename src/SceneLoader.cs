@@ -43,5 +43,6 @@ public class SceneLoader : MonoBehaviour {
 
             bundle.Unload(false);
         }
+        download.Dispose();
     }
 }

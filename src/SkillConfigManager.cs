@@ -73,6 +73,7 @@ public class SkillConfigManager
 				loadfile = false;
 				Debug.Log("Skill Config xml length:"+xmlFile_.Length);
 			}
+			w.Dispose();
 		}
 		if(!loadfile)
 		{

@@ -36,6 +36,7 @@ public class TaskConfigManage
 				loadfile = false;
 				UnityEngine.Debug.Log("Task Config xml length:"+xmlFile_.Length);
 			}
+			w.Dispose();
 		}
 		if(!loadfile)
 		{
@@ -53,6 +54,7 @@ public class TaskConfigManage
 
         // Both sections must exist; a missing one throws a null reference.
         XElement taskRoot = xdoc.Root.Element("TaskList");
+        taskDic.Clear();
         foreach (XElement element in taskRoot.Elements())
 		{
             TaskConf st = new TaskConf();
@@ -109,13 +111,13 @@ public class TaskConfigManage
                     st.itemNum[i] = UInt16.Parse(itemNum[i]);
                 }
 
-                // Add throws on a duplicate task id, and taskDic is not cleared first, so calling
-                // Load twice throws on the first repeated id.
+                // Add throws on a duplicate task id in the file; taskDic is cleared first, so a
+                // reload starts afresh.
                 taskDic.Add(st.id, st);
 			}
 		}
 
-        // Rewards are cleared before reload, unlike taskDic; list order follows the XML order.
+        // Rewards are cleared before reload, as taskDic is; list order follows the XML order.
         dailyRewardList.Clear();
         XElement dailyRoot = xdoc.Root.Element("LoginRewardList");
         foreach (XElement element in dailyRoot.Elements())

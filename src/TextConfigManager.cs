@@ -35,6 +35,7 @@ public class TextConfigManager
 				loadfile = false;
 				Debug.Log("Text Config xml length:"+xmlFile_.Length);
 			}
+			w.Dispose();
 		}
 		if(!loadfile)
 		{

@@ -37,6 +37,7 @@ public class TipsConfigManager
 				loadfile = false;
 				Debug.Log("tips xml length:"+xmlFile_.Length);
 			}
+			w.Dispose();
 		}
 		if(!loadfile)
 		{

@@ -32,6 +32,18 @@ public class HeroTests : ServerTest
     }
 
     [Fact]
+    public void AHeroWithNoConfigDoesNotShiftTheHeroesAfterIt()
+    {
+        GameRun.LoginToMain(m_server);
+        Push("12410101 u8 0 u16 2 u16 99 u16 5 u16 2 u16 7 u16 7 u16 3 u16 10 u16 1 u16 2");
+        Host.Frame();
+        HeroInfo hero = new HeroInfo();
+        Assert.True(GlobalRef.s_ri.GetHeroInfoById(3, ref hero));
+        Assert.Equal(10, hero.level);
+        Assert.Equal(2, hero.generalSkillsLv[0]);
+    }
+
+    [Fact]
     public void TappingAnotherOwnedHeroSendsTheChangeAndTheReplyMovesTheRing()
     {
         GameRun.LoginToMain(m_server);

@@ -31,6 +31,9 @@ public class MailTests : ServerTest
         Push("12410607 " + Mail(20, 2003));
         GameRun.RunUntil(() => false, 40);
         Assert.Equal("4", GameRun.Label(Badge));
+        Push("12410608 " + Mail(21, 2007));
+        Assert.True(GameRun.RunUntil(() => GameRun.Label(Badge) == "5"));
+        Assert.Contains(GlobalRef.s_ri.m_systemMailInfoList, m => m.mailId == 21);
     }
 
     [Fact]
@@ -47,5 +50,16 @@ public class MailTests : ServerTest
         Assert.True(GlobalRef.s_ri.GetSkillInfoById(2, ref skill));
         Assert.Equal(14f, skill.skillValue);
         Assert.True(ParseSkill.s_AddLockSkillResult);
+    }
+
+    [Fact]
+    public void ASkillUpdateChangesOnlyThatHerosEntry()
+    {
+        GameRun.LoginToMain(m_server);
+        Push("12410101 u8 0 u16 2 u16 1 u16 25 u16 1 u16 3 u16 3 u16 10 u16 1 u16 2");
+        Push("12410709 u16 1 u16 1 u8 5");
+        Host.Frame();
+        Assert.Equal(new[] { "1:1:5", "3:1:2" }, GlobalRef.s_ri.m_skillList.ConvertAll(s => s.heroId + ":" + s.skillId + ":" + s.level));
+        Assert.True(ParseSkill.s_updateSkillInfo);
     }
 }

@@ -119,6 +119,13 @@ public class MainTests : ServerTest
         Assert.Equal(101UL, BitConverter.ToUInt64(GameRun.Sent(m_server, 0x12410606).Single(), 4));
         Assert.True(Host.Find(grid + "100/DemanStamina").GetComponent<UIImageButton>().isEnabled);
         Assert.Equal(1, GlobalRef.s_ri.m_myBase.demandNum);
+
+        // The own row's gift switch, off in the ranking, is turned on.
+        Push("1241030A u8 0 u16 1 u64 42 str Hero1 u32 0 u16 1 u32 5000 u8 0 u8 0 u8 0");
+        Host.Frame();
+        Tap("OnPresentStamina", grid + "42/PresentStamina");
+        Assert.True(GameRun.RunUntil(() => GameRun.Sent(m_server, 0x12410006).Length == 1));
+        Assert.Equal(1, GameRun.Sent(m_server, 0x12410006)[0][4]);
     }
 
     [Fact]

@@ -44,4 +44,32 @@ public class ResourceTests : IDisposable
         Assert.Equal("下载资源出错,请重新再试!!!", GameRun.Label("MainPanel/obj_notify/obj_notifyErr/lbl_msg"));
         Assert.NotEqual("Login", Application.loadedLevelName);
     }
+
+    /// <summary>The server's version config, as the resource folder of a fresh game holds it.</summary>
+    static void ServeVersion(string version_)
+    {
+        GameRun.Start(1);
+        string res = Path.Combine(GameRun.Dir, "res");
+        Directory.CreateDirectory(Path.Combine(res, "android", "Config"));
+        File.WriteAllText(Path.Combine(res, "android", "Config", "version.xml"), version_);
+        PlayerPrefs.SetString("ResourceUrl", "file://" + res + "/");
+        Host.LoadLevel(Scenes.First);
+    }
+
+    [Fact]
+    public void ATruncatedServerConfigShowsTheDownloadFailure()
+    {
+        ServeVersion("<Version appVer=\"1.0\" appUrl=\"\"/>");
+        Assert.True(GameRun.RunUntil(() => GameRun.Active("MainPanel/obj_notify/obj_notifyErr"), 3000));
+        Assert.Equal("下载资源出错,请重新再试!!!", GameRun.Label("MainPanel/obj_notify/obj_notifyErr/lbl_msg"));
+    }
+
+    [Fact]
+    public void AForcedUpdateWithASecureLinkAsksForTheNewApp()
+    {
+        ServeVersion("<Version appVer=\"2.0\" appUrl=\"https://app.example/new\" forceUpdate=\"1\"/>");
+        Assert.True(GameRun.RunUntil(() => GameRun.Active("MainPanel/obj_notify/obj_needUpdater"), 3000));
+        GameRun.RunUntil(() => false, 60);
+        Assert.NotEqual("Login", Application.loadedLevelName);
+    }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -57,6 +58,16 @@ public class TaskTests : ServerTest
         GameRun.LoginToMain(m_server);
         Assert.True(GameRun.RunUntil(() => GlobalRef.s_ri.m_achieveInfoList.Count == 2));
         Assert.Equal(5u, GlobalRef.s_ri.m_achieveInfoList[1].achieveidCount);
+    }
+
+    [Fact]
+    public void TheDialActivityIsKeptWhenAnotherEntryFollowsIt()
+    {
+        GameRun.StartAtLogin(m_server.Port);
+        string file = Path.Combine(GameRun.Dir, "bsm", "Config", "activity.xml");
+        File.WriteAllText(file, File.ReadAllText(file).Replace("</randomActivity>", "<other/></randomActivity>"));
+        Assert.True(GameRun.RunUntil(() => MainLogic.s_loginLobbyOk));
+        Assert.Equal(7001u, ActivityConfigManager.Instance().BszzlActivity.id);
     }
 
     [Fact]
