@@ -1440,7 +1440,7 @@ public class FightScore : MonoBehaviour {
                             {
                                 if (UnityEngine.Random.Range(1, 100) <= m_skillValuesList[j])
                                 {
-                                    triggerSkillId[9] = skillid;
+                                    triggerSkillId[11] = skillid;
                                     isSure = false;
                                     m_chessPlate.BSkillBomb = true;
                                     m_releaseSkillId = skillid;
@@ -1856,7 +1856,7 @@ public class FightScore : MonoBehaviour {
                 }
                 if (TriggerChessType(4, SkillConfigManager.Instance().m_localSkillConf[skillId_].chessType))
                 {
-                    m_chessRatioRedSkull += value;
+                    m_chessRatioRed += value;
                 }
                 if (TriggerChessType(5, SkillConfigManager.Instance().m_localSkillConf[skillId_].chessType))
                 {
@@ -2233,7 +2233,7 @@ public class FightScore : MonoBehaviour {
         {
             SetPropNum1(propType_);
         }
-        else if (m_currPropType2 == propType_)
+        if (m_currPropType2 == propType_)
         {
             SetPropNum2(propType_);
         }
@@ -2452,6 +2452,7 @@ public class FightScore : MonoBehaviour {
         m_release5 = null;
         m_release6 = null;
         m_release7 = null;
+        m_release9 = null;
         m_release11 = null;
         m_release12 = null;
         m_release12Row = null;

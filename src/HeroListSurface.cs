@@ -58,10 +58,14 @@ public class HeroListSurface : MonoBehaviour {
         // one.
         if (ParseHero.s_changHeroResult) {
             ParseHero.s_changHeroResult = false;
-            m_currentHeroObj.transform.FindChild("spr_ring").gameObject.SetActive(false);
-            m_currentHeroObj.transform.FindChild("spr_used").gameObject.SetActive(false);
-            m_changHeroObj.transform.FindChild("spr_ring").gameObject.SetActive(true);
-            m_changHeroObj.transform.FindChild("spr_used").gameObject.SetActive(true);
+            if (m_currentHeroObj) {
+                m_currentHeroObj.transform.FindChild("spr_ring").gameObject.SetActive(false);
+                m_currentHeroObj.transform.FindChild("spr_used").gameObject.SetActive(false);
+            }
+            if (m_changHeroObj) {
+                m_changHeroObj.transform.FindChild("spr_ring").gameObject.SetActive(true);
+                m_changHeroObj.transform.FindChild("spr_used").gameObject.SetActive(true);
+            }
             // m_currentHeroObj must follow the confirmed hero, so the next change turns off the
             // right tile's marks.
             m_currentHeroObj = m_changHeroObj;
@@ -83,8 +87,8 @@ public class HeroListSurface : MonoBehaviour {
             m_panel = m_currentSurface.transform.FindChild("obj_gridePanel").GetComponent<UIPanel>();
             m_ItemFather = m_currentSurface.transform.FindChild("obj_gridePanel/obj_grid");
             m_panelPosx = m_currentSurface.transform.FindChild("obj_gridePanel").localPosition.x;
-            // The panel width is taken from clipRange.x.
-            m_panelWide = m_panel.clipRange.x;
+            // The panel width is taken from clipRange.z.
+            m_panelWide = m_panel.clipRange.z;
 
             m_objErrorMsg = m_currentSurface.transform.FindChild("obj_goShop").gameObject;
 
@@ -478,12 +482,12 @@ public class HeroListSurface : MonoBehaviour {
         HeroConf tmpHeroConf = new HeroConf();
         uint canFindId = 0;
         if (HeroConfigManager.Instance().getHeroConfById(justUnlockHeroId, out tmpHeroConf)) {
-            // canUnlock is overwritten by each condition in turn, so the result reflects the last
-            // condition that sets it. Type 4 does not set canUnlock; it only stores the id that
-            // type 5 checks. That means type 4 must appear before type 5 in the arrays.
+            // Each condition sets canUnlock in turn, and the first that fails ends the loop. Type
+            // 4 does not set canUnlock; it only stores the id that type 5 checks. That means type
+            // 4 must appear before type 5 in the arrays.
             for (int i = 0; i < tmpHeroConf.unLockCondition.Length; i++) {
-                // After the loop this holds the last condition's type, and it selects the popup
-                // text and the OnSure action.
+                // After the loop this holds the failed (or last) condition's type, and it selects
+                // the popup text and the OnSure action.
                 m_currentUnLockType = tmpHeroConf.unLockType[i];
                 switch (tmpHeroConf.unLockType[i]) {
                     case 1:
@@ -517,13 +521,15 @@ public class HeroListSurface : MonoBehaviour {
                         break;
                     case 5:
                         HeroInfo tmpPreiousInfo = new HeroInfo();
-                        // If the required hero is not owned, canUnlock keeps its previous value.
+                        // If the required hero is not owned, the condition fails.
                         if (GlobalRef.s_ri.GetHeroInfoById((ushort)canFindId, ref tmpPreiousInfo)) {
                             if (tmpPreiousInfo.level >= tmpHeroConf.unLockCondition[i]) {
                                 canUnlock = true;
                             } else {
                                 canUnlock = false;
                             }
+                        } else {
+                            canUnlock = false;
                         }
                         break;
                     case 6:
@@ -553,6 +559,9 @@ public class HeroListSurface : MonoBehaviour {
                     default:
                         Debug.Log("Don't find the unlockType");
                         break;
+                }
+                if (!canUnlock && m_currentUnLockType != 4) {
+                    break;
                 }
             }
         }
@@ -663,7 +672,8 @@ public class HeroListSurface : MonoBehaviour {
     /// Picks the element from the first four attack values. If the largest value is at least twice
     /// the smallest, the index of the largest is returned; otherwise 4 is returned. The division is
     /// integer division. For example, {10,25,12,11} gives 25/10 = 2, which returns 1. {10,15,12,11}
-    /// gives 15/10 = 1, which returns 4. On ties, the first largest index is kept.
+    /// gives 15/10 = 1, which returns 4. On ties, the first largest index is kept. A smallest value
+    /// of 0 returns the largest's index, or 4 when all four are 0.
     /// </summary>
     public ushort OnCalculateProperty(HeroConf heroConf) { 
         ushort maxValue = heroConf.attack[0];
@@ -678,7 +688,7 @@ public class HeroListSurface : MonoBehaviour {
                 maxValueIndex = (ushort)i;
             }
         }
-        if (maxValue / minValue >= 2) {
+        if (minValue == 0 ? maxValue > 0 : maxValue / minValue >= 2) {
             return maxValueIndex;
         }
         return 4;

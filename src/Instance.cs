@@ -1713,11 +1713,10 @@ else if (barrierScores.Count >= loadIndex)
                                     if (conf.unlockId[i] > 0 && conf.unlockId[i]< 1000)
                                     {
                                         ushort ScoreIndex_ = (ushort)conf.unlockId[i];
-                                        // For general unlocks, the check is whether the score list
-                                        // contains the id as a score value, not whether the list
-                                        // is long enough. A zero placeholder is appended when that
-                                        // value is absent.
-                                        if (!ParseInstance.s_generalScore.Contains((uint)ScoreIndex_))
+                                        // A placeholder zero score is appended only when the
+                                        // general list is shorter than the target index, as for
+                                        // the difficult list below.
+                                        if (ParseInstance.s_generalScore.Count < ScoreIndex_)
                                         {
                                             ParseInstance.s_generalScore.Add(0);
                                         }                                
@@ -2617,8 +2616,8 @@ else if (barrierScores.Count >= loadIndex)
         if ((m_boxBuyPower != null && m_boxBuyPower.activeSelf == true) 
             || (m_VIPBoxPower != null && m_VIPBoxPower.activeSelf == true))
         {
-            // A price of 30 diamonds is checked. When diamonds fall short an error is shown, but
-            // the buy request below is still sent.
+            // A price of 30 diamonds is checked. When diamonds fall short an error is shown and
+            // nothing is sent.
             if (30 > GlobalRef.s_ri.m_myBase.diamond)
             {
                 if (m_objErrorMsg != null)
@@ -2629,6 +2628,7 @@ else if (barrierScores.Count >= loadIndex)
                 }
                 m_boxBuyPower.transform.GetComponent<UIPanel>().Refresh();
                 m_boxBuyPower.SetActive(false);
+                return;
             }
         }
 		//******************************
@@ -3053,6 +3053,9 @@ else if (barrierScores.Count >= loadIndex)
     /// </summary>
     public void ShowBossTipTool()
     {
+        // Each offer starts a new total and item list.
+        m_useToolMoney = 0;
+        m_bossToolId.Clear();
         // A toolCoef of 100 means no discount for non-VIP players once scaled to 1.0.
         float toolCoef = 100;
         switch (GlobalRef.s_ri.m_myBase.m_typeVIP)
@@ -3101,8 +3104,6 @@ else if (barrierScores.Count >= loadIndex)
                     tool1GameObj.transform.FindChild("obj_money").gameObject.SetActive(true);
                     if (GlobalRef.s_ri.m_myBase.m_typeVIP > 0)
                     {
-                        // m_useToolMoney adds up across calls and is never reset here, so repeated
-                        // boss prompts add to it.
                         m_useToolMoney += (ShopConfigManager.Instance().m_saleItems[(ushort)tool1].money * (1 - m_itemCostCoef)) * toolCoef + 1;
                     }
                     else
@@ -3247,6 +3248,8 @@ else if (barrierScores.Count >= loadIndex)
             // Example: level 41 gives page 3.
             m_kingCurrentPage = GlobalRef.s_ri.m_overlordBarrierIndex % m_kingPageNum > 0 ? GlobalRef.s_ri.m_overlordBarrierIndex / m_kingPageNum + 1 : GlobalRef.s_ri.m_overlordBarrierIndex / m_kingPageNum;
         }
+        m_kingUpPress = false;
+        m_kingDownPress = false;
 		//******************************
 		//判断需要显示的数量
         int theMaxShow = m_kingPageNum * (m_kingCurrentPage - 1) + 20;

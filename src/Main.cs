@@ -2554,7 +2554,7 @@ public class Main : MonoBehaviour
 	{
 		// Plays the granted-reward animation for today's slot and swaps the Get button for Close,
 		// so the reward cannot be requested twice.
-		if (m_sevenDailyLoginTask.Count > 0 && m_sevenDailyLoginTask.Count >= GlobalRef.s_ri.m_myBase.dayCount  && m_rewardAmi != null)
+		if (m_sevenDailyLoginTask.Count > 0 && m_sevenDailyLoginTask.Count > GlobalRef.s_ri.m_myBase.dayCount % 7  && m_rewardAmi != null)
 		{
 			m_severRewardObj[GlobalRef.s_ri.m_myBase.dayCount %7].transform.FindChild("spr_choose").gameObject.SetActive(true);
 			m_rewardAmi.gameObject.SetActive(true);
@@ -2699,7 +2699,7 @@ public class Main : MonoBehaviour
         if (curPageId == 0)
         {
             bPageUp = false;
-            bPageDown = true;
+            bPageDown = maxPageNum > 1;
         }
         // 第二页至倒数第二页
         else if (curPageId > 0 && curPageId < maxPageNum - 1)

@@ -312,7 +312,7 @@ public class MyFriendSurface : MonoBehaviour
             }
         }
 
-        if (m_allFriend.Count > 0)
+        if (m_allFriend.Count > 0 || m_currentMaxIndex != 0)
         {
             //添加向下滚动
             if (count > m_currentMaxIndex + m_maxListNum)

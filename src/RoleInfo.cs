@@ -320,12 +320,12 @@ public class RoleInfo
 			if (type == 0)
 			{
 				// The tables are indexed by current level minus one, so level 1 reads the first
-				// entry.
-				num = heroConf.baseSyntheticCostGold[heroInfo.level - 1];
+				// entry; a hero not owned yet reads it too.
+				num = heroConf.baseSyntheticCostGold[System.Math.Max(heroInfo.level - 1, 0)];
 			}
 			else
 			{
-				num = heroConf.diamondBaseLine[heroInfo.level - 1];
+				num = heroConf.diamondBaseLine[System.Math.Max(heroInfo.level - 1, 0)];
 			}
 			break;
 		}
@@ -343,11 +343,11 @@ public class RoleInfo
 			}
 			if (type == 0)
 			{
-				num = skillConf.syntheticCost[skillInfo.level - 1];
+				num = skillConf.syntheticCost[System.Math.Max(skillInfo.level - 1, 0)];
 			}
 			else
 			{
-				num = skillConf.diamondBaseLine[skillInfo.level - 1];
+				num = skillConf.diamondBaseLine[System.Math.Max(skillInfo.level - 1, 0)];
 			}
 			break;
 		}

@@ -38,9 +38,10 @@ public class SearchResultSurface : MonoBehaviour {
     }
 
     void Update() {
-        // The search reply sets this flag to 1; it is cleared here before the rebuild so one reply
-        // triggers exactly one refresh.
-        if (ParseFriend.s_searchFriendRetType == 1 && m_currentSurface != null) {
+        // The search reply sets this flag to 1; while the result view is open it is cleared here
+        // before the rebuild so one reply triggers exactly one refresh. Otherwise the search
+        // screen takes it and opens this view.
+        if (ParseFriend.s_searchFriendRetType == 1 && m_currentSurface != null && m_currentSurface.activeInHierarchy) {
             ParseFriend.s_searchFriendRetType = 0;
 
             RefSearchResultItem();
@@ -146,19 +147,19 @@ public class SearchResultSurface : MonoBehaviour {
                 string olTime = "1月前";
 
                 // Elapsed seconds are bucketed as hours under one day, days under seven, weeks
-                // under four weeks, and otherwise one month; for example 90000 seconds gives 1 day
-                // and 3000 seconds gives 0 hours.
+                // under four weeks, and otherwise one month, each counted up to the next whole
+                // unit; for example 90000 seconds gives 2 days and 3000 seconds gives 1 hour.
                 if (FriendMainSurface.s_searchFriendInfo.roleOnlineTime > 0 && FriendMainSurface.s_searchFriendInfo.roleOnlineTime < 24 * 3600) {
-                    olTime = ((FriendMainSurface.s_searchFriendInfo.roleOnlineTime / 3600)).ToString() + "小时内";
+                    olTime = ((FriendMainSurface.s_searchFriendInfo.roleOnlineTime / 3600) + 1).ToString() + "小时内";
                 }
                 else if (FriendMainSurface.s_searchFriendInfo.roleOnlineTime >= 24 * 3600 &&
                         FriendMainSurface.s_searchFriendInfo.roleOnlineTime < 24 * 3600 * 7) {
-                    uint dayTime = FriendMainSurface.s_searchFriendInfo.roleOnlineTime / (24 * 3600);
+                    uint dayTime = FriendMainSurface.s_searchFriendInfo.roleOnlineTime / (24 * 3600) + 1;
                     olTime = (dayTime.ToString() + "天内");
                 }
                 else if (FriendMainSurface.s_searchFriendInfo.roleOnlineTime >= 24 * 3600 * 7 &&
                         FriendMainSurface.s_searchFriendInfo.roleOnlineTime < 24 * 3600 * 7 * 4) {
-                    uint wTime = FriendMainSurface.s_searchFriendInfo.roleOnlineTime / (24 * 3600 * 7);
+                    uint wTime = FriendMainSurface.s_searchFriendInfo.roleOnlineTime / (24 * 3600 * 7) + 1;
                     olTime = (wTime.ToString() + "周内");
                 }
                 else if (FriendMainSurface.s_searchFriendInfo.roleOnlineTime >= 24 * 3600 * 7 * 4) {

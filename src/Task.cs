@@ -161,9 +161,9 @@ public class Task : MonoBehaviour
                     GameObject.Find("MainLogic").GetComponent<NewbieGuide>().StartNewbieGuide();
                 }
             }
-            // A challenge claim, with finishType 1, animates the next challenge into place. Any
-            // other claim rebuilds the whole list at once.
-            if (this.m_challangeTaskHaveBeenClick)
+            // A challenge claim, with finishType 1, animates the next challenge into place when one
+            // is parked above. Any other claim rebuilds the whole list at once.
+            if (this.m_challangeTaskHaveBeenClick && this.m_taskUpObj != null)
             {
                 if (this.m_taskUpObj != null)
                 {

@@ -10,10 +10,15 @@ public class FightTests : ServerTest
 
     static GameObject Cell(int x_, int y_) { return Host.Find("Fight/obj_chess/chess_" + x_ + "_" + y_); }
 
-    /// <summary>From Main: stage 9 and the props chosen on Instance and its challenge accepted, then the Fight scene.</summary>
     void StartFight(string heroList_ = null, params string[] props_)
     {
         GameRun.LoginToMain(m_server);
+        Challenge(heroList_, props_);
+    }
+
+    /// <summary>From Main: stage 9 and the props chosen on Instance and its challenge accepted, then the Fight scene.</summary>
+    void Challenge(string heroList_, params string[] props_)
+    {
         if (heroList_ != null) Push(heroList_);
         Host.Find("Main").SendMessage("ClickInstance");
         Assert.True(GameRun.RunUntil(() => Application.loadedLevelName == "Instance"));
@@ -154,6 +159,23 @@ public class FightTests : ServerTest
         GameObject[] move = PlayHint();
         Assert.Contains(move, m => Enumerable.Range(0, 7).All(y => !Board.MChessesData[int.Parse(m.name.Split('_')[1]), y].Valid));
         Assert.False(Board.BDestroyCol1);
+    }
+
+    [Fact]
+    public void ARedSkullOddsSkillWhoseMaskHoldsRedRaisesRedAndLeavesTheSkullOdds()
+    {
+        GameRun.LoginToMain(m_server);
+        // Skill 8, whose mask is red (4), made a red skull odds skill; hero 1 holds it at level 1.
+        SkillConf skill = SkillConfigManager.Instance().m_localSkillConf[8];
+        skill.skillType = (byte)ESkillType.ADDREDSKULLPROBABILITY;
+        SkillConfigManager.Instance().m_localSkillConf[8] = skill;
+        // Stage 9's odds in the skill's units, which move them by hundreds.
+        ushort[] odds = InstanceConfigManager.Instance().m_generalInstances[9].chessRandom;
+        for (int i = 0; i < odds.Length; i++) odds[i] *= 1000;
+        Challenge("12410101 u8 0 u16 1 u16 1 u16 5 u16 8 u16 0 u16 0 u16 0 u16 0 u16 0 u16 0 u16 0 u16 1");
+        FightScore score = Host.Find("Fight").GetComponent<FightScore>();
+        Assert.True(score.ChessRatioRed > 15000f);
+        Assert.Equal(5000f, score.ChessRatioRedSkull);
     }
 
     [Fact]

@@ -57,6 +57,20 @@ public class FriendTests : ServerTest
     }
 
     [Fact]
+    public void DeletingTheOnlyFriendOfTheSecondPageLeavesTheWayBack()
+    {
+        OpenFriends();
+        Push("12410301 u8 0 u16 11" + string.Concat(Enumerable.Range(100, 11).Select(id => " u64 " + id + " str F u32 0 u16 1 u16 1")));
+        Assert.True(GameRun.RunUntil(() => Host.Find(Grid + "-2") != null));
+        Friend.SendMessage("OnMyFriendLoadMore", Host.Find(Grid + "-2"));
+        Friend.SendMessage("OnMyFriendDeleteClick");
+        Assert.True(GameRun.Active(Grid + "110/Delete"));
+        Friend.SendMessage("OnSingleDeleteClick", Host.Find(Grid + "110/Delete"));
+        Assert.True(GameRun.RunUntil(() => Host.Find(Grid + "110") == null));
+        Assert.NotNull(Host.Find(Grid + "-1"));
+    }
+
+    [Fact]
     public void SearchingAFriendShowsTheTipAndSendsNothing()
     {
         OpenFriends();

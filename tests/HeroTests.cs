@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -20,6 +21,8 @@ public class HeroTests : ServerTest
         GameRun.LoginToMain(m_server);
         Push("12410101 u8 0 u16 2 u16 1 u16 25 u16 0 u16 6 u16 4 u16 0");
         Host.Frame();
+        // Hero 1 with a zero attack value: its element is that of its largest one (earth).
+        HeroConfigManager.Instance().m_localAllHeroConf[0].attack[0] = 0;
         Open("OnChangeHeroClick");
         Transform grid = Host.Find(Grid.TrimEnd('/')).transform;
         Assert.Equal(new[] { "1", "3", "5", "6", "7", "9" }, Enumerable.Range(0, grid.childCount).Select(i => grid.GetChild(i).name));
@@ -29,6 +32,7 @@ public class HeroTests : ServerTest
         Assert.True(GameRun.Active(Grid + "3/obj_unlock"));
         Assert.Equal("2000", GameRun.Label(Grid + "3/obj_unlock/lbl_value"));
         Assert.Equal("5", GameRun.Label(Grid + "9/obj_unlock/lbl_break"));
+        Assert.True(GameRun.Active(Grid + "1/obj_propety/spr_erath"));
     }
 
     [Fact]
@@ -41,6 +45,17 @@ public class HeroTests : ServerTest
         Assert.True(GlobalRef.s_ri.GetHeroInfoById(3, ref hero));
         Assert.Equal(10, hero.level);
         Assert.Equal(2, hero.generalSkillsLv[0]);
+    }
+
+    [Fact]
+    public void AChangeReplyWithNoTileForTheOldHeroStillMovesTheRing()
+    {
+        GameRun.LoginToMain(m_server);
+        Push("12410101 u8 0 u16 1 u16 3 u16 10 u16 0");
+        Host.Frame();
+        Open("OnChangeHeroClick");
+        Host.Find("Hero").SendMessage("ChangeCurrenHero", Host.Find(Grid + "3"));
+        Assert.True(GameRun.RunUntil(() => GameRun.Active(Grid + "3/spr_ring")));
     }
 
     [Fact]
@@ -66,6 +81,25 @@ public class HeroTests : ServerTest
         Assert.Equal("亲，你的银币不够噢", GameRun.Label("Hero/m_heroListSurface/obj_goShop/lbl_descript"));
         GameRun.RunUntil(() => false, 20);
         Assert.Empty(GameRun.Sent(m_server, 0x1241010A));
+
+        // Hero 7 asking for hero 5 at level 1 too, after its 100 diamonds: hero 5 is not owned.
+        List<HeroConf> confs = HeroConfigManager.Instance().m_localAllHeroConf;
+        int seven = confs.FindIndex(c => c.id == 7);
+        HeroConf conf = confs[seven];
+        conf.unLockType = new ushort[] { 3, 4, 5 };
+        conf.unLockCondition = new uint[] { 100, 5, 1 };
+        confs[seven] = conf;
+        hero.SendMessage("UnLock", Host.Find(Grid + "7/obj_unlock/btn_unLock"));
+        Assert.True(GameRun.Active("Hero/m_heroListSurface/obj_goShop/lbl_heroGradeTips"));
+        // Hero 9 with 5 stamina: its stage 5 is passed, but not the stamina 10 it asks first.
+        Push("12410005 u16 5 u16 300");
+        Host.Frame();
+        hero.SendMessage("UnLock", Host.Find(Grid + "9/obj_unlock/btn_unLock"));
+        Assert.Equal("亲，你的体力不够噢", GameRun.Label("Hero/m_heroListSurface/obj_goShop/lbl_descript"));
+        GameRun.RunUntil(() => false, 20);
+        Assert.Empty(GameRun.Sent(m_server, 0x1241010A));
+        Push("12410005 u16 25 u16 300");
+        Host.Frame();
 
         // Hero 9: stamina 10 and stage 5 passed.
         hero.SendMessage("UnLock", Host.Find(Grid + "9/obj_unlock/btn_unLock"));

@@ -23,6 +23,15 @@ public class InstanceTests : ServerTest
     }
 
     [Fact]
+    public void AScoredStageThatOpensAPassedGeneralStageAddsNoScore()
+    {
+        GameRun.LoginToMain(m_server);
+        InstanceConfigManager.Instance().m_generalInstances[3].unlockId[1] = 5;
+        OpenInstance();
+        Assert.Equal(9, ParseInstance.s_generalScore.Count);
+    }
+
+    [Fact]
     public void AnInstanceInfoMessageGivesTheListItsScoresStarsAndLocks()
     {
         GameRun.LoginToMain(m_server);

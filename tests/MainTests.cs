@@ -24,6 +24,7 @@ public class MainTests : ServerTest
     public void TheDailyRewardReplyMarksTheDayTakenAndShowsItsReward()
     {
         GameRun.LoginToMain(m_server);
+        GlobalRef.s_ri.m_myBase.dayCount += 7;   // a week later: the same slot
         Assert.True(GameRun.Active("Main/m_dailyLoginRewardObj/obj_day2/spr_chooseLight"));
         Assert.False(GameRun.Active("Main/m_rewardAmi"));
 

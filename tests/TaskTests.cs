@@ -53,6 +53,15 @@ public class TaskTests : ServerTest
     }
 
     [Fact]
+    public void ClaimingTheOnlyChallengeRefreshesTheListAndEndsTheClaim()
+    {
+        OpenTask("12410406 u8 0 u16 5 u8 1 u32 1 u32 1 u32 0 u8 0 u32 2 u32 0 u32 0 u8 0 u32 3 u32 1 u32 0 u8 0 u32 4 u32 2 u32 0 u8 1 u32 101 u32 1 u32 0");
+        Host.Find("Task").SendMessage("ClickItem", Host.Find(Grid + "101/101"));
+        Assert.True(GameRun.RunUntil(() => GameRun.Active("Task/m_taskRewardAmi") && GlobalRef.s_ri.m_reciveTaskId == 0));
+        Assert.Null(Host.Find(Grid + "101"));
+    }
+
+    [Fact]
     public void MainsQueryFillsTheAchievementList()
     {
         GameRun.LoginToMain(m_server);
