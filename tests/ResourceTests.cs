@@ -12,17 +12,12 @@ public class ResourceTests : IDisposable
     [Fact]
     public void AFileThatDiffersFromTheManifestIsDownloadedThenLoginFollows()
     {
-        GameRun.Start(1);
-        string res = Path.Combine(GameRun.Dir, "res");
-        Directory.CreateDirectory(Path.Combine(res, "android", "Config"));
-        Directory.CreateDirectory(Path.Combine(res, "Config"));
         string tips = "<TipsList><Tips id=\"1002\" TipsType=\"1\" TipsInfo=\"new\"/></TipsList>";
-        File.WriteAllText(Path.Combine(res, "Config", "tips.xml"), tips);
         byte[] bytes = Encoding.UTF8.GetBytes(tips);
         string md5 = Convert.ToHexString(MD5.HashData(bytes));
-        File.WriteAllText(Path.Combine(res, "android", "Config", "version.xml"),
-            "<Version appVer=\"1.0\" appUrl=\"\" forceUpdate=\"0\"><ResElement Name=\"tips.xml\" Type=\"0\" FileSize=\"" + bytes.Length + "\" Path=\"Config\" Md5Code=\"" + md5 + "\" Ver=\"1.0\"/></Version>");
-        PlayerPrefs.SetString("ResourceUrl", "file://" + res + "/");
+        string res = ServeVersion("<Version appVer=\"1.0\" appUrl=\"\" forceUpdate=\"0\"><ResElement Name=\"tips.xml\" Type=\"0\" FileSize=\"" + bytes.Length + "\" Path=\"Config\" Md5Code=\"" + md5 + "\" Ver=\"1.0\"/></Version>");
+        Directory.CreateDirectory(Path.Combine(res, "Config"));
+        File.WriteAllText(Path.Combine(res, "Config", "tips.xml"), tips);
 
         Host.LoadLevel(Scenes.First);
         Assert.True(GameRun.RunUntil(() => Application.loadedLevelName == "Login", 5000));
@@ -45,21 +40,22 @@ public class ResourceTests : IDisposable
         Assert.NotEqual("Login", Application.loadedLevelName);
     }
 
-    /// <summary>The server's version config, as the resource folder of a fresh game holds it.</summary>
-    static void ServeVersion(string version_)
+    /// <summary>A fresh game whose resource folder holds this version config; the folder.</summary>
+    static string ServeVersion(string version_)
     {
         GameRun.Start(1);
         string res = Path.Combine(GameRun.Dir, "res");
         Directory.CreateDirectory(Path.Combine(res, "android", "Config"));
         File.WriteAllText(Path.Combine(res, "android", "Config", "version.xml"), version_);
         PlayerPrefs.SetString("ResourceUrl", "file://" + res + "/");
-        Host.LoadLevel(Scenes.First);
+        return res;
     }
 
     [Fact]
     public void ATruncatedServerConfigShowsTheDownloadFailure()
     {
         ServeVersion("<Version appVer=\"1.0\" appUrl=\"\"/>");
+        Host.LoadLevel(Scenes.First);
         Assert.True(GameRun.RunUntil(() => GameRun.Active("MainPanel/obj_notify/obj_notifyErr"), 3000));
         Assert.Equal("下载资源出错,请重新再试!!!", GameRun.Label("MainPanel/obj_notify/obj_notifyErr/lbl_msg"));
     }
@@ -68,6 +64,7 @@ public class ResourceTests : IDisposable
     public void AForcedUpdateWithASecureLinkAsksForTheNewApp()
     {
         ServeVersion("<Version appVer=\"2.0\" appUrl=\"https://app.example/new\" forceUpdate=\"1\"/>");
+        Host.LoadLevel(Scenes.First);
         Assert.True(GameRun.RunUntil(() => GameRun.Active("MainPanel/obj_notify/obj_needUpdater"), 3000));
         GameRun.RunUntil(() => false, 60);
         Assert.NotEqual("Login", Application.loadedLevelName);
