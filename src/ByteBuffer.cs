@@ -110,8 +110,8 @@ internal class ByteBuffer {
 	{
 		m_bytes = new byte[4 + 1];
 		int p = 0;
-		uint commandCount = 0x12410006u;
-		Array.Copy(BitConverter.GetBytes(commandCount), 0, m_bytes, p, sizeof(uint));
+		uint command = 0x12410006u;
+		Array.Copy(BitConverter.GetBytes(command), 0, m_bytes, p, sizeof(uint));
 		p += sizeof(uint);
 		// Only one byte of the widened short is copied, so only the byte value goes on the wire.
 		Array.Copy(BitConverter.GetBytes((short)state_), 0, m_bytes, p, 1);
@@ -122,8 +122,8 @@ internal class ByteBuffer {
 	internal void FormatCmd_ReqInstance()
 	{
 		m_bytes = new byte[4];
-		uint commandCount = 0x12410201u;
-		Array.Copy(BitConverter.GetBytes(commandCount), 0, m_bytes, 0, sizeof(uint));
+		uint command = 0x12410201u;
+		Array.Copy(BitConverter.GetBytes(command), 0, m_bytes, 0, sizeof(uint));
 	}
 
     /// <summary>
@@ -133,10 +133,10 @@ internal class ByteBuffer {
     internal void FormatCmd_ReqChallengeInstance(UInt16 instanceId_, List<UInt16> itemId_)
     {
         // Here 6 covers the command and instance id, and the trailing 2 is the count field.
-        m_bytes = new byte[(int)(6 + (itemId_.Count * 2) + 2)];
+        m_bytes = new byte[6 + (itemId_.Count * 2) + 2];
         int p = 0;
-        uint commandCount = 0x12410202u;
-        Array.Copy(BitConverter.GetBytes(commandCount), 0, m_bytes, p, sizeof(uint));
+        uint command = 0x12410202u;
+        Array.Copy(BitConverter.GetBytes(command), 0, m_bytes, p, sizeof(uint));
         p += sizeof(uint);
         Array.Copy(BitConverter.GetBytes(instanceId_), 0, m_bytes, p, sizeof(ushort));
         p += sizeof(ushort);
@@ -160,8 +160,8 @@ internal class ByteBuffer {
 	{
 		m_bytes = new byte[6 + items.Length*2];
 		int p = 0;
-		uint commandCount = 0x12410208u;
-		Array.Copy(BitConverter.GetBytes(commandCount), 0, m_bytes, p, sizeof(uint));
+		uint command = 0x12410208u;
+		Array.Copy(BitConverter.GetBytes(command), 0, m_bytes, p, sizeof(uint));
 		p += sizeof(uint);
 		
 		// items.Length is an int. Only its first two bytes are written as the count.
@@ -183,8 +183,8 @@ internal class ByteBuffer {
 		m_bytes = new byte[8];
 		
 		int p = 0;
-		uint commandCount = 0x12410209u;
-		Array.Copy(BitConverter.GetBytes(commandCount), 0, m_bytes, p, sizeof(uint));
+		uint command = 0x12410209u;
+		Array.Copy(BitConverter.GetBytes(command), 0, m_bytes, p, sizeof(uint));
 		p += sizeof(uint);
 
 		Array.Copy(BitConverter.GetBytes(score_), 0, m_bytes, p, sizeof(UInt32));
@@ -196,8 +196,8 @@ internal class ByteBuffer {
 		m_bytes = new byte[4];
 		int p = 0;
 
-		uint commandCount = 0x12410205u;
-		Array.Copy(BitConverter.GetBytes(commandCount), 0, m_bytes, p, sizeof(uint));
+		uint command = 0x12410205u;
+		Array.Copy(BitConverter.GetBytes(command), 0, m_bytes, p, sizeof(uint));
 		p += sizeof(uint);
 		
 	}
@@ -207,8 +207,8 @@ internal class ByteBuffer {
 		m_bytes = new byte[4];
 		int p = 0;
 		
-		uint commandCount = 0x12410207u;
-		Array.Copy(BitConverter.GetBytes(commandCount), 0, m_bytes, p, sizeof(uint));
+		uint command = 0x12410207u;
+		Array.Copy(BitConverter.GetBytes(command), 0, m_bytes, p, sizeof(uint));
 		p += sizeof(uint);
 	}
 
@@ -217,8 +217,8 @@ internal class ByteBuffer {
         m_bytes = new byte[4];
         int p = 0;
 
-        uint commandCount = 0x12410508u;
-        Array.Copy(BitConverter.GetBytes(commandCount), 0, m_bytes, p, sizeof(uint));
+        uint command = 0x12410508u;
+        Array.Copy(BitConverter.GetBytes(command), 0, m_bytes, p, sizeof(uint));
         p += sizeof(uint);
 
     }
@@ -229,8 +229,8 @@ internal class ByteBuffer {
 		m_bytes = new byte[6];
 		int p = 0;
 		
-		uint commandCount = 0x12410509u;
-		Array.Copy(BitConverter.GetBytes(commandCount), 0, m_bytes, p, sizeof(uint));
+		uint command = 0x12410509u;
+		Array.Copy(BitConverter.GetBytes(command), 0, m_bytes, p, sizeof(uint));
 		p += sizeof(uint);
 		
 		Array.Copy(BitConverter.GetBytes(shopId), 0, m_bytes, p, sizeof(UInt16));
@@ -243,8 +243,8 @@ internal class ByteBuffer {
 		m_bytes = new byte[6];
 		int p = 0;
 		
-		uint commandCount = 0x12410008u;
-		Array.Copy(BitConverter.GetBytes(commandCount), 0, m_bytes, p, sizeof(uint));
+		uint command = 0x12410008u;
+		Array.Copy(BitConverter.GetBytes(command), 0, m_bytes, p, sizeof(uint));
 		p += sizeof(uint);
 		
 		Array.Copy(BitConverter.GetBytes(rewardId), 0, m_bytes, p, sizeof(UInt16));
@@ -257,8 +257,8 @@ internal class ByteBuffer {
 		m_bytes = new byte[4];
 		int p = 0;
 		
-		uint commandCount = 0x1241050Au;
-		Array.Copy(BitConverter.GetBytes(commandCount), 0, m_bytes, p, sizeof(uint));
+		uint command = 0x1241050Au;
+		Array.Copy(BitConverter.GetBytes(command), 0, m_bytes, p, sizeof(uint));
 		p += sizeof(uint);
 	}
 	
@@ -268,8 +268,8 @@ internal class ByteBuffer {
 		m_bytes = new byte[6];
 		int p = 0;
 		
-		uint commandCount = 0x1241010Au;
-		Array.Copy(BitConverter.GetBytes(commandCount), 0, m_bytes, p, sizeof(uint));
+		uint command = 0x1241010Au;
+		Array.Copy(BitConverter.GetBytes(command), 0, m_bytes, p, sizeof(uint));
 		p += sizeof(uint);
 		
 		Array.Copy(BitConverter.GetBytes(heroId), 0, m_bytes, p, sizeof(UInt16));
@@ -282,8 +282,8 @@ internal class ByteBuffer {
 		m_bytes = new byte[12];
 		int p = 0;
 		
-		uint commandCount = 0x12410901u;
-		Array.Copy(BitConverter.GetBytes(commandCount), 0, m_bytes, p, sizeof(uint));
+		uint command = 0x12410901u;
+		Array.Copy(BitConverter.GetBytes(command), 0, m_bytes, p, sizeof(uint));
 		p += sizeof(uint);
 		
 		Array.Copy(BitConverter.GetBytes(charId), 0, m_bytes, p, sizeof(UInt64));
@@ -296,8 +296,8 @@ internal class ByteBuffer {
 		m_bytes = new byte[4];
 		int p = 0;
 		
-		uint commandCount = 0x12410904u;
-		Array.Copy(BitConverter.GetBytes(commandCount), 0, m_bytes, p, sizeof(uint));
+		uint command = 0x12410904u;
+		Array.Copy(BitConverter.GetBytes(command), 0, m_bytes, p, sizeof(uint));
 		p += sizeof(uint);
 	}
 	
@@ -309,8 +309,8 @@ internal class ByteBuffer {
 		m_bytes = new byte[8 + items.Count*2];
 		int p = 0;
 		
-		uint commandCount = 0x12410902u;
-		Array.Copy(BitConverter.GetBytes(commandCount), 0, m_bytes, p, sizeof(uint));
+		uint command = 0x12410902u;
+		Array.Copy(BitConverter.GetBytes(command), 0, m_bytes, p, sizeof(uint));
 		p += sizeof(uint);
 		
 		Array.Copy(BitConverter.GetBytes(level), 0, m_bytes, p, sizeof(UInt16));
@@ -336,8 +336,8 @@ internal class ByteBuffer {
 		m_bytes = new byte[size];
 		
 		int p = 0;
-		uint commandCount = 0x12410903u;
-		Array.Copy(BitConverter.GetBytes(commandCount), 0, m_bytes, p, sizeof(uint));
+		uint command = 0x12410903u;
+		Array.Copy(BitConverter.GetBytes(command), 0, m_bytes, p, sizeof(uint));
 		p += sizeof(uint);
 		
 		// The score follows the command directly. The ten counters come after it in the order of
@@ -383,8 +383,8 @@ internal class ByteBuffer {
 		m_bytes = new byte[8];
 		int p = 0;
 		
-		uint commandCount = 0x12410705u;
-		Array.Copy(BitConverter.GetBytes(commandCount), 0, m_bytes, p, sizeof(uint));
+		uint command = 0x12410705u;
+		Array.Copy(BitConverter.GetBytes(command), 0, m_bytes, p, sizeof(uint));
 		p += sizeof(uint);
 		
 		Array.Copy(BitConverter.GetBytes(heroId), 0, m_bytes, p, sizeof(UInt16));
@@ -401,8 +401,8 @@ internal class ByteBuffer {
 		m_bytes = new byte[7];
 		int p = 0;
 		
-		uint commandCount = 0x1241010Bu;
-		Array.Copy(BitConverter.GetBytes(commandCount), 0, m_bytes, p, sizeof(uint));
+		uint command = 0x1241010Bu;
+		Array.Copy(BitConverter.GetBytes(command), 0, m_bytes, p, sizeof(uint));
 		p += sizeof(uint);
 		
 		Array.Copy(BitConverter.GetBytes(heroId), 0, m_bytes, p, sizeof(UInt16));
@@ -420,8 +420,8 @@ internal class ByteBuffer {
 		m_bytes = new byte[9];
 		int p = 0;
 		
-		uint commandCount = 0x12410706u;
-		Array.Copy(BitConverter.GetBytes(commandCount), 0, m_bytes, p, sizeof(uint));
+		uint command = 0x12410706u;
+		Array.Copy(BitConverter.GetBytes(command), 0, m_bytes, p, sizeof(uint));
 		p += sizeof(uint);
 		
 		Array.Copy(BitConverter.GetBytes(heroId), 0, m_bytes, p, sizeof(UInt16));
@@ -446,8 +446,8 @@ internal class ByteBuffer {
 		m_bytes = new byte[size];
 		
 		int p = 0;
-		uint commandCount = 0x12410203u;
-		Array.Copy(BitConverter.GetBytes(commandCount), 0, m_bytes, p, sizeof(uint));
+		uint command = 0x12410203u;
+		Array.Copy(BitConverter.GetBytes(command), 0, m_bytes, p, sizeof(uint));
 		p += sizeof(uint);
 		
 		// The result byte comes before the score. Only the first byte of the widened value is
@@ -510,8 +510,8 @@ internal class ByteBuffer {
 		m_bytes = new byte[4 + sizeof(byte)];
 		
 		int p = 0;
-		uint commandCount = 0x12410204u;
-		Array.Copy(BitConverter.GetBytes(commandCount), 0, m_bytes, p, sizeof(uint));
+		uint command = 0x12410204u;
+		Array.Copy(BitConverter.GetBytes(command), 0, m_bytes, p, sizeof(uint));
 		p += sizeof(uint);
 		
 		Array.Copy(BitConverter.GetBytes((UInt16)times_), 0, m_bytes, p, sizeof(byte));
@@ -529,8 +529,8 @@ internal class ByteBuffer {
 		m_bytes = new byte[9 + soliderLen_];
 		
 		int p = 0;
-		uint commandCount = 0x12410104u;
-		Array.Copy(BitConverter.GetBytes(commandCount), 0, m_bytes, p, sizeof(uint));
+		uint command = 0x12410104u;
+		Array.Copy(BitConverter.GetBytes(command), 0, m_bytes, p, sizeof(uint));
 		p += sizeof(uint);
 		
 		Array.Copy(BitConverter.GetBytes((UInt16)itemType_), 0, m_bytes, p, sizeof(byte));
@@ -557,8 +557,8 @@ internal class ByteBuffer {
 		m_bytes = new byte[7];
 		
 		int p = 0;
-		uint commandCount = 0x12410105u;
-		Array.Copy(BitConverter.GetBytes(commandCount), 0, m_bytes, p, sizeof(uint));
+		uint command = 0x12410105u;
+		Array.Copy(BitConverter.GetBytes(command), 0, m_bytes, p, sizeof(uint));
 		p += sizeof(uint);
 		
 		Array.Copy(BitConverter.GetBytes((UInt16)itemType_), 0, m_bytes, p, sizeof(byte));
@@ -576,8 +576,8 @@ internal class ByteBuffer {
 		m_bytes = new byte[7 + soliderLen_];
 		
 		int p = 0;
-		uint commandCount = 0x12410106u;
-		Array.Copy(BitConverter.GetBytes(commandCount), 0, m_bytes, p, sizeof(uint));
+		uint command = 0x12410106u;
+		Array.Copy(BitConverter.GetBytes(command), 0, m_bytes, p, sizeof(uint));
 		p += sizeof(uint);
 		
 		Array.Copy(BitConverter.GetBytes((UInt16)itemType_), 0, m_bytes, p, sizeof(byte));
@@ -599,12 +599,12 @@ internal class ByteBuffer {
 	/// </summary>
 	internal void FormatCmd_ReqSaleTribute(byte itemType_, PropsInfo[] PropsData_)
 	{
-		ushort subId_ = (ushort)(PropsData_.Length*(sizeof(UInt16)*2));
-		m_bytes = new byte[7 + subId_];
+		ushort propsLen_ = (ushort)(PropsData_.Length*(sizeof(UInt16)*2));
+		m_bytes = new byte[7 + propsLen_];
 		
 		int p = 0;
-		uint commandCount = 0x12410107u;
-		Array.Copy(BitConverter.GetBytes(commandCount), 0, m_bytes, p, sizeof(uint));
+		uint command = 0x12410107u;
+		Array.Copy(BitConverter.GetBytes(command), 0, m_bytes, p, sizeof(uint));
 		p += sizeof(uint);
 		
 		Array.Copy(BitConverter.GetBytes((UInt16)itemType_), 0, m_bytes, p, sizeof(byte));
@@ -632,8 +632,8 @@ internal class ByteBuffer {
 		m_bytes = new byte[4 + subLen_];
 		
 		int p = 0;
-		uint commandCount = 0x12410108u;
-		Array.Copy(BitConverter.GetBytes(commandCount), 0, m_bytes, p, sizeof(uint));
+		uint command = 0x12410108u;
+		Array.Copy(BitConverter.GetBytes(command), 0, m_bytes, p, sizeof(uint));
 		p += sizeof(uint);
 		
 		Array.Copy(BitConverter.GetBytes(petSubId_), 0, m_bytes, p, sizeof(UInt16));
@@ -655,8 +655,8 @@ internal class ByteBuffer {
 		m_bytes = new byte[6 + size_];
 		
 		int p = 0;
-		uint commandCount = 0x12410103u;
-		Array.Copy(BitConverter.GetBytes(commandCount), 0, m_bytes, p, sizeof(uint));
+		uint command = 0x12410103u;
+		Array.Copy(BitConverter.GetBytes(command), 0, m_bytes, p, sizeof(uint));
 		p += sizeof(uint);
 		
 		Array.Copy(BitConverter.GetBytes(formationData_.Length), 0, m_bytes, p, sizeof(UInt16));
@@ -679,8 +679,8 @@ internal class ByteBuffer {
 		m_bytes = new byte[4];
 		
 		int p = 0;
-		uint commandCount = 0x12410301u;
-		Array.Copy(BitConverter.GetBytes(commandCount), 0, m_bytes, p, sizeof(uint));
+		uint command = 0x12410301u;
+		Array.Copy(BitConverter.GetBytes(command), 0, m_bytes, p, sizeof(uint));
 		p += sizeof(uint);
 	}
 	
@@ -690,8 +690,8 @@ internal class ByteBuffer {
 		m_bytes = new byte[4];
 		
 		int p = 0;
-		uint commandCount = 0x12410302u;
-		Array.Copy(BitConverter.GetBytes(commandCount), 0, m_bytes, p, sizeof(uint));
+		uint command = 0x12410302u;
+		Array.Copy(BitConverter.GetBytes(command), 0, m_bytes, p, sizeof(uint));
 		p += sizeof(uint);
 	}
 
@@ -701,8 +701,8 @@ internal class ByteBuffer {
 		m_bytes = new byte[4 + sizeof(UInt64)];
 		
 		int p = 0;
-		uint commandCount = 0x12410304u;
-		Array.Copy(BitConverter.GetBytes(commandCount), 0, m_bytes, p, sizeof(uint));
+		uint command = 0x12410304u;
+		Array.Copy(BitConverter.GetBytes(command), 0, m_bytes, p, sizeof(uint));
 		p += sizeof(uint);
 		
 		Array.Copy(BitConverter.GetBytes(friendId_), 0, m_bytes, p, sizeof(UInt64));
@@ -715,8 +715,8 @@ internal class ByteBuffer {
 		m_bytes = new byte[4 + sizeof(UInt64)];
 		
 		int p = 0;
-		uint commandCount = 0x12410303u;
-		Array.Copy(BitConverter.GetBytes(commandCount), 0, m_bytes, p, sizeof(uint));
+		uint command = 0x12410303u;
+		Array.Copy(BitConverter.GetBytes(command), 0, m_bytes, p, sizeof(uint));
 		p += sizeof(uint);
 		
 		Array.Copy(BitConverter.GetBytes(friendId_), 0, m_bytes, p, sizeof(UInt64));
@@ -730,8 +730,8 @@ internal class ByteBuffer {
 		m_bytes = new byte[4 + sizeof(UInt64) + sizeof(byte)];
 		
 		int p = 0;
-		uint commandCount = 0x12410305u;
-		Array.Copy(BitConverter.GetBytes(commandCount), 0, m_bytes, p, sizeof(uint));
+		uint command = 0x12410305u;
+		Array.Copy(BitConverter.GetBytes(command), 0, m_bytes, p, sizeof(uint));
 		p += sizeof(uint);
 		
 		Array.Copy(BitConverter.GetBytes(friendId_), 0, m_bytes, p, sizeof(UInt64));
@@ -747,8 +747,8 @@ internal class ByteBuffer {
 		m_bytes = new byte[4 + sizeof(UInt64)];
 		
 		int p = 0;
-		uint commandCount = 0x12410306u;
-		Array.Copy(BitConverter.GetBytes(commandCount), 0, m_bytes, p, sizeof(uint));
+		uint command = 0x12410306u;
+		Array.Copy(BitConverter.GetBytes(command), 0, m_bytes, p, sizeof(uint));
 		p += sizeof(uint);
 		
 		Array.Copy(BitConverter.GetBytes(friendId_), 0, m_bytes, p, sizeof(UInt64));
@@ -761,8 +761,8 @@ internal class ByteBuffer {
 		m_bytes = new byte[8];
 		int p = 0;
 		
-		uint commandCount = 0x12410403u;
-		Array.Copy(BitConverter.GetBytes(commandCount), 0, m_bytes, p, sizeof(uint));
+		uint command = 0x12410403u;
+		Array.Copy(BitConverter.GetBytes(command), 0, m_bytes, p, sizeof(uint));
 		p += sizeof(uint);
 		
 		Array.Copy(BitConverter.GetBytes(taskId_), 0, m_bytes, p, sizeof(uint));
@@ -775,8 +775,8 @@ internal class ByteBuffer {
 		m_bytes = new byte[4];
 		int p = 0;
 		
-		uint commandCount = 0x12410601u;
-		Array.Copy(BitConverter.GetBytes(commandCount), 0, m_bytes, p, sizeof(uint));
+		uint command = 0x12410601u;
+		Array.Copy(BitConverter.GetBytes(command), 0, m_bytes, p, sizeof(uint));
 		p += sizeof(uint);
 	}
 	
@@ -786,8 +786,8 @@ internal class ByteBuffer {
 		m_bytes = new byte[6];
 		int p = 0;
 		
-		uint commandCount = 0x12410602u;
-		Array.Copy(BitConverter.GetBytes(commandCount), 0, m_bytes, p, sizeof(uint));
+		uint command = 0x12410602u;
+		Array.Copy(BitConverter.GetBytes(command), 0, m_bytes, p, sizeof(uint));
 		p += sizeof(uint);
 		
 		Array.Copy(BitConverter.GetBytes(mailId_), 0, m_bytes, p, sizeof(UInt16));
@@ -800,8 +800,8 @@ internal class ByteBuffer {
 		m_bytes = new byte[6];
 		int p = 0;
 		
-		uint commandCount = 0x12410603u;
-		Array.Copy(BitConverter.GetBytes(commandCount), 0, m_bytes, p, sizeof(uint));
+		uint command = 0x12410603u;
+		Array.Copy(BitConverter.GetBytes(command), 0, m_bytes, p, sizeof(uint));
 		p += sizeof(uint);
 		
 		Array.Copy(BitConverter.GetBytes(mailId_), 0, m_bytes, p, sizeof(UInt16));
@@ -814,8 +814,8 @@ internal class ByteBuffer {
 		m_bytes = new byte[6];
 		int p = 0;
 		
-		uint commandCount = 0x12410604u;
-		Array.Copy(BitConverter.GetBytes(commandCount), 0, m_bytes, p, sizeof(uint));
+		uint command = 0x12410604u;
+		Array.Copy(BitConverter.GetBytes(command), 0, m_bytes, p, sizeof(uint));
 		p += sizeof(uint);
 		
 		Array.Copy(BitConverter.GetBytes(mailId_), 0, m_bytes, p, sizeof(UInt16));
@@ -828,8 +828,8 @@ internal class ByteBuffer {
 		m_bytes = new byte[12];
 		int p = 0;
 		
-		uint commandCount = 0x12410605u;
-		Array.Copy(BitConverter.GetBytes(commandCount), 0, m_bytes, p, sizeof(uint));
+		uint command = 0x12410605u;
+		Array.Copy(BitConverter.GetBytes(command), 0, m_bytes, p, sizeof(uint));
 		p += sizeof(uint);
 		
 		Array.Copy(BitConverter.GetBytes(friendSubId_), 0, m_bytes, p, sizeof(UInt64));
@@ -842,8 +842,8 @@ internal class ByteBuffer {
 		m_bytes = new byte[12];
 		int p = 0;
 		
-		uint commandCount = 0x12410606u;
-		Array.Copy(BitConverter.GetBytes(commandCount), 0, m_bytes, p, sizeof(uint));
+		uint command = 0x12410606u;
+		Array.Copy(BitConverter.GetBytes(command), 0, m_bytes, p, sizeof(uint));
 		p += sizeof(uint);
 		
 		Array.Copy(BitConverter.GetBytes(friendSubId_), 0, m_bytes, p, sizeof(UInt64));
@@ -854,16 +854,16 @@ internal class ByteBuffer {
 	internal void FormatCmd_ReqModifyFriendMaxNum()
 	{
 		m_bytes = new byte[4];
-		uint commandCount = 0x12410501u;
-		Array.Copy(BitConverter.GetBytes(commandCount), 0, m_bytes, 0, sizeof(uint));
+		uint command = 0x12410501u;
+		Array.Copy(BitConverter.GetBytes(command), 0, m_bytes, 0, sizeof(uint));
 	}
 
 	//购买统将位
 	internal void FormatCmd_ReqModifyCardMaxNum()
 	{
 		m_bytes = new byte[4];
-		uint commandCount = 0x12410502u;
-		Array.Copy(BitConverter.GetBytes(commandCount), 0, m_bytes, 0, sizeof(uint));
+		uint command = 0x12410502u;
+		Array.Copy(BitConverter.GetBytes(command), 0, m_bytes, 0, sizeof(uint));
 	}
 
 	//抽取统帅
@@ -871,8 +871,8 @@ internal class ByteBuffer {
 	{
 		m_bytes = new byte[4 + sizeof(byte)];
 		int p = 0;
-		uint commandCount = 0x12410503u;
-		Array.Copy(BitConverter.GetBytes(commandCount), 0, m_bytes, p, sizeof(uint));
+		uint command = 0x12410503u;
+		Array.Copy(BitConverter.GetBytes(command), 0, m_bytes, p, sizeof(uint));
 		p += sizeof(uint);
 		// The type byte is stored directly, with no BitConverter step.
 		m_bytes[p] = type_;
@@ -883,8 +883,8 @@ internal class ByteBuffer {
 	{
 		m_bytes = new byte[4 + sizeof(byte)];
 		int p = 0;
-		uint commandCount = 0x12410505u;
-		Array.Copy(BitConverter.GetBytes(commandCount), 0, m_bytes, p, sizeof(uint));
+		uint command = 0x12410505u;
+		Array.Copy(BitConverter.GetBytes(command), 0, m_bytes, p, sizeof(uint));
 		p += sizeof(uint);
 		m_bytes[p] = type_;
 	}
@@ -894,8 +894,8 @@ internal class ByteBuffer {
 	{
 		m_bytes = new byte[4];
 		int p = 0;
-		uint commandCount = 0x12410507u;
-		Array.Copy(BitConverter.GetBytes(commandCount), 0, m_bytes, p, sizeof(uint));
+		uint command = 0x12410507u;
+		Array.Copy(BitConverter.GetBytes(command), 0, m_bytes, p, sizeof(uint));
 		p += sizeof(uint);
 	}
 	
@@ -905,8 +905,8 @@ internal class ByteBuffer {
 		m_bytes = new byte[4 + sizeof(UInt16)];
 		int p = 0;
 		
-		uint commandCount = 0x12410506u;
-		Array.Copy(BitConverter.GetBytes(commandCount), 0, m_bytes, p, sizeof(uint));
+		uint command = 0x12410506u;
+		Array.Copy(BitConverter.GetBytes(command), 0, m_bytes, p, sizeof(uint));
 		p += sizeof(uint);
 		
 
@@ -925,8 +925,8 @@ internal class ByteBuffer {
 		m_bytes = new byte[6 + size];
 		int p = 0;
 
-		uint commandCount = 0x12410504u;
-		Array.Copy(BitConverter.GetBytes(commandCount), 0, m_bytes, p, sizeof(uint));
+		uint command = 0x12410504u;
+		Array.Copy(BitConverter.GetBytes(command), 0, m_bytes, p, sizeof(uint));
 		p += sizeof(uint);
 		
 		ushort receipt_len = (ushort)receipt_.Length;
@@ -946,8 +946,8 @@ internal class ByteBuffer {
 		m_bytes = new byte[7 + sizeof(UInt64) + itemLen_];
 		
 		int p = 0;
-		uint commandCount = 0x12410702u;
-		Array.Copy(BitConverter.GetBytes(commandCount), 0, m_bytes, p, sizeof(uint));
+		uint command = 0x12410702u;
+		Array.Copy(BitConverter.GetBytes(command), 0, m_bytes, p, sizeof(uint));
 		p += sizeof(uint);
 
 		Array.Copy(BitConverter.GetBytes((UInt16)itemType_), 0, m_bytes, p, sizeof(byte));
@@ -974,8 +974,8 @@ internal class ByteBuffer {
 		m_bytes = new byte[6 + size];
 
 		int p = 0;
-		uint commandCount = 0x12410701u;
-		Array.Copy(BitConverter.GetBytes(commandCount), 0, m_bytes, p, sizeof(uint));
+		uint command = 0x12410701u;
+		Array.Copy(BitConverter.GetBytes(command), 0, m_bytes, p, sizeof(uint));
 		p += sizeof(uint);
 
 		Array.Copy(BitConverter.GetBytes(skillId_.Count), 0, m_bytes, p, sizeof(UInt16));
@@ -994,8 +994,8 @@ internal class ByteBuffer {
 		m_bytes = new byte[6];
 		int p = 0;
 		
-		uint commandCount = 0x12410109u;
-		Array.Copy(BitConverter.GetBytes(commandCount), 0, m_bytes, p, sizeof(uint));
+		uint command = 0x12410109u;
+		Array.Copy(BitConverter.GetBytes(command), 0, m_bytes, p, sizeof(uint));
 		p += sizeof(uint);
 		
 		Array.Copy(BitConverter.GetBytes(heroId_), 0, m_bytes, p, sizeof(UInt16));
@@ -1011,8 +1011,8 @@ internal class ByteBuffer {
 		m_bytes = new byte[6 + size + sizeof(UInt64)];
 		
 		int p = 0;
-		uint commandCount = 0x12410704u;
-		Array.Copy(BitConverter.GetBytes(commandCount), 0, m_bytes, p, sizeof(uint));
+		uint command = 0x12410704u;
+		Array.Copy(BitConverter.GetBytes(command), 0, m_bytes, p, sizeof(uint));
 		p += sizeof(uint);
 		
 		Array.Copy(BitConverter.GetBytes(heroSubId_), 0, m_bytes, p, sizeof(UInt64));
@@ -1032,8 +1032,8 @@ internal class ByteBuffer {
 	internal void FormatCmd_ReqMoreFriend()
 	{
 		m_bytes = new byte[4];
-		uint commandCount = 0x12410308u;
-		Array.Copy(BitConverter.GetBytes(commandCount), 0, m_bytes, 0, sizeof(uint));
+		uint command = 0x12410308u;
+		Array.Copy(BitConverter.GetBytes(command), 0, m_bytes, 0, sizeof(uint));
 	}
 
 	//新手引导
@@ -1042,8 +1042,8 @@ internal class ByteBuffer {
 		m_bytes = new byte[6];
 		int p = 0;
 		
-		uint commandCount = 0x12410801u;
-		Array.Copy(BitConverter.GetBytes(commandCount), 0, m_bytes, p, sizeof(uint));
+		uint command = 0x12410801u;
+		Array.Copy(BitConverter.GetBytes(command), 0, m_bytes, p, sizeof(uint));
 		p += sizeof(uint);
 		
 		Array.Copy(BitConverter.GetBytes(newbieguideStep_), 0, m_bytes, p, sizeof(UInt16));
@@ -1071,16 +1071,16 @@ internal class ByteBuffer {
 	internal void FormatCmd_QueryAchieve()
 	{
 		m_bytes = new byte[4];
-		uint commandCount = 0x12410401u;
-		Array.Copy(BitConverter.GetBytes(commandCount), 0, m_bytes, 0, sizeof(uint));
+		uint command = 0x12410401u;
+		Array.Copy(BitConverter.GetBytes(command), 0, m_bytes, 0, sizeof(uint));
 	}
 
 	//请求活动数据
 	internal void FormatCmd_QueryActivity()
 	{
 		m_bytes = new byte[4];
-		uint commandCount = 0x12410404u;
-		Array.Copy(BitConverter.GetBytes(commandCount), 0, m_bytes, 0, sizeof(uint));
+		uint command = 0x12410404u;
+		Array.Copy(BitConverter.GetBytes(command), 0, m_bytes, 0, sizeof(uint));
 	}
 
 	//请求提交活动
@@ -1088,9 +1088,9 @@ internal class ByteBuffer {
 	{
 		// Layout is command(4) and activity id(4).
 		m_bytes = new byte[8];
-		uint commandCount = 0x12410405u;
+		uint command = 0x12410405u;
 		int offset = 0;
-		Array.Copy(BitConverter.GetBytes(commandCount), 0, m_bytes, 0, sizeof(uint));
+		Array.Copy(BitConverter.GetBytes(command), 0, m_bytes, 0, sizeof(uint));
 		offset += sizeof(uint);
 		Array.Copy(BitConverter.GetBytes(activityId), 0, m_bytes, offset, sizeof(uint));
 		offset += sizeof(uint);
@@ -1100,8 +1100,8 @@ internal class ByteBuffer {
 	internal void FormatCmd_UILogReq(UInt16 uiLogId)
 	{
 		m_bytes = new byte[6];
-		uint commandCount = 0x12410009u;
-		Array.Copy(BitConverter.GetBytes(commandCount), 0, m_bytes, 0, sizeof(uint));
+		uint command = 0x12410009u;
+		Array.Copy(BitConverter.GetBytes(command), 0, m_bytes, 0, sizeof(uint));
 		int offset = sizeof(uint);
 		Array.Copy(BitConverter.GetBytes(uiLogId), 0, m_bytes, offset, sizeof(UInt16));
 		offset += sizeof(UInt16);
