@@ -16,7 +16,7 @@ public class ParseFriend {
 	    case 1:			// FRIENDLIST
 		{
 			ushort index = 4;
-			byte babel = cmd_[index++];
+			byte retType = cmd_[index++];
 
 			GlobalRef.s_ri.m_friendInfoList.Clear ();
 
@@ -63,7 +63,7 @@ public class ParseFriend {
 	    case 2:			// FRIENDAPPLY_LIST
 		{
 			ushort index = 4;
-			byte babel = cmd_[index++];
+			byte retType = cmd_[index++];
 		
 			GlobalRef.s_ri.m_applyFriendList.Clear ();
 		
@@ -150,7 +150,7 @@ public class ParseFriend {
 	    case 5:			// APPLY_FRIEND
 		{
 			ushort index = 4;
-			byte babel = cmd_[index++];
+			byte retType = cmd_[index++];
 
 			ulong applyFriendRoleId = System.BitConverter.ToUInt64(cmd_, index);
 			index += 8;
@@ -205,7 +205,7 @@ public class ParseFriend {
 		case 3:			// INVITE_FRIEND
 		{
 			ushort index = 4;
-			byte babel = cmd_[index++];
+			byte retType = cmd_[index++];
 			
 			ulong applyFriendRoleId = System.BitConverter.ToUInt64(cmd_, index);
 			index += 8;
@@ -257,7 +257,7 @@ public class ParseFriend {
 	    case 7:			// APPLY_ANSWER
 		{
 			ushort index = 4;
-			byte babel = cmd_[index++];
+			byte retType = cmd_[index++];
 
 			ulong applyerRoleId = System.BitConverter.ToUInt64(cmd_, index);
 			index += 8;
@@ -307,7 +307,7 @@ public class ParseFriend {
 				}
 				default:
 				{
-					MainLogic.NetErrCode(type, babel);
+					MainLogic.NetErrCode(type, retType);
 					break;
 				}
 			}
@@ -362,10 +362,10 @@ public class ParseFriend {
 			{
 				ushort listCount = System.BitConverter.ToUInt16(cmd_, index);
 				index += 2;
-				bool bNew = false;
+				bool bFound = false;
 				for (ushort i = 0; i < listCount; i++) 
 				{
-					bNew = false;
+					bFound = false;
 					FriendRankInfo it 		= new FriendRankInfo();
 					it.charId 				= System.BitConverter.ToUInt64(cmd_, index);
 					index += 8;
@@ -396,12 +396,12 @@ public class ParseFriend {
 						if(GlobalRef.s_ri.m_friendValueRankList[j].charId == it.charId)
 						{
 							UpdateList = true;
-							bNew = true;
+							bFound = true;
 							GlobalRef.s_ri.m_friendValueRankList.RemoveAt(j);
 							GlobalRef.s_ri.m_friendValueRankList.Insert(j, it);
 						}
 					}
-					if(!bNew)
+					if(!bFound)
 					{
 						GlobalRef.s_ri.m_friendValueRankList.Add(it);
 						UpdateList = true;
@@ -431,10 +431,10 @@ public class ParseFriend {
                     ushort listCount = System.BitConverter.ToUInt16(cmd_, index);
                     index += 2;
 
-                    bool bNew = false;
+                    bool bFound = false;
                     for (ushort i = 0; i < listCount; i++)
                     {
-                        bNew = false;
+                        bFound = false;
                         FriendInfo it = new FriendInfo();
                         it.roleId = System.BitConverter.ToUInt64(cmd_, index);
                         index += 8;
@@ -459,12 +459,12 @@ public class ParseFriend {
                             if (InviteFriend.s_inviteFriendInfo[j].roleId == it.roleId)
                             {
                                 UpdateList = true;
-                                bNew = true;
+                                bFound = true;
                                 InviteFriend.s_inviteFriendInfo.RemoveAt(j);
                                 InviteFriend.s_inviteFriendInfo.Insert(j, it);
                             }
                         }
-                        if (!bNew)
+                        if (!bFound)
                         {
                             InviteFriend.s_inviteFriendInfo.Add(it);
                             UpdateList = true;

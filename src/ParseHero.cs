@@ -29,7 +29,7 @@ public class ParseHero {
 			GlobalRef.s_ri.m_skillList.Clear();
 			
 			ushort index = 4;
-			byte babel = cmd_[index++];
+			byte retType = cmd_[index++];
 
 			ushort heroCount = System.BitConverter.ToUInt16(cmd_, index);
 			index += 2;
@@ -219,16 +219,16 @@ public class ParseHero {
 		{
 			ushort index = 4;
 			//USHORT 武将ID
-			ushort m_heroId = System.BitConverter.ToUInt16(cmd_, index);
+			ushort heroId = System.BitConverter.ToUInt16(cmd_, index);
 			index += 2;
 			//USHORT 武将等级
-			ushort m_level = System.BitConverter.ToUInt16(cmd_, index);
+			ushort level = System.BitConverter.ToUInt16(cmd_, index);
 			index += 2;
 			HeroInfo tempHeroInfo = new HeroInfo();
-			if (GlobalRef.s_ri.GetHeroInfoById (m_heroId, ref tempHeroInfo)) 
+			if (GlobalRef.s_ri.GetHeroInfoById (heroId, ref tempHeroInfo)) 
 			{
-				tempHeroInfo.level = m_level;
-				ushort[] skillDestiny = GlobalRef.s_ri.GetHeroCurrentAtrribute(m_level, m_heroId);
+				tempHeroInfo.level = level;
+				ushort[] skillDestiny = GlobalRef.s_ri.GetHeroCurrentAtrribute(level, heroId);
 				tempHeroInfo.eWind = skillDestiny[0];
 				tempHeroInfo.eEarth = skillDestiny[1];
 				tempHeroInfo.eWater = skillDestiny[2];
@@ -259,7 +259,7 @@ public class ParseHero {
 		case 13:			// TURN_HERO_ANSWER
 		{
 			//message code=13 
-			//- BYTE 温度，0：成功，1：失败
+			//- BYTE 结果，0：成功，1：失败
 			ushort index = 4;
 			byte resultType = cmd_[index++];
 			
