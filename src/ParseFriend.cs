@@ -15,7 +15,7 @@ public class ParseFriend {
 		{	
 	    case 1:			// FRIENDLIST
 		{
-			ushort index = 4;
+			ushort index = MsgStruct.MSGHEAD_LEN;
 			byte retType = cmd_[index++];
 
 			GlobalRef.s_ri.m_friendInfoList.Clear ();
@@ -62,7 +62,7 @@ public class ParseFriend {
 		
 	    case 2:			// FRIENDAPPLY_LIST
 		{
-			ushort index = 4;
+			ushort index = MsgStruct.MSGHEAD_LEN;
 			byte retType = cmd_[index++];
 		
 			GlobalRef.s_ri.m_applyFriendList.Clear ();
@@ -109,7 +109,7 @@ public class ParseFriend {
 		
 	case 4:			// ADD_FRIENDAPPLY
 		{
-			ushort index = 4;
+			ushort index = MsgStruct.MSGHEAD_LEN;
 			ApplyFriendInfo it = new ApplyFriendInfo();
 			it.applyRoleId		= System.BitConverter.ToUInt64(cmd_, index);
 			index += 8;
@@ -149,7 +149,7 @@ public class ParseFriend {
 		
 	    case 5:			// APPLY_FRIEND
 		{
-			ushort index = 4;
+			ushort index = MsgStruct.MSGHEAD_LEN;
 			byte retType = cmd_[index++];
 
 			ulong applyFriendRoleId = System.BitConverter.ToUInt64(cmd_, index);
@@ -162,7 +162,7 @@ public class ParseFriend {
 		
 	    case 6:			// DELETE_FRIEND
 		{
-			ushort index = 4;
+			ushort index = MsgStruct.MSGHEAD_LEN;
 			ulong deleteRoleId = System.BitConverter.ToUInt64(cmd_, index);
 			index += 8;
 			for(int i = 0; i < GlobalRef.s_ri.m_friendInfoList.Count ; ++i)
@@ -204,7 +204,7 @@ public class ParseFriend {
 
 		case 3:			// INVITE_FRIEND
 		{
-			ushort index = 4;
+			ushort index = MsgStruct.MSGHEAD_LEN;
 			byte retType = cmd_[index++];
 			
 			ulong applyFriendRoleId = System.BitConverter.ToUInt64(cmd_, index);
@@ -218,7 +218,7 @@ public class ParseFriend {
 		
 		case 8:			// NEW_FRIEND
 		{
-			ushort index = 4;
+			ushort index = MsgStruct.MSGHEAD_LEN;
 			FriendInfo it = new FriendInfo();
 			it.roleId				= System.BitConverter.ToUInt64(cmd_, index);
 			index += 8;
@@ -256,7 +256,7 @@ public class ParseFriend {
 		
 	    case 7:			// APPLY_ANSWER
 		{
-			ushort index = 4;
+			ushort index = MsgStruct.MSGHEAD_LEN;
 			byte retType = cmd_[index++];
 
 			ulong applyerRoleId = System.BitConverter.ToUInt64(cmd_, index);
@@ -319,7 +319,7 @@ public class ParseFriend {
 		
 	    case 9:			// RECOMMEND_FRIEND
 		{
-			ushort index = 4;
+			ushort index = MsgStruct.MSGHEAD_LEN;
 			byte retType 				= cmd_[index++];
 			
 			if(retType == 0) // success
@@ -355,7 +355,7 @@ public class ParseFriend {
 	case 10:			// FRIEND_RANK_DATA
 		{
 			bool UpdateList = false;
-			ushort index = 4;
+			ushort index = MsgStruct.MSGHEAD_LEN;
 			byte retType 				= cmd_[index++];
 			
 			if(retType == 0) // success
@@ -423,7 +423,7 @@ public class ParseFriend {
         case 11:			// BATCH_FRIEND_LIST
             {
                 bool UpdateList = false;
-                ushort index = 4;
+                ushort index = MsgStruct.MSGHEAD_LEN;
                 byte retType = cmd_[index++];
 
                 if (retType == 0) // success

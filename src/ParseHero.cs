@@ -28,7 +28,7 @@ public class ParseHero {
 			GlobalRef.s_ri.m_heroInfoList.Clear();
 			GlobalRef.s_ri.m_skillList.Clear();
 			
-			ushort index = 4;
+			ushort index = MsgStruct.MSGHEAD_LEN;
 			byte retType = cmd_[index++];
 
 			ushort heroCount = System.BitConverter.ToUInt16(cmd_, index);
@@ -114,7 +114,7 @@ public class ParseHero {
 			//USHORT武将ID
 			//BYTE武将等级
 			//USHORT(n)武将技能1级-(n)级
-			ushort index = 4;
+			ushort index = MsgStruct.MSGHEAD_LEN;
 			HeroInfo it = new HeroInfo(4);
 			it.heroId = System.BitConverter.ToUInt16(cmd_, index);
 			index += 2;
@@ -181,7 +181,7 @@ public class ParseHero {
 		case 17:			// HERO_FRAG_UNLOCK_ANSWER
 		{
 			//解锁武将回应
-			ushort index = 4;
+			ushort index = MsgStruct.MSGHEAD_LEN;
 			byte retType = cmd_[index++];
 			if (retType == 0)
 			{
@@ -198,7 +198,7 @@ public class ParseHero {
 
 		case 19:			// DEVOUR_ANSWER
 		{
-			ushort index = 4;
+			ushort index = MsgStruct.MSGHEAD_LEN;
 			byte retType = cmd_[index++];
 			if (retType == 0)
 			{
@@ -217,7 +217,7 @@ public class ParseHero {
 			
 		case 20:			// DEVOUR_UPDATE_HERO
 		{
-			ushort index = 4;
+			ushort index = MsgStruct.MSGHEAD_LEN;
 			//USHORT 武将ID
 			ushort heroId = System.BitConverter.ToUInt16(cmd_, index);
 			index += 2;
@@ -260,7 +260,7 @@ public class ParseHero {
 		{
 			//message code=13 
 			//- BYTE 结果，0：成功，1：失败
-			ushort index = 4;
+			ushort index = MsgStruct.MSGHEAD_LEN;
 			byte resultType = cmd_[index++];
 			
 			if (resultType == 0) 
@@ -282,7 +282,7 @@ public class ParseHero {
 			
 		case 5:			// EVOLUTION_ANSWER
 		{
-			ushort index = 4;
+			ushort index = MsgStruct.MSGHEAD_LEN;
 			byte retType = cmd_[index++];
 			if (retType == 0)
 			{

@@ -40,7 +40,7 @@ public class ParseInstance
         {
             case INSTANCE_INFO:
                 {
-                    int index = 4;
+                    int index = MsgStruct.MSGHEAD_LEN;
                     GlobalRef.s_ri.m_lastGeneralId = ReadStages(cmd_, ref index, s_generalScore, s_passGeneral);
                     GlobalRef.s_ri.m_lastDifficultId = ReadStages(cmd_, ref index, s_difficultScore, s_passDifficult);
                     GlobalRef.s_ri.m_lastPurgatoryId = ReadStages(cmd_, ref index, s_purgatoryScore, s_passPurgatory);
@@ -68,7 +68,7 @@ public class ParseInstance
                 break;
             case CHALLENGE_RESULT:
                 {
-                    int index = 4;
+                    int index = MsgStruct.MSGHEAD_LEN;
                     RoleInfo ri = GlobalRef.s_ri;
                     ri.m_instanceResult.ret = cmd_[index++];
                     ri.m_fightWinOrFailed = cmd_[index++];
@@ -125,7 +125,7 @@ public class ParseInstance
     public static void StartChallenge(byte[] cmd_)
     {
         byte type = cmd_[0];
-        int index = 4;
+        int index = MsgStruct.MSGHEAD_LEN;
         byte ret = cmd_[index++];
         GlobalRef.SetActive(ELoadingType.LOADING_WAIT, false);
         GlobalRef.s_ml.StopMyCoroutine("WaitMsgTimeout");

@@ -31,7 +31,7 @@ public class ParseKing
     public static bool Parse(byte[] cmd_)
     {
         byte type = cmd_[0];
-        int index = 4;
+        int index = MsgStruct.MSGHEAD_LEN;
 
         switch (type)
         {

@@ -24,7 +24,7 @@ public class ParseLogon
                     // The area list is cleared through Reset before it is refilled. Without this,
                     // the Add calls below would append to any list left from an earlier login.
                     GlobalRef.s_ml.Reset();
-                    int index = 4;
+                    int index = MsgStruct.MSGHEAD_LEN;
                     MainLogic.s_accountId = BitConverter.ToUInt32(cmd_, index);
                     index += 4;
                     // The last area is a single byte and sits between the account id and the token
@@ -107,7 +107,7 @@ public class ParseLogon
                 break;
             case (byte)ELogonSubType.LOGON_SELF_INFO:    //玩家自身信息
                 {
-                    int index = 4;
+                    int index = MsgStruct.MSGHEAD_LEN;
                     // The self-info fields are read in a fixed wire order. Adding, removing or
                     // resizing a field shifts every field after it.
                     GlobalRef.s_ri.m_myBase.playerssid = BitConverter.ToUInt64(cmd_, index);
@@ -256,7 +256,7 @@ public class ParseLogon
                 break;
             case (byte)ELogonSubType.LOGON_SELF_RENEW_STAMINA:
                 {
-                    int index = 4;
+                    int index = MsgStruct.MSGHEAD_LEN;
                     // The stamina refresh carries the new stamina value, then the renew time. The
                     // renew time goes to m_renewStaminaTime on s_ri, not the copy in m_myBase.
                     GlobalRef.s_ri.m_myBase.stamina = BitConverter.ToUInt16(cmd_, index);
@@ -292,7 +292,7 @@ public class ParseLogon
                 break;
             case (byte)ELogonSubType.LOGON_CHARID_GOLD_UPDATE:    //金币变动	 
                 {
-                    int index = 4;
+                    int index = MsgStruct.MSGHEAD_LEN;
                     // The payload is a signed delta, not the new total. Only a positive delta
                     // plays the sound.
                     int goldVary = BitConverter.ToInt32(cmd_, index);
@@ -316,7 +316,7 @@ public class ParseLogon
                 break;
             case (byte)ELogonSubType.LOGON_CHARID_DIAMOND_UPDATE:    //钻石变动	 
                 {
-                    int index = 4;
+                    int index = MsgStruct.MSGHEAD_LEN;
                     // Unlike gold, this is the new absolute diamond total. The sound plays only
                     // when it is greater than the current value.
                     uint goldVary = BitConverter.ToUInt32(cmd_, index);
@@ -334,7 +334,7 @@ public class ParseLogon
                 break;
             case (byte)ELogonSubType.LOGON_GET_DAILY_REWARD://领取每日奖励		
                 {
-                    int index = 4;
+                    int index = MsgStruct.MSGHEAD_LEN;
                     byte result = cmd_[index];
                     index++;
 
@@ -359,7 +359,7 @@ public class ParseLogon
                 break;
             case (byte)ELogonSubType.LOGON_AGREE_PRESENT_HEARTH://赠送体力好友  返回  结果
                 {
-                    int index = 4;
+                    int index = MsgStruct.MSGHEAD_LEN;
                     ulong charId = BitConverter.ToUInt64(cmd_, index);
                     index += 8;
 

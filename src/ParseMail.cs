@@ -25,7 +25,7 @@ public class ParseMail
                     GlobalRef.s_ri.m_systemMailInfoList.Clear();
                     // index is a ushort, so a payload longer than 65535 bytes would wrap the
                     // offset.
-                    ushort index = 4;
+                    ushort index = MsgStruct.MSGHEAD_LEN;
 
                     // Read only to move past the byte. It does not control whether the lists are
                     // cleared.
@@ -92,7 +92,7 @@ public class ParseMail
                 break;
 	        case (byte)EMailSubType.MAIL_SEND:  //**发送邮件
                 {
-                    ushort index = 4;
+                    ushort index = MsgStruct.MSGHEAD_LEN;
                     // The result byte is read but has no effect. The only action is to clear the
                     // wait overlay.
                     byte isSuccess = cmd_[index++];
@@ -102,7 +102,7 @@ public class ParseMail
                 break;
 	        case (byte)EMailSubType.MAIL_DELETE: //**删除邮件
                 {
-                    ushort index = 4;
+                    ushort index = MsgStruct.MSGHEAD_LEN;
                     //*****删除邮件反应一个mailid*****
                     ushort mailId = BitConverter.ToUInt16(cmd_, index);
                     index += 2;
@@ -138,7 +138,7 @@ public class ParseMail
                 break;
             case (byte)EMailSubType.MAIL_ACCEPT_ATTACHMENT: //**邮件接受附件
                 {
-                    ushort index = 4;
+                    ushort index = MsgStruct.MSGHEAD_LEN;
                     //*****接受邮件返回一个mailid*****
                     uint mailId = BitConverter.ToUInt16(cmd_, index);
                     index += 2;
@@ -182,7 +182,7 @@ public class ParseMail
 	        case (byte)EMailSubType.MAIL_RECEIVE_NEW: //**接受新邮件 返回一个邮件信息
                 {
                     MailConf conf = new MailConf();
-                    ushort index = 4;
+                    ushort index = MsgStruct.MSGHEAD_LEN;
                     MailInfo mailInfo = new MailInfo();
                     mailInfo.mailId = BitConverter.ToUInt16(cmd_, index);
                     index += 2;
@@ -252,7 +252,7 @@ public class ParseMail
                 {
                     // Same copy-and-write-back pattern as in ParseLogon, but the result byte is
                     // stored as presentNum.
-                    int index = 4;
+                    int index = MsgStruct.MSGHEAD_LEN;
                     ulong charId = BitConverter.ToUInt64(cmd_, index);
                     index += 8;
 
@@ -288,7 +288,7 @@ public class ParseMail
                 break;
             case (byte)EMailSubType.MAIL_DEMAND_HEARTH://领取好友赠送的体力结果
                 {
-                    int index = 4;
+                    int index = MsgStruct.MSGHEAD_LEN;
                     // Here the result byte comes before charId, which is the reverse of the
                     // present reply's order.
                     byte result = cmd_[index++];
@@ -329,7 +329,7 @@ public class ParseMail
             case (byte)EMailSubType.MAIL_RECEIVE_SYSTEM: //**接受新系统邮件 返回一个邮件信息
                 {
                     MailConf conf = new MailConf();
-                    ushort index = 4;
+                    ushort index = MsgStruct.MSGHEAD_LEN;
                     MailInfo mailInfo = new MailInfo();
                     mailInfo.mailId = BitConverter.ToUInt16(cmd_, index);
                     index += 2;
