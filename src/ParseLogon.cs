@@ -298,11 +298,11 @@ public class ParseLogon
                     int goldVary = BitConverter.ToInt32(cmd_, index);
                     if (goldVary > 0)
                     {
-                        AudioClip m_GoldSound = Resources.Load("Sound/AddGold", typeof(AudioClip)) as AudioClip;
-                        if (m_GoldSound != null)
+                        AudioClip goldSound = Resources.Load("Sound/AddGold", typeof(AudioClip)) as AudioClip;
+                        if (goldSound != null)
                         {
-                            NGUITools.PlaySound(m_GoldSound);
-                            Debug.Log(m_GoldSound.name);
+                            NGUITools.PlaySound(goldSound);
+                            Debug.Log(goldSound.name);
                         }
                     }
                     // The sum is done in int and then cast back to uint. Example: gold 10 with
@@ -319,17 +319,17 @@ public class ParseLogon
                     int index = MsgStruct.MSGHEAD_LEN;
                     // Unlike gold, this is the new absolute diamond total. The sound plays only
                     // when it is greater than the current value.
-                    uint goldVary = BitConverter.ToUInt32(cmd_, index);
-                    if (goldVary > GlobalRef.s_ri.m_myBase.diamond)
+                    uint diamond = BitConverter.ToUInt32(cmd_, index);
+                    if (diamond > GlobalRef.s_ri.m_myBase.diamond)
                     {
-                        AudioClip m_GoldSound = Resources.Load("Sound/AddDiamond", typeof(AudioClip)) as AudioClip;
-                        if (m_GoldSound != null)
+                        AudioClip diamondSound = Resources.Load("Sound/AddDiamond", typeof(AudioClip)) as AudioClip;
+                        if (diamondSound != null)
                         {
-                            NGUITools.PlaySound(m_GoldSound);
-                            Debug.Log(m_GoldSound.name);
+                            NGUITools.PlaySound(diamondSound);
+                            Debug.Log(diamondSound.name);
                         }
                     }
-                    GlobalRef.s_ri.m_myBase.diamond = goldVary;
+                    GlobalRef.s_ri.m_myBase.diamond = diamond;
                 }
                 break;
             case (byte)ELogonSubType.LOGON_GET_DAILY_REWARD://领取每日奖励		

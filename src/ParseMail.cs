@@ -34,7 +34,7 @@ public class ParseMail
                     GlobalRef.s_ri.m_MailList.Clear();
                     ushort mailcount = BitConverter.ToUInt16(cmd_, index);
                     index += 2;
-                    bool bcontain = false;
+                    bool bAdded = false;
                     for (ushort i = 0; i < mailcount; ++i)
                     {
                         MailInfo mailInfo = new MailInfo();
@@ -69,7 +69,7 @@ public class ParseMail
                                 if (!GlobalRef.s_ri.m_systemMailInfoList.Contains(mailInfo))
                                 {
                                     GlobalRef.s_ri.m_systemMailInfoList.Add(mailInfo);
-                                    bcontain = true;
+                                    bAdded = true;
                                 }
                             }
                             else
@@ -77,14 +77,14 @@ public class ParseMail
                                 if (!GlobalRef.s_ri.m_MailList.Contains(mailInfo))
                                 {
                                     GlobalRef.s_ri.m_MailList.Add(mailInfo);
-                                    bcontain = true;
+                                    bAdded = true;
                                 }
                             }
                         }
                       
                     }
                     // Listeners are told if a mail was added, or if the list came empty.
-                    if (bcontain || mailcount == 0)
+                    if (bAdded || mailcount == 0)
                     {
                         ParseFriend.s_messageListUpdate = true;
                     }
@@ -239,11 +239,11 @@ public class ParseMail
                         // The update flag and sound fire for any new id, even when no config was
                         // found and the mail was not stored.
                         ParseFriend.s_messageListUpdate = true;
-                        AudioClip m_newMailSound = Resources.Load("Sound/NewMail", typeof(AudioClip)) as AudioClip;
-                        if (m_newMailSound != null)
+                        AudioClip newMailSound = Resources.Load("Sound/NewMail", typeof(AudioClip)) as AudioClip;
+                        if (newMailSound != null)
                         {
-                            NGUITools.PlaySound(m_newMailSound);
-                            Debug.Log(m_newMailSound.name);
+                            NGUITools.PlaySound(newMailSound);
+                            Debug.Log(newMailSound.name);
                         }
                     }
                 }
@@ -383,19 +383,18 @@ public class ParseMail
                         }
 
                         ParseFriend.s_messageListUpdate = true;
-                        AudioClip m_newMailSound = Resources.Load("Sound/NewMail", typeof(AudioClip)) as AudioClip;
-                        if (m_newMailSound != null)
+                        AudioClip newMailSound = Resources.Load("Sound/NewMail", typeof(AudioClip)) as AudioClip;
+                        if (newMailSound != null)
                         {
-                            NGUITools.PlaySound(m_newMailSound);
-                            Debug.Log(m_newMailSound.name);
+                            NGUITools.PlaySound(newMailSound);
+                            Debug.Log(newMailSound.name);
                         }
                     }
                 }
                 break;
             default:
                 {
-                    // The log text says friend, but this default is for mail subtypes.
-                    Debug.Log("Get unknown friend param: " + type);
+                    Debug.Log("Get unknown mail param: " + type);
                 }
                 break;
         }
