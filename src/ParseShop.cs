@@ -251,12 +251,11 @@ public class ParseShop
                 }
 
             // Payload: held-stamina byte, bought-stamina byte, daily-gold flag byte, uint
-            // remaining VIP time. The first byte is named as an error code but is stored as the
-            // held stamina count.
+            // remaining VIP time.
             case ShopPROTOCOL.GetVipInfo:
                 {
                     int i = MsgStruct.MSGHEAD_LEN;
-                    byte erroCode = cmd_[i];
+                    byte staminaHeld = cmd_[i];
                     i++;
                     byte staminaBought = cmd_[i];
                     i++;
@@ -288,7 +287,7 @@ public class ParseShop
                         GlobalRef.s_ri.m_becomeVIP = true;
                         GlobalRef.s_ri.m_VIPRemainingTime = VIPTime;
                         GlobalRef.s_ri.m_buyStaminaCount = staminaBought;
-                        GlobalRef.s_ri.m_holdStaminaCount = erroCode;
+                        GlobalRef.s_ri.m_holdStaminaCount = staminaHeld;
                         GlobalRef.s_ri.m_isGetDailyGold = isDaily;
                     }
                     GlobalRef.SetActive(ELoadingType.LOADING_WAIT, false);

@@ -67,11 +67,10 @@ public class ParseSkill
                     ushort skillId = System.BitConverter.ToUInt16(cmd_, j);
                     j = (ushort)(j + 2);
 
-                    ushort skillLevel = (ushort)System.BitConverter.ToUInt16(cmd_, j);
+                    ushort skillLevel = System.BitConverter.ToUInt16(cmd_, j);
                     j = (ushort)(j + 2);
 
-                    SkillInfo skillInfo;
-                    skillInfo = new SkillInfo();
+                    SkillInfo skillInfo = new SkillInfo();
                     skillInfo.heroId = heroId;
                     skillInfo.level = skillLevel;
                     skillInfo.skillId = skillId;
@@ -82,8 +81,7 @@ public class ParseSkill
                     }
 
 
-                    HeroInfo hero;
-                    hero = new HeroInfo();
+                    HeroInfo hero = new HeroInfo();
                     // GetHeroInfoById fills hero by ref; level updates apply to every slot that
                     // holds this skill id.
                     if (GlobalRef.s_ri.GetHeroInfoById(heroId, ref hero))
@@ -136,8 +134,7 @@ public class ParseSkill
                     ushort skillLevel = cmd_[j];
                     j = (ushort)(j + 1);
 
-                    SkillInfo skillInfo;
-                    skillInfo = new SkillInfo();
+                    SkillInfo skillInfo = new SkillInfo();
                     skillInfo.heroId = heroId;
                     skillInfo.level = skillLevel;
                     skillInfo.skillId = skillId;
@@ -149,8 +146,7 @@ public class ParseSkill
                         if (GlobalRef.s_ri.m_skillList[z].skillId == skillInfo.skillId && GlobalRef.s_ri.m_skillList[z].heroId == skillInfo.heroId)
                         {
                             GlobalRef.s_ri.m_skillList[z] = skillInfo;
-                            HeroInfo hero;
-                            hero = new HeroInfo();
+                            HeroInfo hero = new HeroInfo();
                             if (GlobalRef.s_ri.GetHeroInfoById(heroId, ref hero))
                             {
 
@@ -251,7 +247,7 @@ public class ParseSkill
                     break;
                 }
             default:
-                Debug.Log("Get unknown Task param: " + cmd);
+                Debug.Log("Get unknown skill param: " + cmd);
                 break;
         }
 

@@ -47,9 +47,9 @@ public class ParseTask
             case TaskPROTOCOL.AddAchieve:
                 {
                     ushort k = MsgStruct.MSGHEAD_LEN;
-                    ushort num1 = System.BitConverter.ToUInt16(cmd_, k);
+                    ushort num = System.BitConverter.ToUInt16(cmd_, k);
                     k += 2;
-                    for (ushort j = 0; j < num1; j++)
+                    for (ushort j = 0; j < num; j++)
                     {
                         AchieveInfo achieveInfo = new AchieveInfo();
                         achieveInfo.achieveid = System.BitConverter.ToUInt16(cmd_, k);
@@ -84,7 +84,7 @@ public class ParseTask
                         }
                     }
 
-                    GlobalRef.s_ri.m_reciveAchieveId = num1;
+                    GlobalRef.s_ri.m_reciveAchieveId = num;
                     GlobalRef.s_ri.m_bRefreshAchieve = true;
 
                     break;
