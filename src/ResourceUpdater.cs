@@ -12,11 +12,11 @@ using System.Xml.Linq;
 public class ResourceUpdater :SceneLoader {
 	
 	//通知缺失宏定义
-    private const uint NOTIFY_UPDATING_RES_FAILED	= 0x00021000;	//下载资源失败
+    private const uint NOTIFY_UPDATING_RES_FAILED	= ErrCode.ERROR_SERVER_NOT_FOUND_RES;	//下载资源失败
 
-    private const uint NORTIFY_ERROR_INIT_StreamAsset_RESERROR = 0x00021001; //streamAsset资源有问题 
+    private const uint NOTIFY_ERROR_INIT_StreamAsset_RESERROR = ErrCode.ERROR_STREAMING_ASSET_NOT_CONFIGFILE; //streamAsset资源有问题 
 	
-	private uint mErrCode = 0x00010000;
+	private uint mErrCode = ErrCode.ERROR_NONE;
 
 	private static string mVerConfigPath;
 
@@ -222,7 +222,7 @@ public class ResourceUpdater :SceneLoader {
             default:
                 break;
         }
-        mUpdaterState = (State)nextState;
+        mUpdaterState = nextState;
         switch (mUpdaterState)
         {
             case State.E_Init:
@@ -247,7 +247,7 @@ public class ResourceUpdater :SceneLoader {
                 else
                 { 
 					Debug.Log("streamingAsset目录不存配置文件初始化失败");
-					mErrCode = NORTIFY_ERROR_INIT_StreamAsset_RESERROR;
+					mErrCode = NOTIFY_ERROR_INIT_StreamAsset_RESERROR;
 					ChangeState(State.E_UpdaterFailed);
                 }
 
@@ -699,21 +699,21 @@ public class ResourceUpdater :SceneLoader {
             {
                 if (!bShowNotify)
                 {
-                    GameObject mObjNotifyErr = mObjNotify.transform.FindChild("obj_notifyErr").gameObject;;
-                    if (mObjNotifyErr)
+                    GameObject objNotifyErr = mObjNotify.transform.FindChild("obj_notifyErr").gameObject;
+                    if (objNotifyErr)
                     {
-                        GameObject objErrMsg = mObjNotifyErr.transform.FindChild("lbl_msg").gameObject;
+                        GameObject objErrMsg = objNotifyErr.transform.FindChild("lbl_msg").gameObject;
                         if (!objErrMsg)
                         { bShowNotify = false; return; }
                         if (mErrCode == NOTIFY_UPDATING_RES_FAILED)
                         {
                             objErrMsg.GetComponent<UILabel>().text = "下载资源出错,请重新再试!!!";
                         }
-                        else if (mErrCode == NORTIFY_ERROR_INIT_StreamAsset_RESERROR)
+                        else if (mErrCode == NOTIFY_ERROR_INIT_StreamAsset_RESERROR)
                         {
                             objErrMsg.GetComponent<UILabel>().text = "初始化资源出错!!!";
                         }
-                        mObjNotifyErr.SetActive(true);
+                        objNotifyErr.SetActive(true);
                     }
                     mObjNotify.SetActive(true);
 
@@ -871,11 +871,11 @@ public class ResourceUpdater :SceneLoader {
 		
 		if(str == ".unity3d")
 		{
-			return 1;	
+			return (ushort)ResType.RT_Unity3d;	
 		}
 		else if(str == ".xml")
 		{
-			return 0;
+			return (ushort)ResType.RT_XML;
 		}else{
 			return 1000;
 		}
@@ -884,10 +884,10 @@ public class ResourceUpdater :SceneLoader {
 	private string getExtByType(ushort type){
 		
 		switch(type){
-		case 0:{
+		case (ushort)ResType.RT_XML:{
 				return ".xml";
 			}
-		case 1:{
+		case (ushort)ResType.RT_Unity3d:{
 				return ".unity3d";
 			}
 		
