@@ -1,5 +1,5 @@
-// The host's scene table: what Unity's scene files would hold, as root objects and their scripts
-// (shared/DESIGN.md). A screen with no script in src is an empty scene.
+// The host's scene table: what Unity's scene files would hold, as root objects and their scripts.
+// A screen with no script in src is an empty scene.
 using UnityEngine;
 
 public static class Scenes

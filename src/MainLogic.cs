@@ -17,7 +17,7 @@ public class MainLogic : MonoBehaviour
     internal byte m_lastArea = 0;
     internal string m_selectedIp = "0.0.0.0";
     
-    internal Int32 m_selectedPort = (Int32)24444;
+    internal Int32 m_selectedPort = 24444;
 
     private byte[] m_cacheMsg;
     private System.Collections.ArrayList m_cmdList = new System.Collections.ArrayList();
