@@ -2553,7 +2553,7 @@ public class FightScore : MonoBehaviour {
                 }
 
                 m_kingResultObj.transform.FindChild("lose/lbl_score").GetComponent<UILabel>().text =
-                    GlobalRef.s_ri.m_currentChallengeKing.socre.ToString();
+                    GlobalRef.s_ri.m_currentChallengeKing.score.ToString();
                 m_kingResultObj.transform.FindChild("lose/lbl_name").GetComponent<UILabel>().text = GlobalRef.s_ri.m_currentChallengeKing.name;
                 m_kingResultObj.transform.FindChild("lose/lbl_lv").GetComponent<UILabel>().text =
                     GlobalRef.s_ri.m_currentChallengeKing.level.ToString();
@@ -2591,7 +2591,7 @@ public class FightScore : MonoBehaviour {
                 }
 
                 m_kingResultObj.transform.FindChild("win/lbl_score").GetComponent<UILabel>().text =
-                    GlobalRef.s_ri.m_currentChallengeKing.socre.ToString();
+                    GlobalRef.s_ri.m_currentChallengeKing.score.ToString();
                 m_kingResultObj.transform.FindChild("win/lbl_name").GetComponent<UILabel>().text = GlobalRef.s_ri.m_currentChallengeKing.name;
                 m_kingResultObj.transform.FindChild("win/lbl_lv").GetComponent<UILabel>().text =
                                     GlobalRef.s_ri.m_currentChallengeKing.level.ToString();

@@ -3313,7 +3313,7 @@ else if (barrierScores.Count >= loadIndex)
         }
         (tempGameObj.transform.FindChild("lbl_level")).GetComponent<UILabel>().text = overlordInfo.level.ToString();
         (tempGameObj.transform.FindChild("lbl_name")).GetComponent<UILabel>().text = overlordInfo.name;
-        (tempGameObj.transform.FindChild("lbl_score")).GetComponent<UILabel>().text = overlordInfo.socre.ToString();
+        (tempGameObj.transform.FindChild("lbl_score")).GetComponent<UILabel>().text = overlordInfo.score.ToString();
         HeroConf heroInfo_ = new HeroConf();
         if (HeroConfigManager.Instance().getHeroConfById(overlordInfo.heroId, out heroInfo_))
         {

@@ -6,10 +6,10 @@
 public struct KingInfo
 {//王者
     /// <summary>
-    /// level counts cleared stages; socre is the total stars.
+    /// level counts cleared stages; score is the total stars.
     /// </summary>
     public string name;//玩家名字
     public ushort level;//冲关数
-    public uint socre; //综合星级数
+    public uint score; //综合星级数
     public ushort heroId;//英雄id
 }

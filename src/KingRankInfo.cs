@@ -13,7 +13,7 @@ public struct KingRankInfo
     public ushort heroId;//卡牌的ID
     public ushort levelCount;//闯关数
     /// <summary>
-    /// Total stars across cleared stages, used for ordering.
+    /// The player's place in the ranking, from 0.
     /// </summary>
-    public uint source;//综合星级数
+    public uint rank;//排名
 }

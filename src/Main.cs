@@ -1232,9 +1232,9 @@ public class Main : MonoBehaviour
 
         for (int i = posStart; i < posEnd; i++)
         {
-            // source is shown as the rank: 0, 1 and 2 get the medal sprites, and other values
+            // The rank: 0, 1 and 2 get the medal sprites, and other values
             // appear as the number itself.
-            uint num = GlobalRef.s_ri.m_kingInfoList[i].source;
+            uint num = GlobalRef.s_ri.m_kingInfoList[i].rank;
 
             posY = row - 100 * top;
             GameObject go = UnityEngine.Object.Instantiate(m_kingRankPref, Vector3.zero, Quaternion.identity) as GameObject;

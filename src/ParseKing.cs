@@ -68,7 +68,7 @@ public class ParseKing
                         index += 2;
                         info.levelCount = System.BitConverter.ToUInt16(cmd_, index);
                         index += 2;
-                        info.source = System.BitConverter.ToUInt32(cmd_, index);
+                        info.rank = System.BitConverter.ToUInt32(cmd_, index);
                         index += 4;
                         GlobalRef.s_ri.m_kingInfoList.Add(info);
                     }
@@ -98,7 +98,7 @@ public class ParseKing
             index_ += nameLen;
             king.level = System.BitConverter.ToUInt16(cmd_, index_);
             index_ += 2;
-            king.socre = System.BitConverter.ToUInt32(cmd_, index_);
+            king.score = System.BitConverter.ToUInt32(cmd_, index_);
             index_ += 4;
             king.heroId = System.BitConverter.ToUInt16(cmd_, index_);
             index_ += 2;
