@@ -37,17 +37,17 @@ public class ActivityConfigManager
 		// XML content instead of a path.
 		if (Application.platform == RuntimePlatform.Android)
 		{
-			WWW wWW = new WWW(xmlFile_);
-			while (!wWW.isDone)
+			WWW www = new WWW(xmlFile_);
+			while (!www.isDone)
 			{
 			}
-			if (wWW.text.Length > 0)
+			if (www.text.Length > 0)
 			{
-				xmlFile_ = wWW.text;
+				xmlFile_ = www.text;
 				loadfile = false;
 				UnityEngine.Debug.Log("Task Config xml length:" + xmlFile_.Length);
 			}
-			wWW.Dispose();
+			www.Dispose();
 		}
 		if (!loadfile)
 		{
@@ -63,252 +63,177 @@ public class ActivityConfigManager
 		}
 		// The root must contain commonActivity, heroActivity and randomActivity. A missing section
 		// is null, and its foreach throws.
-		XElement xElement = xDocument.Root.Element("commonActivity");
+		XElement commonActivity = xDocument.Root.Element("commonActivity");
 		this.activityDic.Clear();
-		foreach (XElement current in xElement.Elements())
+		foreach (XElement element in commonActivity.Elements())
 		{
 			ActivityConf activityConf = new ActivityConf();
-			if (current.Name == "activity")
+			if (element.Name == "activity")
 			{
-				activityConf.id = Convert.ToUInt32(current.Attribute("id").Value);
-				string value = current.Attribute("itemType").Value;
-				char[] separator = new char[]
-				{
-					':'
-				};
+				activityConf.id = Convert.ToUInt32(element.Attribute("id").Value);
 				// Lists are colon-separated, so "1:2:3" becomes [1, 2, 3]. An empty attribute
 				// splits to one empty string and Parse throws FormatException.
-				string[] array = value.Split(separator);
-				activityConf.itemType = new ushort[array.Length];
+				string[] itemType = element.Attribute("itemType").Value.Split(':');
+				activityConf.itemType = new ushort[itemType.Length];
 				// Each list must hold fewer than 256 entries. The byte index wraps after 255 and
 				// the loop never ends.
-				for (byte b = 0; b < array.Length; b += 1)
+				for (byte i = 0; i < itemType.Length; ++i)
 				{
-					activityConf.itemType[(int)b] = ushort.Parse(array[(int)b]);
+					activityConf.itemType[i] = ushort.Parse(itemType[i]);
 				}
-				activityConf.type = Convert.ToByte(current.Attribute("type").Value);
-				activityConf.title = current.Attribute("title").Value;
-				activityConf.titleDesc = current.Attribute("titleDesc").Value;
-				activityConf.startTime = current.Attribute("startTime").Value;
-				activityConf.finishTime = current.Attribute("finishTime").Value;
-				activityConf.finishType = Convert.ToByte(current.Attribute("finishType").Value);
-				string value2 = current.Attribute("finishCondition").Value;
-				char[] separator2 = new char[]
-				{
-					':'
-				};
-				string[] array2 = value2.Split(separator2);
+				activityConf.type = Convert.ToByte(element.Attribute("type").Value);
+				activityConf.title = element.Attribute("title").Value;
+				activityConf.titleDesc = element.Attribute("titleDesc").Value;
+				activityConf.startTime = element.Attribute("startTime").Value;
+				activityConf.finishTime = element.Attribute("finishTime").Value;
+				activityConf.finishType = Convert.ToByte(element.Attribute("finishType").Value);
+				string[] finishCondition = element.Attribute("finishCondition").Value.Split(':');
 				// Nothing here makes the lists the same length. Code pairing them by index has to
 				// allow for that.
-				activityConf.finishCondition = new int[array2.Length];
-				for (byte b2 = 0; b2 < array2.Length; b2 += 1)
+				activityConf.finishCondition = new int[finishCondition.Length];
+				for (byte i = 0; i < finishCondition.Length; ++i)
 				{
-					activityConf.finishCondition[(int)b2] = int.Parse(array2[(int)b2]);
+					activityConf.finishCondition[i] = int.Parse(finishCondition[i]);
 				}
-				string value3 = current.Attribute("rewardType").Value;
-				char[] separator3 = new char[]
-				{
-					':'
-				};
-				string[] array3 = value3.Split(separator3);
-				activityConf.rewardType = new byte[array3.Length];
-				for (byte b3 = 0; b3 < array3.Length; b3 += 1)
+				string[] rewardType = element.Attribute("rewardType").Value.Split(':');
+				activityConf.rewardType = new byte[rewardType.Length];
+				for (byte i = 0; i < rewardType.Length; ++i)
 				{
 					// Each reward type must fit in 0..255, otherwise this throws
 					// OverflowException.
-					activityConf.rewardType[(int)b3] = byte.Parse(array3[(int)b3]);
+					activityConf.rewardType[i] = byte.Parse(rewardType[i]);
 				}
-				string value4 = current.Attribute("rewardNum").Value;
-				char[] separator4 = new char[]
+				string[] rewardNum = element.Attribute("rewardNum").Value.Split(':');
+				activityConf.rewardValue = new int[rewardNum.Length];
+				for (byte i = 0; i < rewardNum.Length; ++i)
 				{
-					':'
-				};
-				string[] array4 = value4.Split(separator4);
-				activityConf.rewardValue = new int[array4.Length];
-				for (byte b4 = 0; b4 < array4.Length; b4 += 1)
-				{
-					activityConf.rewardValue[(int)b4] = int.Parse(array4[(int)b4]);
+					activityConf.rewardValue[i] = int.Parse(rewardNum[i]);
 				}
-				activityConf.activityDesc = current.Attribute("activityDesc").Value;
+				activityConf.activityDesc = element.Attribute("activityDesc").Value;
 				// A duplicate activity id throws ArgumentException.
 				this.activityDic.Add(activityConf.id, activityConf);
 			}
 		}
-		XElement xElement2 = xDocument.Root.Element("heroActivity");
+		XElement heroActivity = xDocument.Root.Element("heroActivity");
 		// Cleared so that a reload does not repeat hero entries.
 		this.heroActivityList.Clear();
-		foreach (XElement current2 in xElement2.Elements())
+		foreach (XElement element in heroActivity.Elements())
 		{
 			HeroActivityConf heroActivityConf = new HeroActivityConf();
-			if (current2.Name == "saleActivity")
+			if (element.Name == "saleActivity")
 			{
-				heroActivityConf.id = Convert.ToUInt32(current2.Attribute("id").Value);
-				heroActivityConf.type = Convert.ToByte(current2.Attribute("type").Value);
-				heroActivityConf.title = current2.Attribute("title").Value;
-				heroActivityConf.titleDesc = current2.Attribute("titleDesc").Value;
-				heroActivityConf.startTime = current2.Attribute("startTime").Value;
-				heroActivityConf.finishTime = current2.Attribute("finishTime").Value;
-				string value5 = current2.Attribute("itemType").Value;
-				char[] separator5 = new char[]
+				heroActivityConf.id = Convert.ToUInt32(element.Attribute("id").Value);
+				heroActivityConf.type = Convert.ToByte(element.Attribute("type").Value);
+				heroActivityConf.title = element.Attribute("title").Value;
+				heroActivityConf.titleDesc = element.Attribute("titleDesc").Value;
+				heroActivityConf.startTime = element.Attribute("startTime").Value;
+				heroActivityConf.finishTime = element.Attribute("finishTime").Value;
+				string[] itemType = element.Attribute("itemType").Value.Split(':');
+				heroActivityConf.itemType = new ushort[itemType.Length];
+				for (byte i = 0; i < itemType.Length; ++i)
 				{
-					':'
-				};
-				string[] array5 = value5.Split(separator5);
-				heroActivityConf.itemType = new ushort[array5.Length];
-				for (byte b5 = 0; b5 < array5.Length; b5 += 1)
-				{
-					heroActivityConf.itemType[(int)b5] = ushort.Parse(array5[(int)b5]);
+					heroActivityConf.itemType[i] = ushort.Parse(itemType[i]);
 				}
-				heroActivityConf.finishType = Convert.ToByte(current2.Attribute("finishType").Value);
-				string value6 = current2.Attribute("finishCondition").Value;
-				char[] separator6 = new char[]
+				heroActivityConf.finishType = Convert.ToByte(element.Attribute("finishType").Value);
+				string[] finishCondition = element.Attribute("finishCondition").Value.Split(':');
+				heroActivityConf.finishCondition = new int[finishCondition.Length];
+				for (byte i = 0; i < finishCondition.Length; ++i)
 				{
-					':'
-				};
-				string[] array6 = value6.Split(separator6);
-				heroActivityConf.finishCondition = new int[array6.Length];
-				for (byte b6 = 0; b6 < array6.Length; b6 += 1)
-				{
-					heroActivityConf.finishCondition[(int)b6] = int.Parse(array6[(int)b6]);
+					heroActivityConf.finishCondition[i] = int.Parse(finishCondition[i]);
 				}
-				string value7 = current2.Attribute("rewardType").Value;
-				char[] separator7 = new char[]
+				string[] rewardType = element.Attribute("rewardType").Value.Split(':');
+				heroActivityConf.rewardType = new byte[rewardType.Length];
+				for (byte i = 0; i < rewardType.Length; ++i)
 				{
-					':'
-				};
-				string[] array7 = value7.Split(separator7);
-				heroActivityConf.rewardType = new byte[array7.Length];
-				for (byte b7 = 0; b7 < array7.Length; b7 += 1)
-				{
-					heroActivityConf.rewardType[(int)b7] = byte.Parse(array7[(int)b7]);
+					heroActivityConf.rewardType[i] = byte.Parse(rewardType[i]);
 				}
-				string value8 = current2.Attribute("rewardNum").Value;
-				char[] separator8 = new char[]
+				string[] rewardNum = element.Attribute("rewardNum").Value.Split(':');
+				heroActivityConf.rewardValue = new int[rewardNum.Length];
+				for (byte i = 0; i < rewardNum.Length; ++i)
 				{
-					':'
-				};
-				string[] array8 = value8.Split(separator8);
-				heroActivityConf.rewardValue = new int[array8.Length];
-				for (byte b8 = 0; b8 < array8.Length; b8 += 1)
-				{
-					heroActivityConf.rewardValue[(int)b8] = int.Parse(array8[(int)b8]);
+					heroActivityConf.rewardValue[i] = int.Parse(rewardNum[i]);
 				}
-				heroActivityConf.activityDesc = current2.Attribute("activityDesc").Value;
-				string value9 = current2.Attribute("priceType").Value;
-				char[] separator9 = new char[]
+				heroActivityConf.activityDesc = element.Attribute("activityDesc").Value;
+				string[] priceType = element.Attribute("priceType").Value.Split(':');
+				heroActivityConf.priceType = new ushort[priceType.Length];
+				for (byte i = 0; i < priceType.Length; ++i)
 				{
-					':'
-				};
-				string[] array9 = value9.Split(separator9);
-				heroActivityConf.priceType = new ushort[array9.Length];
-				for (byte b9 = 0; b9 < array9.Length; b9 += 1)
-				{
-					heroActivityConf.priceType[(int)b9] = ushort.Parse(array9[(int)b9]);
+					heroActivityConf.priceType[i] = ushort.Parse(priceType[i]);
 				}
-				string value10 = current2.Attribute("priceNum").Value;
-				char[] separator10 = new char[]
-				{
-					':'
-				};
-				string[] array10 = value10.Split(separator10);
+				string[] priceNum = element.Attribute("priceNum").Value.Split(':');
 				// Prices must fit in 0..65535.
-				heroActivityConf.priceNum = new ushort[array10.Length];
-				for (byte b10 = 0; b10 < array10.Length; b10 += 1)
+				heroActivityConf.priceNum = new ushort[priceNum.Length];
+				for (byte i = 0; i < priceNum.Length; ++i)
 				{
-					heroActivityConf.priceNum[(int)b10] = ushort.Parse(array10[(int)b10]);
+					heroActivityConf.priceNum[i] = ushort.Parse(priceNum[i]);
 				}
-				heroActivityConf.activityDesc = current2.Attribute("activityDesc").Value;
+				heroActivityConf.activityDesc = element.Attribute("activityDesc").Value;
 				// List.Add does not check ids, so duplicates are kept in file order.
 				this.heroActivityList.Add(heroActivityConf);
 			}
 		}
-		XElement xElement3 = xDocument.Root.Element("randomActivity");
+		XElement randomActivity = xDocument.Root.Element("randomActivity");
 		// Reset once; the dialActivity child fills it, whatever other children follow.
 		this.BszzlActivity = default(BSZZLActivityConf);
-		foreach (XElement current3 in xElement3.Elements())
+		foreach (XElement element in randomActivity.Elements())
 		{
-			if (current3.Name == "dialActivity")
+			if (element.Name == "dialActivity")
 			{
-				this.BszzlActivity.id = Convert.ToUInt32(current3.Attribute("id").Value);
-				this.BszzlActivity.type = Convert.ToByte(current3.Attribute("type").Value);
-				this.BszzlActivity.title = current3.Attribute("title").Value;
-				this.BszzlActivity.titleDesc = current3.Attribute("titleDesc").Value;
-				this.BszzlActivity.startTime = current3.Attribute("startTime").Value;
-				this.BszzlActivity.finishTime = current3.Attribute("finishTime").Value;
-				this.BszzlActivity.finishType = Convert.ToByte(current3.Attribute("finishType").Value);
-				string value11 = current3.Attribute("itemType").Value;
-				char[] separator11 = new char[]
+				this.BszzlActivity.id = Convert.ToUInt32(element.Attribute("id").Value);
+				this.BszzlActivity.type = Convert.ToByte(element.Attribute("type").Value);
+				this.BszzlActivity.title = element.Attribute("title").Value;
+				this.BszzlActivity.titleDesc = element.Attribute("titleDesc").Value;
+				this.BszzlActivity.startTime = element.Attribute("startTime").Value;
+				this.BszzlActivity.finishTime = element.Attribute("finishTime").Value;
+				this.BszzlActivity.finishType = Convert.ToByte(element.Attribute("finishType").Value);
+				string[] itemType = element.Attribute("itemType").Value.Split(':');
+				this.BszzlActivity.itemType = new ushort[itemType.Length];
+				for (byte i = 0; i < itemType.Length; ++i)
 				{
-					':'
-				};
-				string[] array11 = value11.Split(separator11);
-				this.BszzlActivity.itemType = new ushort[array11.Length];
-				for (byte b11 = 0; b11 < array11.Length; b11 += 1)
-				{
-					this.BszzlActivity.itemType[(int)b11] = ushort.Parse(array11[(int)b11]);
+					this.BszzlActivity.itemType[i] = ushort.Parse(itemType[i]);
 				}
-				string value12 = current3.Attribute("finishCondition").Value;
-				char[] separator12 = new char[]
-				{
-					':'
-				};
-				string[] array12 = value12.Split(separator12);
+				string[] finishCondition = element.Attribute("finishCondition").Value.Split(':');
 				// Unlike the other sections, conditions here are ushort, so negative values throw.
-				this.BszzlActivity.finishCondition = new ushort[array12.Length];
-				for (byte b12 = 0; b12 < array12.Length; b12 += 1)
+				this.BszzlActivity.finishCondition = new ushort[finishCondition.Length];
+				for (byte i = 0; i < finishCondition.Length; ++i)
 				{
-					this.BszzlActivity.finishCondition[(int)b12] = ushort.Parse(array12[(int)b12]);
+					this.BszzlActivity.finishCondition[i] = ushort.Parse(finishCondition[i]);
 				}
-				string value13 = current3.Attribute("rewardType").Value;
-				char[] separator13 = new char[]
+				string[] rewardType = element.Attribute("rewardType").Value.Split(':');
+				this.BszzlActivity.rewardType = new byte[rewardType.Length];
+				for (byte i = 0; i < rewardType.Length; ++i)
 				{
-					':'
-				};
-				string[] array13 = value13.Split(separator13);
-				this.BszzlActivity.rewardType = new byte[array13.Length];
-				for (byte b13 = 0; b13 < array13.Length; b13 += 1)
-				{
-					this.BszzlActivity.rewardType[(int)b13] = byte.Parse(array13[(int)b13]);
+					this.BszzlActivity.rewardType[i] = byte.Parse(rewardType[i]);
 				}
-				string value14 = current3.Attribute("rewardNum").Value;
-				char[] separator14 = new char[]
+				string[] rewardNum = element.Attribute("rewardNum").Value.Split(':');
+				this.BszzlActivity.rewardNum = new uint[rewardNum.Length];
+				for (byte i = 0; i < rewardNum.Length; ++i)
 				{
-					':'
-				};
-				string[] array14 = value14.Split(separator14);
-				this.BszzlActivity.rewardNum = new uint[array14.Length];
-				for (byte b14 = 0; b14 < array14.Length; b14 += 1)
-				{
-					this.BszzlActivity.rewardNum[(int)b14] = uint.Parse(array14[(int)b14]);
+					this.BszzlActivity.rewardNum[i] = uint.Parse(rewardNum[i]);
 				}
-				string value15 = current3.Attribute("rewardProbability").Value;
-				char[] separator15 = new char[]
+				string[] rewardProbability = element.Attribute("rewardProbability").Value.Split(':');
+				this.BszzlActivity.rewardProbability = new uint[rewardProbability.Length];
+				for (byte i = 0; i < rewardProbability.Length; ++i)
 				{
-					':'
-				};
-				string[] array15 = value15.Split(separator15);
-				this.BszzlActivity.rewardProbability = new uint[array15.Length];
-				for (byte b15 = 0; b15 < array15.Length; b15 += 1)
-				{
-					this.BszzlActivity.rewardProbability[(int)b15] = uint.Parse(array15[(int)b15]);
+					this.BszzlActivity.rewardProbability[i] = uint.Parse(rewardProbability[i]);
 				}
 				// Price type and price number are single values here, not lists.
-				this.BszzlActivity.priceType = byte.Parse(current3.Attribute("priceType").Value);
-				this.BszzlActivity.priceNum = int.Parse(current3.Attribute("priceNum").Value);
-				this.BszzlActivity.activityDesc = current3.Attribute("activityDesc").Value;
+				this.BszzlActivity.priceType = byte.Parse(element.Attribute("priceType").Value);
+				this.BszzlActivity.priceNum = int.Parse(element.Attribute("priceNum").Value);
+				this.BszzlActivity.activityDesc = element.Attribute("activityDesc").Value;
 			}
 		}
 		return true;
 	}
 
 	/// <summary>
-	/// Same result as activityDic.ContainsKey(id). The int casts keep equality for every uint.
+	/// Same result as activityDic.ContainsKey(id).
 	/// </summary>
 	public bool FindInCommonById(uint id)
 	{
-		foreach (KeyValuePair<uint, ActivityConf> current in this.activityDic)
+		foreach (KeyValuePair<uint, ActivityConf> pair in this.activityDic)
 		{
-			if ((int)current.Key == (int)id)
+			if (pair.Key == id)
 			{
 				return true;
 			}
@@ -321,8 +246,7 @@ public class ActivityConfigManager
 	/// </summary>
 	public bool FindInZZLActiviityById(uint id)
 	{
-		uint id2 = this.BszzlActivity.id;
-		return id2 == id;
+		return this.BszzlActivity.id == id;
 	}
 
 	/// <summary>
@@ -330,22 +254,22 @@ public class ActivityConfigManager
 	/// </summary>
 	public int FindCountByType(uint typeId)
 	{
-		int num = 0;
-		foreach (KeyValuePair<uint, ActivityConf> current in this.activityDic)
+		int count = 0;
+		foreach (KeyValuePair<uint, ActivityConf> pair in this.activityDic)
 		{
-			if ((int)current.Value.type == (int)typeId)
+			if (pair.Value.type == typeId)
 			{
-				num++;
+				count++;
 			}
 		}
-		return num;
+		return count;
 	}
 
 	public bool FindInHeroActivityById(uint id)
 	{
-		foreach (HeroActivityConf current in this.heroActivityList)
+		foreach (HeroActivityConf conf in this.heroActivityList)
 		{
-			if ((int)current.id == (int)id)
+			if (conf.id == id)
 			{
 				return true;
 			}
@@ -355,15 +279,15 @@ public class ActivityConfigManager
 
 	public int FindHeroActivityCountByType(uint typeId)
 	{
-		int num = 0;
-		foreach (HeroActivityConf current in this.heroActivityList)
+		int count = 0;
+		foreach (HeroActivityConf conf in this.heroActivityList)
 		{
-			if ((int)current.type == (int)typeId)
+			if (conf.type == typeId)
 			{
-				num++;
+				count++;
 			}
 		}
-		return num;
+		return count;
 	}
 
 	/// <summary>
@@ -371,14 +295,14 @@ public class ActivityConfigManager
 	/// </summary>
 	public int FindInHeroActivityIndexById(uint id)
 	{
-		int num = 0;
-		foreach (HeroActivityConf current in this.heroActivityList)
+		int index = 0;
+		foreach (HeroActivityConf conf in this.heroActivityList)
 		{
-			if ((int)current.id == (int)id)
+			if (conf.id == id)
 			{
-				return num;
+				return index;
 			}
-			num++;
+			index++;
 		}
 		return -1;
 	}
