@@ -42,17 +42,17 @@ public class AchieveConfigManager
 		// original loadfile flag.
 		if (Application.platform == RuntimePlatform.Android)
 		{
-			WWW wWW = new WWW(xmlFile_);
-			while (!wWW.isDone)
+			WWW www = new WWW(xmlFile_);
+			while (!www.isDone)
 			{
 			}
-			if (wWW.text.Length > 0)
+			if (www.text.Length > 0)
 			{
-				xmlFile_ = wWW.text;
+				xmlFile_ = www.text;
 				loadfile = false;
 				UnityEngine.Debug.Log("achieve xml length:" + xmlFile_.Length);
 			}
-			wWW.Dispose();
+			www.Dispose();
 		}
 		if (!loadfile)
 		{
@@ -66,36 +66,36 @@ public class AchieveConfigManager
 		{
 			return false;
 		}
-		ushort num = 0;
-		List<ushort> list = null;
-		foreach (XElement current in xDocument.Root.Elements())
+		ushort currentGroupType = 0;
+		List<ushort> groupIds = null;
+		foreach (XElement element in xDocument.Root.Elements())
 		{
 			AchieveConf achieveConf = new AchieveConf();
-			if (current.Name == "Achieve")
+			if (element.Name == "Achieve")
 			{
 				// A missing attribute throws NullReferenceException, and a bad number throws
 				// FormatException or OverflowException.
-				achieveConf.id = Convert.ToUInt16(current.Attribute("id").Value);
-				achieveConf.groupType = Convert.ToUInt16(current.Attribute("branchType").Value);
-				achieveConf.name = current.Attribute("name").Value;
-				achieveConf.type = Convert.ToByte(current.Attribute("prerequisiteType").Value);
-				achieveConf.completeCondition = Convert.ToUInt32(current.Attribute("prerequisiteValue").Value);
-				achieveConf.rewardType = Convert.ToByte(current.Attribute("rewardType").Value);
-				achieveConf.rewardNumber = Convert.ToUInt16(current.Attribute("rewardValue").Value);
-				achieveConf.describe = current.Attribute("achieveDesc").Value;
-				achieveConf.iconId = Convert.ToUInt16(current.Attribute("iconId").Value);
+				achieveConf.id = Convert.ToUInt16(element.Attribute("id").Value);
+				achieveConf.groupType = Convert.ToUInt16(element.Attribute("branchType").Value);
+				achieveConf.name = element.Attribute("name").Value;
+				achieveConf.type = Convert.ToByte(element.Attribute("prerequisiteType").Value);
+				achieveConf.completeCondition = Convert.ToUInt32(element.Attribute("prerequisiteValue").Value);
+				achieveConf.rewardType = Convert.ToByte(element.Attribute("rewardType").Value);
+				achieveConf.rewardNumber = Convert.ToUInt16(element.Attribute("rewardValue").Value);
+				achieveConf.describe = element.Attribute("achieveDesc").Value;
+				achieveConf.iconId = Convert.ToUInt16(element.Attribute("iconId").Value);
 				// The first achievement of a branch creates its id list and later ones append.
 				// bigGroupIds keeps branches in first-seen order.
 				if (!this.bigGroupIds.Contains(achieveConf.groupType))
 				{
 					this.bigGroupIds.Add(achieveConf.groupType);
-					if ((int)num != (int)achieveConf.groupType)
+					if (currentGroupType != achieveConf.groupType)
 					{
-						num = achieveConf.groupType;
+						currentGroupType = achieveConf.groupType;
 					}
-					list = new List<ushort>();
-					list.Add(achieveConf.id);
-					this.bigGroupToGroupList.Add(achieveConf.groupType, list);
+					groupIds = new List<ushort>();
+					groupIds.Add(achieveConf.id);
+					this.bigGroupToGroupList.Add(achieveConf.groupType, groupIds);
 				}
 				else
 				{
@@ -107,13 +107,13 @@ public class AchieveConfigManager
 		}
 		for (int i = 0; i < this.bigGroupIds.Count; i++)
 		{
-			ushort bigGroupIdByIndex = this.GetBigGroupIdByIndex(i);
-			List<ushort> groupItemListByIndex = this.GetGroupItemListByIndex(bigGroupIdByIndex);
+			ushort bigGroupId = this.GetBigGroupIdByIndex(i);
+			List<ushort> groupItemList = this.GetGroupItemListByIndex(bigGroupId);
 			// The ushorts are promoted to int before subtracting, so the result cannot overflow
 			// and ids sort ascending. For example, 3 - 10 gives -7.
-			groupItemListByIndex.Sort(delegate(ushort x, ushort y)
+			groupItemList.Sort(delegate(ushort x, ushort y)
 			{
-				return (int)(x - y);
+				return x - y;
 			});
 		}
 		return true;
@@ -181,7 +181,7 @@ public class AchieveConfigManager
 	/// </summary>
 	public List<ushort> GetGroupItemListByIndex(ushort index)
 	{
-		if (this.bigGroupToGroupList != null && this.bigGroupToGroupList.Count > 0 && (int)index >= 0)
+		if (this.bigGroupToGroupList != null && this.bigGroupToGroupList.Count > 0 && index >= 0)
 		{
 			return this.bigGroupToGroupList[index];
 		}
