@@ -85,16 +85,14 @@ public class TaskConfigManage
 				st.finishType = Convert.ToByte(element.Attribute("finishType").Value);
 				st.finishCondition = Convert.ToUInt16(element.Attribute("finishCondition").Value);
 
-                string s1 = element.Attribute("rewardType").Value;
-                string[] rewardType = s1.Split(':');
+                string[] rewardType = element.Attribute("rewardType").Value.Split(':');
                 st.rewardType = new Byte[rewardType.Length];
                 for (byte i = 0; i < rewardType.Length; ++i )
                 {
                     st.rewardType[i] = Byte.Parse(rewardType[i]);
                 }
 
-                string s2 = element.Attribute("rewardValue").Value;
-                string[] rewardValue = s2.Split(':');
+                string[] rewardValue = element.Attribute("rewardValue").Value.Split(':');
                 st.rewardValue = new UInt16[rewardValue.Length];
                 for (byte i = 0; i < rewardValue.Length;++i )
                 {
@@ -103,8 +101,7 @@ public class TaskConfigManage
 
 				st.maxDoneNum = Convert.ToUInt16(element.Attribute("aim").Value);
                 
-                string s3 = element.Attribute("itemNum").Value;
-                string[] itemNum = s3.Split(':');
+                string[] itemNum = element.Attribute("itemNum").Value.Split(':');
                 st.itemNum = new UInt16[itemNum.Length];
                 for (byte i = 0; i < itemNum.Length; ++i )
                 {
