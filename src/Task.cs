@@ -122,12 +122,12 @@ public class Task : MonoBehaviour
                 this.m_taskRewardAmi.transform.FindChild("lbl_num").GetComponent<UILabel>().text = this.m_currenTaskConf.itemNum[0].ToString();
                 // Only the first reward entry is shown. Type 4 shows the coin sprite, 5 the
                 // diamond and 6 the power sprite. Any other type leaves the sprites as they were.
-                byte b = this.m_currenTaskConf.rewardType[0];
-                if (b != 4)
+                byte rewardType = this.m_currenTaskConf.rewardType[0];
+                if (rewardType != 4)
                 {
-                    if (b != 5)
+                    if (rewardType != 5)
                     {
-                        if (b != 6)
+                        if (rewardType != 6)
                         {
                             Debug.Log("do not find the rewardType");
                         }
@@ -232,12 +232,12 @@ public class Task : MonoBehaviour
         this.m_itemList.Clear();
         // There are four regular rows, plus one when a challenge exists. m_taskInfoList must hold
         // at least four entries or the indexing below goes out of range.
-        int num = 4;
+        int rowCount = 4;
         if (GlobalRef.s_ri.m_challengeTaskInfoList.Count > 0)
         {
-            num++;
+            rowCount++;
         }
-        for (int j = 0; j < num; j++)
+        for (int j = 0; j < rowCount; j++)
         {
             if (GlobalRef.s_ri.m_challengeTaskInfoList.Count > 0)
             {
@@ -265,112 +265,107 @@ public class Task : MonoBehaviour
 
     private void ShowTaskPrefabeMsg(uint taskId, TaskInfo taskInfo, int type)
     {
-        ushort num = 0;
-        TaskConf value;
+        ushort maxDoneNum = 0;
+        TaskConf conf;
         // Ids above 7000 produce no row. Any other id must exist in taskDic, or the lookup throws.
         if (taskId > 7000u)
         {
             return;
         }
-        value = TaskConfigManage.Instance().taskDic[taskId];
-        GameObject gameObject = UnityEngine.Object.Instantiate(this.m_itemTaskPref, Vector3.zero, Quaternion.identity) as GameObject;
-        GameObject gameObject2 = gameObject.transform.FindChild("btn_getTask").gameObject;
-        gameObject2.GetComponent<UIButtonMessage>().target = base.gameObject;
+        conf = TaskConfigManage.Instance().taskDic[taskId];
+        GameObject item = UnityEngine.Object.Instantiate(this.m_itemTaskPref, Vector3.zero, Quaternion.identity) as GameObject;
+        GameObject btnGetTask = item.transform.FindChild("btn_getTask").gameObject;
+        btnGetTask.GetComponent<UIButtonMessage>().target = base.gameObject;
         // The button carries the task id as its name, and ClickItem parses it back with
         // uint.Parse.
-        gameObject2.name = taskId.ToString();
-        gameObject2.SetActive(false);
-        GameObject gameObject3 = gameObject.transform.FindChild("obj_haveBeenGet").gameObject;
-        gameObject3.SetActive(false);
-        GameObject gameObject4 = gameObject.transform.FindChild("sld_march").gameObject;
-        gameObject4.SetActive(false);
-        gameObject.name = taskId.ToString();
-        num = value.maxDoneNum;
-        if (value.taskType == 4)
+        btnGetTask.name = taskId.ToString();
+        btnGetTask.SetActive(false);
+        GameObject objHaveBeenGet = item.transform.FindChild("obj_haveBeenGet").gameObject;
+        objHaveBeenGet.SetActive(false);
+        GameObject sldMarch = item.transform.FindChild("sld_march").gameObject;
+        sldMarch.SetActive(false);
+        item.name = taskId.ToString();
+        maxDoneNum = conf.maxDoneNum;
+        if (conf.taskType == 4)
         {
-            gameObject.transform.FindChild("spr_chanllege").gameObject.SetActive(false);
-            gameObject.transform.FindChild("spr_daliy").gameObject.SetActive(true);
+            item.transform.FindChild("spr_chanllege").gameObject.SetActive(false);
+            item.transform.FindChild("spr_daliy").gameObject.SetActive(true);
         }
         else
         {
-            gameObject.transform.FindChild("spr_chanllege").gameObject.SetActive(true);
-            gameObject.transform.FindChild("spr_daliy").gameObject.SetActive(false);
+            item.transform.FindChild("spr_chanllege").gameObject.SetActive(true);
+            item.transform.FindChild("spr_daliy").gameObject.SetActive(false);
         }
-        string text = value.itemNum[0] + string.Empty;
-        gameObject.transform.FindChild("lbl_rewardMoney").GetComponent<UILabel>().text = text;
-        UILocalize component = gameObject.transform.FindChild("lbl_name").GetComponent<UILocalize>();
-        if (component != null)
+        string text = conf.itemNum[0] + string.Empty;
+        item.transform.FindChild("lbl_rewardMoney").GetComponent<UILabel>().text = text;
+        UILocalize lblName = item.transform.FindChild("lbl_name").GetComponent<UILocalize>();
+        if (lblName != null)
         {
-            string text2 = taskId.ToString();
-            TaskConfigManage.Instance().GetTaskName(ref text2);
-            component.key = text2;
-            component.Localize();
+            string key = taskId.ToString();
+            TaskConfigManage.Instance().GetTaskName(ref key);
+            lblName.key = key;
+            lblName.Localize();
         }
-        UILocalize component2 = gameObject.transform.FindChild("lbl_describe").GetComponent<UILocalize>();
-        if (component2 != null)
+        UILocalize lblDescribe = item.transform.FindChild("lbl_describe").GetComponent<UILocalize>();
+        if (lblDescribe != null)
         {
-            string text2 = taskId.ToString();
-            TaskConfigManage.Instance().GetTaskDescribe(ref text2);
-            component2.key = text2;
-            component2.Localize();
+            string key = taskId.ToString();
+            TaskConfigManage.Instance().GetTaskDescribe(ref key);
+            lblDescribe.key = key;
+            lblDescribe.Localize();
         }
         // A finished task shows the claim button while isGetReward is 1, and the claimed mark
         // otherwise. With maxDoneNum 0 every task counts as finished, so the division below never
         // sees zero.
-        if (taskInfo.doneNum >= (uint)num)
+        if (taskInfo.doneNum >= maxDoneNum)
         {
             if (taskInfo.isGetReward == 1)
             {
-                gameObject2.SetActive(true);
+                btnGetTask.SetActive(true);
             }
             else
             {
-                gameObject3.SetActive(true);
+                objHaveBeenGet.SetActive(true);
             }
         }
         else
         {
-            gameObject4.SetActive(true);
-            gameObject4.transform.FindChild("lbl_doneNum").GetComponent<UILabel>().text = string.Concat(new object[]
-            {
-                taskInfo.doneNum,
-                "/",
-                num
-            });
+            sldMarch.SetActive(true);
+            sldMarch.transform.FindChild("lbl_doneNum").GetComponent<UILabel>().text = taskInfo.doneNum + "/" + maxDoneNum;
             // The cast to float keeps the ratio fractional. For example, 3 of 10 gives a slider
             // value of 0.3.
-            gameObject.transform.FindChild("sld_march").GetComponent<UISlider>().sliderValue = taskInfo.doneNum / (float)num;
+            item.transform.FindChild("sld_march").GetComponent<UISlider>().sliderValue = taskInfo.doneNum / (float)maxDoneNum;
         }
-        text = value.iconId[0] + string.Empty;
-        gameObject.transform.FindChild("spr_head").GetComponent<UISprite>().spriteName = text;
+        text = conf.iconId[0] + string.Empty;
+        item.transform.FindChild("spr_head").GetComponent<UISprite>().spriteName = text;
         if (type == 1)
         {
-            gameObject.transform.parent = this.m_itemPanel.transform;
+            item.transform.parent = this.m_itemPanel.transform;
             // Type 1 rows are parented to the panel instead of the grid, so the grid does not lay
             // them out. They are placed at y 677, above the visible list.
-            gameObject.transform.localPosition = new Vector3(0f, 677f, 0f);
+            item.transform.localPosition = new Vector3(0f, 677f, 0f);
         }
         else
         {
-            gameObject.transform.parent = this.m_itemFatherGrid.transform;
-            gameObject.transform.localPosition = Vector3.zero;
+            item.transform.parent = this.m_itemFatherGrid.transform;
+            item.transform.localPosition = Vector3.zero;
         }
-        gameObject.transform.localScale = new Vector3(1f, 1f, 1f);
+        item.transform.localScale = new Vector3(1f, 1f, 1f);
         // Removing the clone's own UIPanel lets the enclosing panel draw and clip the row.
-        UIPanel component3 = gameObject.GetComponent<UIPanel>();
-        if (component3 != null)
+        UIPanel panel = item.GetComponent<UIPanel>();
+        if (panel != null)
         {
-            UnityEngine.Object.Destroy(component3);
+            UnityEngine.Object.Destroy(panel);
         }
         if (type == 1)
         {
-            this.m_taskUpObj = gameObject;
+            this.m_taskUpObj = item;
         }
-        else if (value.taskType != 4)
+        else if (conf.taskType != 4)
         {
-            this.m_taskCurrentObj = gameObject;
+            this.m_taskCurrentObj = item;
         }
-        this.m_itemList.Add(gameObject);
+        this.m_itemList.Add(item);
         this.m_uiGrid.repositionNow = true;
     }
 
@@ -381,11 +376,11 @@ public class Task : MonoBehaviour
             this.m_currPage -= 1;
         }
         this.RefreshTaskItem();
-        SpringPanel component = this.m_itemPanel.GetComponent<SpringPanel>();
-        if (component != null)
+        SpringPanel springPanel = this.m_itemPanel.GetComponent<SpringPanel>();
+        if (springPanel != null)
         {
-            component.target = new Vector3(0f, 7.5f, -3f);
-            component.enabled = true;
+            springPanel.target = new Vector3(0f, 7.5f, -3f);
+            springPanel.enabled = true;
         }
     }
 
@@ -393,11 +388,11 @@ public class Task : MonoBehaviour
     {
         this.m_currPage += 1;
         this.RefreshTaskItem();
-        SpringPanel component = this.m_itemPanel.GetComponent<SpringPanel>();
-        if (component != null)
+        SpringPanel springPanel = this.m_itemPanel.GetComponent<SpringPanel>();
+        if (springPanel != null)
         {
-            component.target = new Vector3(0f, 7.5f, -3f);
-            component.enabled = true;
+            springPanel.target = new Vector3(0f, 7.5f, -3f);
+            springPanel.enabled = true;
         }
     }
 
@@ -419,14 +414,14 @@ public class Task : MonoBehaviour
             GlobalRef.s_ri.UpdateNewbieGuideStep();
             GameObject.Find("MainLogic").GetComponent<NewbieGuide>().StartNewbieGuide();
         }
-        uint num = uint.Parse(obj_.name);
-        if (TaskConfigManage.Instance().taskDic[num].finishType == 1)
+        uint taskId = uint.Parse(obj_.name);
+        if (TaskConfigManage.Instance().taskDic[taskId].finishType == 1)
         {
             this.m_challangeTaskHaveBeenClick = true;
         }
         // Kept for Update, which reads the reward amount and type from it when the claim comes
         // back.
-        this.m_currenTaskConf = TaskConfigManage.Instance().taskDic[num];
+        this.m_currenTaskConf = TaskConfigManage.Instance().taskDic[taskId];
         ByteBuffer byteBuffer = new ByteBuffer();
         byteBuffer.FormatCmd_ReqCommitTask(uint.Parse(obj_.name));
         GlobalRef.s_ml.Send(byteBuffer.ToBytes(), true);
@@ -435,42 +430,42 @@ public class Task : MonoBehaviour
 
     private void ReceiveTaskTips(ushort itemId_, byte itemType_, ushort itemNum_)
     {
-        string text = itemId_.ToString();
-        string text2 = "task_num_1";
+        string key = itemId_.ToString();
+        string unitKey = "task_num_1";
         switch (itemType_)
         {
             // Skill and hero rewards look up a name by item id. Coin, diamond and stamina use
             // fixed keys, and stamina also swaps the unit key. Other types keep the raw id as the
             // key.
             case 1:
-                SkillConfigManager.Instance().GetSkillName(ref text);
+                SkillConfigManager.Instance().GetSkillName(ref key);
                 break;
             case 2:
-                HeroConfigManager.Instance().GetHeroName(ref text);
+                HeroConfigManager.Instance().GetHeroName(ref key);
                 break;
             case 4:
-                text = "task_yinBi_1";
+                key = "task_yinBi_1";
                 break;
             case 5:
-                text = "task_diamond_1";
+                key = "task_diamond_1";
                 break;
             case 6:
-                text = "task_Stamina_1";
-                text2 = "task_point_1";
+                key = "task_Stamina_1";
+                unitKey = "task_point_1";
                 break;
         }
-        UILocalize component = this.m_lblReceiveTips.gameObject.GetComponent<UILocalize>();
-        if (component != null)
+        UILocalize receiveLocalize = this.m_lblReceiveTips.gameObject.GetComponent<UILocalize>();
+        if (receiveLocalize != null)
         {
-            component.key = text;
-            component.Localize();
+            receiveLocalize.key = key;
+            receiveLocalize.Localize();
         }
         this.m_lblNumTips.text = itemNum_.ToString();
-        UILocalize component2 = this.m_numTxt.gameObject.GetComponent<UILocalize>();
-        if (component2 != null)
+        UILocalize numLocalize = this.m_numTxt.gameObject.GetComponent<UILocalize>();
+        if (numLocalize != null)
         {
-            component2.key = text2;
-            component2.Localize();
+            numLocalize.key = unitKey;
+            numLocalize.Localize();
         }
     }
 
