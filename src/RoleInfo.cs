@@ -299,10 +299,10 @@ public class RoleInfo
 
 	public uint GetDevourCost(ushort DveourerID_, EItemType itemType_, byte type)
 	{
-		float num = 0f;
+		float baseCost = 0f;
 		// Stays 1 unless the owned hero or skill is found, in which case it becomes that level
 		// plus one.
-		ushort num2 = 1;
+		ushort nextLevel = 1;
 		switch (itemType_)
 		{
 		case EItemType.HERO:
@@ -315,17 +315,17 @@ public class RoleInfo
 			HeroInfo heroInfo = new HeroInfo();
 			if (this.GetHeroInfoById(DveourerID_, ref heroInfo))
 			{
-				num2 = (ushort)(heroInfo.level + 1);
+				nextLevel = (ushort)(heroInfo.level + 1);
 			}
 			if (type == 0)
 			{
 				// The tables are indexed by current level minus one, so level 1 reads the first
 				// entry; a hero not owned yet reads it too.
-				num = heroConf.baseSyntheticCostGold[System.Math.Max(heroInfo.level - 1, 0)];
+				baseCost = heroConf.baseSyntheticCostGold[System.Math.Max(heroInfo.level - 1, 0)];
 			}
 			else
 			{
-				num = heroConf.diamondBaseLine[System.Math.Max(heroInfo.level - 1, 0)];
+				baseCost = heroConf.diamondBaseLine[System.Math.Max(heroInfo.level - 1, 0)];
 			}
 			break;
 		}
@@ -339,15 +339,15 @@ public class RoleInfo
 			SkillInfo skillInfo = new SkillInfo();
 			if (this.GetSkillInfoById(DveourerID_, ref skillInfo))
 			{
-				num2 = (ushort)(skillInfo.level + 1);
+				nextLevel = (ushort)(skillInfo.level + 1);
 			}
 			if (type == 0)
 			{
-				num = skillConf.syntheticCost[System.Math.Max(skillInfo.level - 1, 0)];
+				baseCost = skillConf.syntheticCost[System.Math.Max(skillInfo.level - 1, 0)];
 			}
 			else
 			{
-				num = skillConf.diamondBaseLine[System.Math.Max(skillInfo.level - 1, 0)];
+				baseCost = skillConf.diamondBaseLine[System.Math.Max(skillInfo.level - 1, 0)];
 			}
 			break;
 		}
@@ -356,15 +356,14 @@ public class RoleInfo
 			break;
 		}
 		// The product is truncated to a whole number before 1 is added, e.g. a base cost of 100 at
-		// level 3 gives 100 * 4 + 1 = 401. An unknown item type leaves num at 0 and so costs 1,
+		// level 3 gives 100 * 4 + 1 = 401. An unknown item type leaves baseCost at 0 and so costs 1,
 		// while a missing config returns 0.
-		return (uint)(num * num2) + 1u;
+		return (uint)(baseCost * nextLevel) + 1u;
 	}
 
 	public uint GetEvolutionCost(ushort EvoluttionID_)
 	{
-		uint num = 0u;
-		return num * 1u;
+		return 0u;
 	}
 
 	public uint GetSaleReceipts(ushort subID_)
@@ -440,19 +439,19 @@ public class RoleInfo
 
 	public ushort[] GetHeroCurrentAtrribute(ushort currLv_, ushort heroId_)
 	{
-		ushort[] array = new ushort[4];
+		ushort[] attribute = new ushort[4];
 		HeroConf heroConf = new HeroConf();
 		if (HeroConfigManager.Instance().getHeroConfById(heroId_, out heroConf))
 		{
 			// Level 1 yields the base value, e.g. base 50 with coefficient 5 at level 4 gives 50 +
 			// 3 * 5 = 65. Each result is cast to ushort, and all four stay 0 when the hero config
 			// is missing.
-			array[0] = (ushort)(heroConf.attack[0] + (currLv_ - 1) * heroConf.attackCoefficient[0]);
-			array[1] = (ushort)(heroConf.attack[1] + (currLv_ - 1) * heroConf.attackCoefficient[1]);
-			array[2] = (ushort)(heroConf.attack[2] + (currLv_ - 1) * heroConf.attackCoefficient[2]);
-			array[3] = (ushort)(heroConf.attack[3] + (currLv_ - 1) * heroConf.attackCoefficient[3]);
+			attribute[0] = (ushort)(heroConf.attack[0] + (currLv_ - 1) * heroConf.attackCoefficient[0]);
+			attribute[1] = (ushort)(heroConf.attack[1] + (currLv_ - 1) * heroConf.attackCoefficient[1]);
+			attribute[2] = (ushort)(heroConf.attack[2] + (currLv_ - 1) * heroConf.attackCoefficient[2]);
+			attribute[3] = (ushort)(heroConf.attack[3] + (currLv_ - 1) * heroConf.attackCoefficient[3]);
 		}
-		return array;
+		return attribute;
 	}
 
 	public float[] GetSkillDevourValAdd(ushort currLv, ushort devourLv, ulong heroId_)
@@ -466,18 +465,18 @@ public class RoleInfo
 	/// </summary>
 	public void SortByDesc(List<FriendRankInfo> rankList_)
 	{
-		bool flag = false;
-		for (int i = 1; i < rankList_.Count && !flag; i++)
+		bool sorted = false;
+		for (int i = 1; i < rankList_.Count && !sorted; i++)
 		{
-			flag = true;
+			sorted = true;
 			for (int j = 0; j < rankList_.Count - i; j++)
 			{
 				if (rankList_[j].Value < rankList_[j + 1].Value)
 				{
-					flag = false;
-					FriendRankInfo value = rankList_[j];
+					sorted = false;
+					FriendRankInfo temp = rankList_[j];
 					rankList_[j] = rankList_[j + 1];
-					rankList_[j + 1] = value;
+					rankList_[j + 1] = temp;
 				}
 			}
 		}
@@ -489,12 +488,12 @@ public class RoleInfo
 
 	public void UpdateNewbieGuideStep()
 	{
-		byte num = (byte)this.m_myBase.newbieGuideBigStep;
-		byte b = (byte)this.m_myBase.newbieGuideSmallStep;
+		byte bigStep = (byte)this.m_myBase.newbieGuideBigStep;
+		byte smallStep = (byte)this.m_myBase.newbieGuideSmallStep;
 		// The big step goes in the high byte and the small step in the low byte, e.g. big 3 and
 		// small 5 send 0x0305 (773). Each step is cast to a byte first, so values above 255 lose
 		// their high bits.
-		ushort code = (ushort)(((int)num << 8) + (int)b);
+		ushort code = (ushort)((bigStep << 8) + smallStep);
 		ByteBuffer byteBuffer = new ByteBuffer();
 		byteBuffer.FormatCmd_ChangeNewbieGuideStep(code);
 		GlobalRef.s_ml.Send(byteBuffer.ToBytes(), false);
