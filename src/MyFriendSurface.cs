@@ -151,8 +151,7 @@ public class MyFriendSurface : MonoBehaviour
 
         ulong id = ulong.Parse(idStr);
 
-        FriendRankInfo friendRankInfo;
-        friendRankInfo = new FriendRankInfo();
+        FriendRankInfo friendRankInfo = new FriendRankInfo();
         if (GlobalRef.s_ri.GetFriendRankInfoByCharId(id, ref friendRankInfo))
         {
             if (1 == friendRankInfo.isDemand && GlobalRef.s_ri.m_myBase.demandNum < 10)
@@ -215,57 +214,56 @@ public class MyFriendSurface : MonoBehaviour
         for (int i = m_currentMaxIndex; i < m_currentMaxIndex + m_maxListNum && i < count; i++)
         {
             ushort dataId = GlobalRef.s_ri.m_friendInfoList[i].cardId;
-            HeroConf herobonf = new HeroConf();
+            HeroConf heroConf = new HeroConf();
             // A friend whose cardId has no hero config gets no item, so a page can hold fewer
             // entries than m_maxListNum.
-            if (HeroConfigManager.Instance().getHeroConfById(dataId, out herobonf))
+            if (HeroConfigManager.Instance().getHeroConfById(dataId, out heroConf))
             {
                 //添加条目
-                GameObject m_dailyItem = Instantiate(m_myFriendItemPref, Vector3.zero, Quaternion.identity) as GameObject;
-                m_dailyItem.name = GlobalRef.s_ri.m_friendInfoList[i].roleId.ToString();
-                m_dailyItem.transform.FindChild("Delete").GetComponent<UIButtonMessage>().target = gameObject;
-                m_dailyItem.transform.FindChild("Demand").GetComponent<UIButtonMessage>().target = gameObject;
+                GameObject friendItem = Instantiate(m_myFriendItemPref, Vector3.zero, Quaternion.identity) as GameObject;
+                friendItem.name = GlobalRef.s_ri.m_friendInfoList[i].roleId.ToString();
+                friendItem.transform.FindChild("Delete").GetComponent<UIButtonMessage>().target = gameObject;
+                friendItem.transform.FindChild("Demand").GetComponent<UIButtonMessage>().target = gameObject;
 
                 // Items are created in normal mode, so delete mode has to be reapplied to each new
                 // item here.
                 if (1 == m_currentType)
                 {
-                    m_dailyItem.transform.FindChild("Delete").gameObject.SetActive(true);
-                    m_dailyItem.transform.FindChild("lbl_lastTime").gameObject.SetActive(false);
-                    m_dailyItem.transform.FindChild("lbl_lastTimeDs").gameObject.SetActive(false);
-                    m_dailyItem.transform.FindChild("lbl_roleLv").gameObject.SetActive(false);
-                    m_dailyItem.transform.FindChild("lbl_roleLvDs").gameObject.SetActive(false);
+                    friendItem.transform.FindChild("Delete").gameObject.SetActive(true);
+                    friendItem.transform.FindChild("lbl_lastTime").gameObject.SetActive(false);
+                    friendItem.transform.FindChild("lbl_lastTimeDs").gameObject.SetActive(false);
+                    friendItem.transform.FindChild("lbl_roleLv").gameObject.SetActive(false);
+                    friendItem.transform.FindChild("lbl_roleLvDs").gameObject.SetActive(false);
                 }
 
-                FriendRankInfo friendRankInfo;
-                friendRankInfo = new FriendRankInfo();
+                FriendRankInfo friendRankInfo = new FriendRankInfo();
                 if (GlobalRef.s_ri.GetFriendRankInfoByCharId(GlobalRef.s_ri.m_friendInfoList[i].roleId, ref friendRankInfo))
                 {
                     if (1 == friendRankInfo.isDemand && GlobalRef.s_ri.m_myBase.demandNum < 10)
                     {
-                        m_dailyItem.transform.FindChild("Demand/spr_demand").gameObject.SetActive(true);
-                        m_dailyItem.transform.FindChild("Demand").GetComponent<UIImageButton>().isEnabled = true;
+                        friendItem.transform.FindChild("Demand/spr_demand").gameObject.SetActive(true);
+                        friendItem.transform.FindChild("Demand").GetComponent<UIImageButton>().isEnabled = true;
                     }
                     else
                     {
-                        m_dailyItem.transform.FindChild("Demand/spr_demand").gameObject.SetActive(false);
-                        m_dailyItem.transform.FindChild("Demand").GetComponent<UIImageButton>().isEnabled = false;
+                        friendItem.transform.FindChild("Demand/spr_demand").gameObject.SetActive(false);
+                        friendItem.transform.FindChild("Demand").GetComponent<UIImageButton>().isEnabled = false;
                     }
 
-                    m_dailyItem.transform.FindChild("Demand").GetComponent<UIImageButton>().UpdateImage();
+                    friendItem.transform.FindChild("Demand").GetComponent<UIImageButton>().UpdateImage();
                 }
 
                 // 头像
                 UIAtlas atlas = null;
-                GlobalRef.s_gr.GetBigAtlas( herobonf.iconName , EItemType.HERO , out atlas );
+                GlobalRef.s_gr.GetBigAtlas( heroConf.iconName , EItemType.HERO , out atlas );
                 if (null != atlas)
                 {
-                    m_dailyItem.transform.FindChild("spr_cardIcon").GetComponent<UISprite>().atlas = atlas;
+                    friendItem.transform.FindChild("spr_cardIcon").GetComponent<UISprite>().atlas = atlas;
                 }
 
-                m_dailyItem.transform.FindChild("spr_cardIcon").GetComponent<UISprite>().spriteName = herobonf.iconName.ToString();
-                m_dailyItem.transform.FindChild("lbl_roleLv").GetComponent<UILabel>().text = GlobalRef.s_ri.m_friendInfoList[i].cardLevel.ToString();
-                m_dailyItem.transform.FindChild("lbl_roleName").GetComponent<UILabel>().text = GlobalRef.s_ri.m_friendInfoList[i].roleName;
+                friendItem.transform.FindChild("spr_cardIcon").GetComponent<UISprite>().spriteName = heroConf.iconName.ToString();
+                friendItem.transform.FindChild("lbl_roleLv").GetComponent<UILabel>().text = GlobalRef.s_ri.m_friendInfoList[i].cardLevel.ToString();
+                friendItem.transform.FindChild("lbl_roleName").GetComponent<UILabel>().text = GlobalRef.s_ri.m_friendInfoList[i].roleName;
 
                 // Label rules: 0 gives "within 1 hour". Below a week, whole days plus one: 90000 s
                 // / 86400 = 1, so "within 2 days". A week up to 30 days gives whole weeks plus
@@ -295,20 +293,20 @@ public class MyFriendSurface : MonoBehaviour
                     timeStr = "1小时内";
                 }
 
-                m_dailyItem.transform.FindChild("lbl_lastTime").GetComponent<UILabel>().text = timeStr;
-                m_dailyItem.transform.parent = m_myFriendItemFather;
-                m_dailyItem.transform.localScale = new Vector3(1, 1, 1);
-                m_dailyItem.transform.localPosition = new Vector3(m_dailyItem.transform.localPosition.x, m_dailyItem.transform.localPosition.y, 0);
+                friendItem.transform.FindChild("lbl_lastTime").GetComponent<UILabel>().text = timeStr;
+                friendItem.transform.parent = m_myFriendItemFather;
+                friendItem.transform.localScale = new Vector3(1, 1, 1);
+                friendItem.transform.localPosition = new Vector3(friendItem.transform.localPosition.x, friendItem.transform.localPosition.y, 0);
 
                 // The prefab may carry its own UIPanel. It is removed so the item is clipped by
                 // the grid's panel.
-                UIPanel m_selectPanel = m_dailyItem.GetComponent<UIPanel>();
-                if (m_selectPanel != null)
+                UIPanel itemPanel = friendItem.GetComponent<UIPanel>();
+                if (itemPanel != null)
                 {
-                    Destroy(m_selectPanel);
+                    Destroy(itemPanel);
                 }
-                m_dailyItem.SetActive(true);
-                m_allFriend.Add(m_dailyItem);
+                friendItem.SetActive(true);
+                m_allFriend.Add(friendItem);
             }
         }
 

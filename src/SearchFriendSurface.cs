@@ -78,8 +78,8 @@ public class SearchFriendSurface : MonoBehaviour
                 m_myFriendSurfaceCS.m_currentSurface.SetActive(false);
                 m_currentSurface.SetActive(false);
                 m_searchResultSurface.SetActive(true);
-                SearchResultSurface m_searchResultCS = gameObject.GetComponent<SearchResultSurface>();
-                m_searchResultCS.Init();
+                SearchResultSurface searchResultCS = gameObject.GetComponent<SearchResultSurface>();
+                searchResultCS.Init();
             }
         }
 

@@ -121,25 +121,25 @@ public class SearchResultSurface : MonoBehaviour {
         if (FriendMainSurface.s_searchFriendInfo.roleId != 0) {
 
             ushort cardId = FriendMainSurface.s_searchFriendInfo.cardId;
-            HeroConf roleHeroInfo = new HeroConf();
+            HeroConf roleHeroConf = new HeroConf();
 
             // If the card id has no hero config, nothing is shown, even though the old items were
             // already removed.
-            if (HeroConfigManager.Instance().getHeroConfById(cardId, out roleHeroInfo)) {
+            if (HeroConfigManager.Instance().getHeroConfById(cardId, out roleHeroConf)) {
                 GameObject goSearchResult = Instantiate(m_searchResultItemPref, Vector3.zero, Quaternion.identity) as GameObject;
                 goSearchResult.name = FriendMainSurface.s_searchFriendInfo.roleId.ToString();
 
                 goSearchResult.transform.FindChild("Button_clickInvite").GetComponent<UIButtonMessage>().target = this.gameObject;
 
                 UIAtlas atalRef = null;
-                GlobalRef.s_gr.GetBigAtlas(roleHeroInfo.iconName, EItemType.HERO, out atalRef);
+                GlobalRef.s_gr.GetBigAtlas(roleHeroConf.iconName, EItemType.HERO, out atalRef);
 
                 if (atalRef != null) {
                     goSearchResult.transform.FindChild("spr_cardIcon").GetComponent<UISprite>().atlas = atalRef;
                 }
                 // The sprite name is set even when no atlas was found, in which case it resolves
                 // against the prefab's default atlas.
-                goSearchResult.transform.FindChild("spr_cardIcon").GetComponent<UISprite>().spriteName = roleHeroInfo.iconName.ToString();
+                goSearchResult.transform.FindChild("spr_cardIcon").GetComponent<UISprite>().spriteName = roleHeroConf.iconName.ToString();
 
                 goSearchResult.transform.FindChild("lbl_roleLv").GetComponent<UILabel>().text = FriendMainSurface.s_searchFriendInfo.cardLevel.ToString();
                 goSearchResult.transform.FindChild("lbl_roleName").GetComponent<UILabel>().text = FriendMainSurface.s_searchFriendInfo.roleName;
