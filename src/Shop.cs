@@ -97,9 +97,9 @@ public class Shop : MonoBehaviour {
 			GlobalRef.DoUILogReq(EUILog.UILOG_BUY_GOLD);
 		}
 
-		GameObject m_obj = GameObject.Find ("UI Root (2D)/Camera/Anchor/MainPanel");
-		if (m_obj != null) {
-						m_panel = m_obj.transform.GetComponent<UIPanel> ();
+		GameObject mainPanel = GameObject.Find ("UI Root (2D)/Camera/Anchor/MainPanel");
+		if (mainPanel != null) {
+						m_panel = mainPanel.transform.GetComponent<UIPanel> ();
 				}
 		
 	}
@@ -126,83 +126,83 @@ public class Shop : MonoBehaviour {
 	/// </summary>
 	void InitShopData()
 	{
-		ShopConf m_sh;
+		ShopConf shopConf;
 		#region Get & fill diamond value to label
-		m_sh = new ShopConf();
-		if ( ShopConfigManager.Instance().GetShopConf(1011, out m_sh) ) 
+		shopConf = new ShopConf();
+		if ( ShopConfigManager.Instance().GetShopConf(1011, out shopConf) ) 
 		{
-			m_diamondNum_1011.text = m_sh.diamond + " ";
-			m_diamondPrice_1011.text = m_sh.money + " ";
+			m_diamondNum_1011.text = shopConf.diamond + " ";
+			m_diamondPrice_1011.text = shopConf.money + " ";
 		}
 
-		if ( ShopConfigManager.Instance().GetShopConf(1012, out m_sh) ) 
+		if ( ShopConfigManager.Instance().GetShopConf(1012, out shopConf) ) 
 		{
-			m_diamondNum_1012.text = m_sh.diamond + " ";
-			m_diamondPrice_1012.text = m_sh.money + " ";
+			m_diamondNum_1012.text = shopConf.diamond + " ";
+			m_diamondPrice_1012.text = shopConf.money + " ";
 		}
 		
-		if ( ShopConfigManager.Instance().GetShopConf(1013, out m_sh) ) 
+		if ( ShopConfigManager.Instance().GetShopConf(1013, out shopConf) ) 
 		{
-			m_diamondNum_1013.text = m_sh.diamond + " ";
-			m_diamondPrice_1013.text = m_sh.money + " ";
+			m_diamondNum_1013.text = shopConf.diamond + " ";
+			m_diamondPrice_1013.text = shopConf.money + " ";
 		}
 		
-		if ( ShopConfigManager.Instance().GetShopConf(1014, out m_sh) ) 
+		if ( ShopConfigManager.Instance().GetShopConf(1014, out shopConf) ) 
 		{
-			m_diamondNum_1014.text = m_sh.diamond + " ";
-			m_diamondPrice_1014.text = m_sh.money + " ";
+			m_diamondNum_1014.text = shopConf.diamond + " ";
+			m_diamondPrice_1014.text = shopConf.money + " ";
 		}
 		
-		if ( ShopConfigManager.Instance().GetShopConf(1015, out m_sh) ) 
+		if ( ShopConfigManager.Instance().GetShopConf(1015, out shopConf) ) 
 		{
-			m_diamondNum_1015.text = m_sh.diamond + " ";
-			m_diamondPrice_1015.text = m_sh.money + " ";
+			m_diamondNum_1015.text = shopConf.diamond + " ";
+			m_diamondPrice_1015.text = shopConf.money + " ";
 		}
 		
-		if ( ShopConfigManager.Instance().GetShopConf(1016, out m_sh) ) 
+		if ( ShopConfigManager.Instance().GetShopConf(1016, out shopConf) ) 
 		{
-			m_diamondNum_1016.text = m_sh.diamond + " ";
-			m_diamondPrice_1016.text = m_sh.money + " ";
+			m_diamondNum_1016.text = shopConf.diamond + " ";
+			m_diamondPrice_1016.text = shopConf.money + " ";
 		}
 		#endregion
 
 		#region Get & fill gold value to label
-		if ( ShopConfigManager.Instance().GetShopConf(7001, out m_sh) ) 
+		if ( ShopConfigManager.Instance().GetShopConf(7001, out shopConf) ) 
 		{
 			// Gold packages keep the gold amount in money and the diamond cost in diamond, the
 			// reverse of the diamond packages above.
-			m_goldNum_7001.text = m_sh.money + " ";
-			m_goldPrice_7001.text = m_sh.diamond + " ";
+			m_goldNum_7001.text = shopConf.money + " ";
+			m_goldPrice_7001.text = shopConf.diamond + " ";
 		}
 
-		if ( ShopConfigManager.Instance().GetShopConf(7002, out m_sh) ) 
+		if ( ShopConfigManager.Instance().GetShopConf(7002, out shopConf) ) 
 		{
-			m_goldNum_7002.text = m_sh.money + " ";
-			m_goldPrice_7002.text = m_sh.diamond + " ";
+			m_goldNum_7002.text = shopConf.money + " ";
+			m_goldPrice_7002.text = shopConf.diamond + " ";
 		}
 		
-		if ( ShopConfigManager.Instance().GetShopConf(7003, out m_sh) ) 
+		if ( ShopConfigManager.Instance().GetShopConf(7003, out shopConf) ) 
 		{
-			m_goldNum_7003.text = m_sh.money + " ";
-			m_goldPrice_7003.text = m_sh.diamond + " ";
+			m_goldNum_7003.text = shopConf.money + " ";
+			m_goldPrice_7003.text = shopConf.diamond + " ";
 		}
 		
-		if ( ShopConfigManager.Instance().GetShopConf(7004, out m_sh) ) 
+		if ( ShopConfigManager.Instance().GetShopConf(7004, out shopConf) ) 
 		{
-			m_goldNum_7004.text = m_sh.money + " ";
-			m_goldPrice_7004.text = m_sh.diamond + " ";
+			m_goldNum_7004.text = shopConf.money + " ";
+			m_goldPrice_7004.text = shopConf.diamond + " ";
 		}
 		
-		if ( ShopConfigManager.Instance().GetShopConf(7005, out m_sh) ) 
+		if ( ShopConfigManager.Instance().GetShopConf(7005, out shopConf) ) 
 		{
-			m_goldNum_7005.text = m_sh.money + " ";
-			m_goldPrice_7005.text = m_sh.diamond + " ";
+			m_goldNum_7005.text = shopConf.money + " ";
+			m_goldPrice_7005.text = shopConf.diamond + " ";
 		}
 		
-		if ( ShopConfigManager.Instance().GetShopConf(7006, out m_sh) ) 
+		if ( ShopConfigManager.Instance().GetShopConf(7006, out shopConf) ) 
 		{
-			m_goldNum_7006.text = m_sh.money + " ";
-			m_goldPrice_7006.text = m_sh.diamond + " ";
+			m_goldNum_7006.text = shopConf.money + " ";
+			m_goldPrice_7006.text = shopConf.diamond + " ";
 		}
 		#endregion
 	}
