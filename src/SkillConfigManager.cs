@@ -108,10 +108,10 @@ public class SkillConfigManager
 				// ChessType is a colon list of bit positions OR-ed into a mask, e.g. "0:2" gives
 				// 1|4 = 5. Positions of 31 or more wrap, because C# masks int shift counts to five
 				// bits.
-				string[] str2 = str1.Split(':');
-				for(byte i = 0;i<str2.Length;i++)
+				string[] chessBits = str1.Split(':');
+				for(byte i = 0;i<chessBits.Length;i++)
 				{
-					st.chessType |= (1 << (int.Parse(str2[i])));
+					st.chessType |= (1 << (int.Parse(chessBits[i])));
 				}
 
                 st.maxLevel = Convert.ToByte(element.Attribute("MaxLevel").Value);
@@ -119,11 +119,11 @@ public class SkillConfigManager
 				st.formulaType = Convert.ToByte(element.Attribute("FormulaType").Value);
 
 				string strSyntheticCardGold = element.Attribute("SyntheticCardGold").Value;
-				string[] s_syntheticCost = strSyntheticCardGold.Split(':');
-				st.syntheticCost = new float[s_syntheticCost.Length];
-                for (int i = 0; i < s_syntheticCost.Length; i++)
+				string[] syntheticCost = strSyntheticCardGold.Split(':');
+				st.syntheticCost = new float[syntheticCost.Length];
+                for (int i = 0; i < syntheticCost.Length; i++)
 				{
-					st.syntheticCost[i] = float.Parse(s_syntheticCost[i]);
+					st.syntheticCost[i] = float.Parse(syntheticCost[i]);
 				}
 
 				st.atlasName = element.Attribute("AtlasName").Value;
@@ -137,43 +137,43 @@ public class SkillConfigManager
 				bool isExist = m_localSkillConf.ContainsKey(st.id);
 
 				string str3 = element.Attribute("UnlockType").Value;
-				string[] s_unlockType = str3.Split(':');
-				st.unlockType = new UInt16[s_unlockType.Length];
-                for (int i = 0; i < s_unlockType.Length; i++)
+				string[] unlockType = str3.Split(':');
+				st.unlockType = new UInt16[unlockType.Length];
+                for (int i = 0; i < unlockType.Length; i++)
 				{
-                    st.unlockType[i] = UInt16.Parse(s_unlockType[i]);
+                    st.unlockType[i] = UInt16.Parse(unlockType[i]);
 				}
 
 				string str4 = element.Attribute("UnlockCondition").Value;
-				string[] s_unlockCondition = str4.Split(':');
-				st.unlockCondition = new UInt32[s_unlockCondition.Length];
-                for (int i = 0; i < s_unlockCondition.Length; i++)
+				string[] unlockCondition = str4.Split(':');
+				st.unlockCondition = new UInt32[unlockCondition.Length];
+                for (int i = 0; i < unlockCondition.Length; i++)
 				{
-                    st.unlockCondition[i] = UInt32.Parse(s_unlockCondition[i]);
+                    st.unlockCondition[i] = UInt32.Parse(unlockCondition[i]);
 				}
 
 				string str5 = element.Attribute("SuccessRateGold").Value;
-				string[] s_successRGold = str5.Split(':');
-				st.successRateGold = new UInt16[s_successRGold.Length];
-                for (int i = 0; i < s_successRGold.Length; i++)
+				string[] successRGold = str5.Split(':');
+				st.successRateGold = new UInt16[successRGold.Length];
+                for (int i = 0; i < successRGold.Length; i++)
 				{
-					st.successRateGold[i] = UInt16.Parse(s_successRGold[i]);
+					st.successRateGold[i] = UInt16.Parse(successRGold[i]);
 				}
 
 				string str6 = element.Attribute("DiamondBaseLine").Value;
-				string[] s_diamondBL = str6.Split(':');
-				st.diamondBaseLine = new float[s_diamondBL.Length];
-                for (int i = 0; i < s_diamondBL.Length; i++)
+				string[] diamondBL = str6.Split(':');
+				st.diamondBaseLine = new float[diamondBL.Length];
+                for (int i = 0; i < diamondBL.Length; i++)
 				{
-					st.diamondBaseLine[i] = float.Parse(s_diamondBL[i]);
+					st.diamondBaseLine[i] = float.Parse(diamondBL[i]);
 				}
 
 			    string str7 = element.Attribute("SkillEffect").Value;
-			    string[] s_effectChess = str7.Split(':');
-				st.effectChess = new byte[s_effectChess.Length];
-			    for (int i = 0; i < s_effectChess.Length; i++)
+			    string[] effectChess = str7.Split(':');
+				st.effectChess = new byte[effectChess.Length];
+			    for (int i = 0; i < effectChess.Length; i++)
 			    {
-					st.effectChess[i] = Convert.ToByte(s_effectChess[i]);
+					st.effectChess[i] = Convert.ToByte(effectChess[i]);
 			    }
 
 					
