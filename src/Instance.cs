@@ -142,9 +142,9 @@ public class Instance : MonoBehaviour
     private GameObject m_objDownPage;
     private GameObject m_downPagePre;
     
-    private GameObject s_generalBarrier;
-    private GameObject s_difficultBarrier;
-    private GameObject s_purgatoryBarrier;
+    private GameObject m_generalBarrier;
+    private GameObject m_difficultBarrier;
+    private GameObject m_purgatoryBarrier;
 	#endregion
 	
 	#region <General Var>
@@ -218,7 +218,7 @@ public class Instance : MonoBehaviour
 	private List<ushort> itemList;
 
     private GameObject m_kingPrefab;
-    private static GameObject m_CurrentChosedKingObj;
+    private static GameObject s_currentChosedKingObj;
     private bool m_isTheFirstKingObj = false;
     private ushort m_challengekingLevel = 0;
     private ushort m_challengeClickLevel;
@@ -316,9 +316,9 @@ public class Instance : MonoBehaviour
 
         #region <gameObject>
         GameObject.Find("MainLogic").GetComponent<NewbieGuide>().StartNewbieGuide();
-        s_generalBarrier = Resources.Load("Prefabs/obj_generalBarrier") as GameObject;
-        s_difficultBarrier = Resources.Load("Prefabs/obj_difficultBarrier") as GameObject;
-        s_purgatoryBarrier = Resources.Load("Prefabs/obj_purgatoryBarrier") as GameObject;
+        m_generalBarrier = Resources.Load("Prefabs/obj_generalBarrier") as GameObject;
+        m_difficultBarrier = Resources.Load("Prefabs/obj_difficultBarrier") as GameObject;
+        m_purgatoryBarrier = Resources.Load("Prefabs/obj_purgatoryBarrier") as GameObject;
         m_kingPrefab = Resources.Load("Prefabs/obj_lookUpOverlord") as GameObject;
         msgBuyPowerTipsObj = m_BuyPowerTipsObj.transform.FindChild("spr_BuyPowerTips").gameObject;
         msgBuyPowerTipsObj.SetActive(false);
@@ -331,7 +331,7 @@ public class Instance : MonoBehaviour
         m_itemCostCoef = PropsCostCoef();
         if (GlobalRef.s_ri.m_myBase.m_typeVIP > 0)
         {
-            float toolCoef = ShopConfigManager.Instance().m_vipItems[(ushort)GlobalRef.s_ri.m_myBase.m_typeVIP].itemPriceDiscount;
+            float toolCoef = ShopConfigManager.Instance().m_vipItems[GlobalRef.s_ri.m_myBase.m_typeVIP].itemPriceDiscount;
             toolCoef = toolCoef * 0.01f;
             // VIP price is the sale price, reduced by the hero skill coefficient and scaled by the
             // VIP discount percent, plus 1 before the ushort cast truncates. Example: 100 gold,
@@ -439,7 +439,7 @@ public class Instance : MonoBehaviour
         m_currMaxPower = 30;
         if (GlobalRef.s_ri.m_myBase.m_typeVIP > 0)
         {
-            m_VIPMaxPower = ShopConfigManager.Instance().m_vipItems[(ushort)GlobalRef.s_ri.m_myBase.m_typeVIP].maxStaminaLimit;
+            m_VIPMaxPower = ShopConfigManager.Instance().m_vipItems[GlobalRef.s_ri.m_myBase.m_typeVIP].maxStaminaLimit;
             m_currMaxPower = m_VIPMaxPower;
         }
         
@@ -469,7 +469,7 @@ public class Instance : MonoBehaviour
 		}
         // Keeps the last chosen item selection UI in sync when returning with s_showFirst cleared.
         // The flag is set back afterwards.
-        m_jumpTo = (1) + string.Empty;
+        m_jumpTo = "1";
         m_selectToolNumObj = m_selectToolSurface.transform.FindChild("obj_selectedNum");
         if (!s_showFirst)
         {
@@ -537,13 +537,13 @@ public class Instance : MonoBehaviour
                 switch (GlobalRef.s_ri.m_myBase.m_typeVIP)
                 {
                     case 1:
-                        m_VIPMaxPower = ShopConfigManager.Instance().m_vipItems[(ushort)1].maxStaminaLimit;
+                        m_VIPMaxPower = ShopConfigManager.Instance().m_vipItems[1].maxStaminaLimit;
                         break;
                     case 2:
-                        m_VIPMaxPower = ShopConfigManager.Instance().m_vipItems[(ushort)2].maxStaminaLimit;
+                        m_VIPMaxPower = ShopConfigManager.Instance().m_vipItems[2].maxStaminaLimit;
                         break;
                     case 3:
-                        m_VIPMaxPower = ShopConfigManager.Instance().m_vipItems[(ushort)3].maxStaminaLimit;
+                        m_VIPMaxPower = ShopConfigManager.Instance().m_vipItems[3].maxStaminaLimit;
                         break;
                     default:
                          Debug.Log(" do not find the type");
@@ -1575,7 +1575,7 @@ public class Instance : MonoBehaviour
     /// </summary>
     public IEnumerator InitInstances(int initPageNum,int barrierType,int chooseIndex,GameObject currentGrid)
     {
-		int m_haveFaildId = 0;
+		int failedId = 0;
 		// The general collection is the default, so the foreach below still has a source if
 		// barrierType is out of range.
 		Dictionary<ushort,InstanceConf>.ValueCollection instanceValueCollection = InstanceConfigManager.Instance().m_generalInstances.Values;
@@ -1620,16 +1620,16 @@ public class Instance : MonoBehaviour
 		{
 			if(passBarrier[index - 1] == 0)
 			{
-				m_haveFaildId = index;
+				failedId = index;
 				break;
 			}
 		}
 		// If no unpassed stage is on this page, the cut-off becomes one past the last scored
 		// stage. That lets the next unplayed stage appear. Example: 27 scores give a cut-off of
 		// 28.
-		if(m_haveFaildId == 0)
+		if(failedId == 0)
 		{
-			m_haveFaildId = barrierScores.Count + 1;
+			failedId = barrierScores.Count + 1;
 		}
         foreach (InstanceConf conf in instanceValueCollection)
         {
@@ -1642,20 +1642,20 @@ public class Instance : MonoBehaviour
             // unpassed stage. Dictionary value order decides the order in which the grid children
             // are added.
             if (loadIndex > (initPageNum - 1) * m_pagePerNum && loadIndex <= initPageNum * m_pagePerNum
-				&& loadIndex <= barrierScores.Count + 1 && loadIndex <= m_haveFaildId)
+				&& loadIndex <= barrierScores.Count + 1 && loadIndex <= failedId)
             {
                 GameObject instance = null;
 
                 switch (barrierType)
                 {
                     case 0:
-                        instance = Instantiate(s_generalBarrier) as GameObject;
+                        instance = Instantiate(m_generalBarrier) as GameObject;
                         break;
                     case 1:
-                        instance = Instantiate(s_difficultBarrier) as GameObject;
+                        instance = Instantiate(m_difficultBarrier) as GameObject;
                         break;
                     case 2:
-                        instance = Instantiate(s_purgatoryBarrier) as GameObject;
+                        instance = Instantiate(m_purgatoryBarrier) as GameObject;
                         break;
                     default:
                         Debug.Log("don't find the barrierType");
@@ -1756,9 +1756,9 @@ else if (barrierScores.Count >= loadIndex)
                         }
                         else
                         {
-                            if (m_haveFaildId != 0)
+                            if (failedId != 0)
                             {
-                                if (loadIndex == m_haveFaildId)
+                                if (loadIndex == failedId)
                                 {
                                     //--no NO Have Cur Barrier CUR Icon
 
@@ -1781,7 +1781,7 @@ else if (barrierScores.Count >= loadIndex)
                         ShowStarNum(starNum, instance);
                         // m_startNextBarrier ends up reflecting only the last built stage. Each
                         // iteration overwrites it.
-                        if (conf.unlockId[0] > 0 && barrierScores[loadIndex - 1] != 0 && m_haveFaildId > loadIndex)
+                        if (conf.unlockId[0] > 0 && barrierScores[loadIndex - 1] != 0 && failedId > loadIndex)
                         {
                             m_startNextBarrier = true;
                         }
@@ -1800,7 +1800,7 @@ else if (barrierScores.Count >= loadIndex)
                     // index and equals count + 1. That is the single newly reachable stage.
                     if (currentIndex == barrierScores.Count + 1)
                     {
-                        if(currentIndex == loadIndex && m_haveFaildId != 0)
+                        if(currentIndex == loadIndex && failedId != 0)
                         {
                             SetInstanceCanStar(instance, loadIndex, GlobalRef.s_ri.barrierType, true);
                             // The unlock sounds play once per session flag. A one-second yield
@@ -2357,8 +2357,8 @@ else if (barrierScores.Count >= loadIndex)
 	    }
 	}
 	public void UpPageLoadPre() {
-        GameObject test = Resources.Load("prefabs/MoreBarrier") as GameObject;
-        m_objUpPage = Instantiate(test, Vector3.zero, Quaternion.identity) as GameObject;
+        GameObject pagePrefab = Resources.Load("prefabs/MoreBarrier") as GameObject;
+        m_objUpPage = Instantiate(pagePrefab, Vector3.zero, Quaternion.identity) as GameObject;
         m_objUpPage.name = "0";
         m_objUpPage.GetComponent<UIButtonMessage>().target = this.gameObject;
         m_objUpPage.GetComponent<UIButtonMessage>().functionName = "UpPageClick";
@@ -2431,8 +2431,8 @@ else if (barrierScores.Count >= loadIndex)
         }
     }
     public void DownPageLoadPre() {
-        GameObject test = Resources.Load("prefabs/MoreBarrier") as GameObject;
-        m_objDownPage = Instantiate(test, Vector3.zero, Quaternion.identity) as GameObject;
+        GameObject pagePrefab = Resources.Load("prefabs/MoreBarrier") as GameObject;
+        m_objDownPage = Instantiate(pagePrefab, Vector3.zero, Quaternion.identity) as GameObject;
         m_objDownPage.name = "99999";
         m_objDownPage.GetComponent<UIButtonMessage>().target = this.gameObject;
         m_objDownPage.GetComponent<UIButtonMessage>().functionName = "DownPageClick";
@@ -2868,9 +2868,9 @@ else if (barrierScores.Count >= loadIndex)
     void OnDestroy()
     {
         Destroy(GlobalRef.s_ri.m_objInstance);
-        s_generalBarrier = null;
-        s_difficultBarrier = null;
-        s_purgatoryBarrier = null;
+        m_generalBarrier = null;
+        m_difficultBarrier = null;
+        m_purgatoryBarrier = null;
         m_upPagePre = null;
         m_downPagePre = null;
         if (GlobalRef.s_gr != null)
@@ -2882,12 +2882,12 @@ else if (barrierScores.Count >= loadIndex)
 
         System.GC.Collect();
     }
-    #region for test
+    #region <Start Fight, Popups and King Tower>
     /// <summary>
     /// Shows the stamina deduction, stores the cost for the fight, then loads the fight after the
     /// effect delay.
     /// </summary>
-    public void Test()
+    public void DeductPowerAndStartFight()
     {
 		if(bSwitchScene)
 		{
@@ -3061,13 +3061,13 @@ else if (barrierScores.Count >= loadIndex)
         switch (GlobalRef.s_ri.m_myBase.m_typeVIP)
         {
             case 1:
-                toolCoef = ShopConfigManager.Instance().m_vipItems[(ushort)1].itemPriceDiscount;
+                toolCoef = ShopConfigManager.Instance().m_vipItems[1].itemPriceDiscount;
                 break;
             case 2:
-                toolCoef = ShopConfigManager.Instance().m_vipItems[(ushort)2].itemPriceDiscount;
+                toolCoef = ShopConfigManager.Instance().m_vipItems[2].itemPriceDiscount;
                 break;
             case 3:
-                toolCoef = ShopConfigManager.Instance().m_vipItems[(ushort)3].itemPriceDiscount;
+                toolCoef = ShopConfigManager.Instance().m_vipItems[3].itemPriceDiscount;
                 break;
             default:
                 Debug.Log("do not find the type");
@@ -3353,17 +3353,17 @@ else if (barrierScores.Count >= loadIndex)
             if (!m_isTheFirstKingObj)
             {
                 m_isTheFirstKingObj = true;
-                m_CurrentChosedKingObj = tempGameObj;
-                m_CurrentChosedKingObj.transform.FindChild("spr_choose").gameObject.SetActive(true);
-                KingInstanceClick(m_CurrentChosedKingObj);
+                s_currentChosedKingObj = tempGameObj;
+                s_currentChosedKingObj.transform.FindChild("spr_choose").gameObject.SetActive(true);
+                KingInstanceClick(s_currentChosedKingObj);
             }
         }
         else if (GlobalRef.s_ri.m_mainToInstanceKingClick == 2 && GlobalRef.s_ri.m_overlordBarrierIndex == overlordInfo.level)
         {
-            m_CurrentChosedKingObj = tempGameObj;
-            m_CurrentChosedKingObj.transform.FindChild("spr_choose").gameObject.SetActive(true);
+            s_currentChosedKingObj = tempGameObj;
+            s_currentChosedKingObj.transform.FindChild("spr_choose").gameObject.SetActive(true);
             m_overlordFirstInit = true;
-            KingInstanceClick(m_CurrentChosedKingObj);
+            KingInstanceClick(s_currentChosedKingObj);
         }
     }
     public void KingUpPageLoadPre()
@@ -3416,11 +3416,11 @@ else if (barrierScores.Count >= loadIndex)
         {
             m_challengekingLevel = System.Convert.ToUInt16((obj).name);
         }
-        if (m_CurrentChosedKingObj != null && m_CurrentChosedKingObj.name != obj.name)
+        if (s_currentChosedKingObj != null && s_currentChosedKingObj.name != obj.name)
         {
             obj.transform.FindChild("spr_choose").gameObject.SetActive(true);
-            m_CurrentChosedKingObj.transform.FindChild("spr_choose").gameObject.SetActive(false);
-            m_CurrentChosedKingObj = obj.gameObject;
+            s_currentChosedKingObj.transform.FindChild("spr_choose").gameObject.SetActive(false);
+            s_currentChosedKingObj = obj.gameObject;
         }
         GlobalRef.s_ri.m_currClickInstanceId = m_challengekingLevel;
         GlobalRef.s_ri.m_overlordBarrierIndex = m_challengekingLevel;

@@ -259,7 +259,7 @@ public class Main : MonoBehaviour
 		m_currMaxPower = 30;
         if(GlobalRef.s_ri.m_myBase.m_typeVIP > 0)
         {
-			m_VIPMaxPower = ShopConfigManager.Instance ().m_vipItems [(ushort)GlobalRef.s_ri.m_myBase.m_typeVIP].maxStaminaLimit;
+			m_VIPMaxPower = ShopConfigManager.Instance ().m_vipItems [GlobalRef.s_ri.m_myBase.m_typeVIP].maxStaminaLimit;
 			m_currMaxPower = m_VIPMaxPower;
         }
 
@@ -1234,7 +1234,7 @@ public class Main : MonoBehaviour
         {
             // The rank: 0, 1 and 2 get the medal sprites, and other values
             // appear as the number itself.
-            uint num = GlobalRef.s_ri.m_kingInfoList[i].rank;
+            uint rank = GlobalRef.s_ri.m_kingInfoList[i].rank;
 
             posY = row - 100 * top;
             GameObject go = UnityEngine.Object.Instantiate(m_kingRankPref, Vector3.zero, Quaternion.identity) as GameObject;
@@ -1253,19 +1253,19 @@ public class Main : MonoBehaviour
                 go.transform.FindChild("obj_watch").GetComponent<UIButtonMessage>().target = this.gameObject;
             }
             
-            if (num == 0)
+            if (rank == 0)
             {
                 go.transform.FindChild("lib_rankNum").gameObject.SetActive(false);
                 go.transform.FindChild("spr_rankNum").gameObject.SetActive(true);
                 go.transform.FindChild("spr_rankNum").GetComponent<UISprite>().spriteName = "icon_no1";
             }
-            else if (num == 1)
+            else if (rank == 1)
             {
                 go.transform.FindChild("lib_rankNum").gameObject.SetActive(false);
                 go.transform.FindChild("spr_rankNum").gameObject.SetActive(true);
                 go.transform.FindChild("spr_rankNum").GetComponent<UISprite>().spriteName = "icon_no2";
             }
-            else if (num == 2)
+            else if (rank == 2)
             {
                 go.transform.FindChild("lib_rankNum").gameObject.SetActive(false);
                 go.transform.FindChild("spr_rankNum").gameObject.SetActive(true);
@@ -1276,7 +1276,7 @@ public class Main : MonoBehaviour
             {
                 go.transform.FindChild("lib_rankNum").gameObject.SetActive(true);
                 go.transform.FindChild("spr_rankNum").gameObject.SetActive(false);
-                go.transform.FindChild("lib_rankNum").GetComponent<UILabel>().text = num + "";
+                go.transform.FindChild("lib_rankNum").GetComponent<UILabel>().text = rank + "";
             }
             
             go.transform.FindChild("lib_RoleName").GetComponent<UILabel>().text = GlobalRef.s_ri.m_kingInfoList[i].name;
@@ -2353,11 +2353,11 @@ public class Main : MonoBehaviour
 		m_VIPObj.transform.FindChild ("obj_after").gameObject.SetActive (true);
 		m_VIPObj.transform.FindChild ("obj_after/lbl_buyPower").GetComponent <UILabel>().text =  GlobalRef.s_ri.m_buyStaminaCount.ToString ();
         // The config discount is stored in tenths, so 8 shows as 0.8.
-        m_VIPObj.transform.FindChild("obj_after/lbl_disCount").GetComponent<UILabel>().text = (ShopConfigManager.Instance().m_vipItems[(ushort)GlobalRef.s_ri.m_myBase.m_typeVIP].itemPriceDiscount * 0.1).ToString ();
+        m_VIPObj.transform.FindChild("obj_after/lbl_disCount").GetComponent<UILabel>().text = (ShopConfigManager.Instance().m_vipItems[GlobalRef.s_ri.m_myBase.m_typeVIP].itemPriceDiscount * 0.1).ToString ();
 		m_VIPObj.transform.FindChild ("obj_after/lbl_holdPowerNum").GetComponent <UILabel>().text = GlobalRef.s_ri.m_holdStaminaCount.ToString ();
-		m_VIPObj.transform.FindChild ("obj_after/lbl_maxPower").GetComponent <UILabel>().text = ShopConfigManager.Instance().m_vipItems[(ushort)GlobalRef.s_ri.m_myBase.m_typeVIP].maxStaminaLimit.ToString ();
-		m_VIPObj.transform.FindChild ("obj_after/lbl_money").GetComponent <UILabel>().text = ShopConfigManager.Instance().m_vipItems[(ushort)GlobalRef.s_ri.m_myBase.m_typeVIP].dailyGold.ToString ();
-		m_VIPObj.transform.FindChild ("obj_after/lbl_toolFreeTime").GetComponent <UILabel>().text = ShopConfigManager.Instance().m_vipItems[(ushort)GlobalRef.s_ri.m_myBase.m_typeVIP].freeItemCount.ToString ();
+		m_VIPObj.transform.FindChild ("obj_after/lbl_maxPower").GetComponent <UILabel>().text = ShopConfigManager.Instance().m_vipItems[GlobalRef.s_ri.m_myBase.m_typeVIP].maxStaminaLimit.ToString ();
+		m_VIPObj.transform.FindChild ("obj_after/lbl_money").GetComponent <UILabel>().text = ShopConfigManager.Instance().m_vipItems[GlobalRef.s_ri.m_myBase.m_typeVIP].dailyGold.ToString ();
+		m_VIPObj.transform.FindChild ("obj_after/lbl_toolFreeTime").GetComponent <UILabel>().text = ShopConfigManager.Instance().m_vipItems[GlobalRef.s_ri.m_myBase.m_typeVIP].freeItemCount.ToString ();
 
 		// Splits the remaining VIP seconds into days, hours and minutes. Example: 90061 gives 1
 		// day, 1 hour, 01 minutes.

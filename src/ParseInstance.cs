@@ -135,7 +135,7 @@ public class ParseInstance
             // The stamina deduction is shown, then the Fight scene loads.
             if (instance != null)
             {
-                instance.Test();
+                instance.DeductPowerAndStartFight();
             }
         }
         else
