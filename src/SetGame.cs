@@ -67,7 +67,7 @@ public class SetGame : MonoBehaviour
 	}
 
 	/// <summary>
-	/// 关闭或启动音效
+	/// 关闭或开启音乐
 	/// </summary>
 	/// <param name="val">Value.</param>
 	void OnSliderMusic (float val)
@@ -77,7 +77,7 @@ public class SetGame : MonoBehaviour
 	}
 
 	/// <summary>
-	/// 关闭或开启音乐
+	/// 关闭或启动音效
 	/// </summary>
 	/// <param name="val">Value.</param>
 	void OnSliderSound(float val)
