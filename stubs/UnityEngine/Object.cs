@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine (UnityEngine.dll): not Unity's code. The object tree, components,
 // their lifecycle and coroutines, played in a console process; scenes and prefabs are not written,
-// so lookups that find nothing create blank objects (see shared/DESIGN.md).
+// so lookups that find nothing create blank objects.
 using System;
 using System.Collections;
 using System.Collections.Generic;
