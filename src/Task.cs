@@ -165,51 +165,48 @@ public class Task : MonoBehaviour
             // is parked above. Any other claim rebuilds the whole list at once.
             if (this.m_challangeTaskHaveBeenClick && this.m_taskUpObj != null)
             {
-                if (this.m_taskUpObj != null)
+                // The slide advances a fixed 16 units per frame for the incoming row and 40
+                // for the outgoing one, so its speed follows the frame rate. For example, a
+                // gap of 160 between the up and current slots takes 10 frames.
+                if (this.midPostition.y > this.currentPosition.y)
                 {
-                    // The slide advances a fixed 16 units per frame for the incoming row and 40
-                    // for the outgoing one, so its speed follows the frame rate. For example, a
-                    // gap of 160 between the up and current slots takes 10 frames.
-                    if (this.midPostition.y > this.currentPosition.y)
+                    this.midPostition = new Vector3(this.currentPosition.x, this.midPostition.y - 16f, this.midPostition.z);
+                    this.m_taskUpObj.transform.localPosition = this.midPostition;
+                    if (this.m_taskCurrentObj != null)
                     {
-                        this.midPostition = new Vector3(this.currentPosition.x, this.midPostition.y - 16f, this.midPostition.z);
-                        this.m_taskUpObj.transform.localPosition = this.midPostition;
-                        if (this.m_taskCurrentObj != null)
+                        if (this.m_taskCurrentObj.transform.localPosition.y > this.underPosition.y)
                         {
-                            if (this.m_taskCurrentObj.transform.localPosition.y > this.underPosition.y)
-                            {
-                                this.m_taskCurrentObj.transform.localPosition = new Vector3(this.m_taskCurrentObj.transform.localPosition.x, this.m_taskCurrentObj.transform.localPosition.y - 40f, this.m_taskCurrentObj.transform.localPosition.z);
-                            }
-                            else
-                            {
-                                this.m_taskCurrentObj.transform.localPosition = this.underPosition;
-                                UnityEngine.Object.Destroy(this.m_taskCurrentObj);
-                            }
+                            this.m_taskCurrentObj.transform.localPosition = new Vector3(this.m_taskCurrentObj.transform.localPosition.x, this.m_taskCurrentObj.transform.localPosition.y - 40f, this.m_taskCurrentObj.transform.localPosition.z);
+                        }
+                        else
+                        {
+                            this.m_taskCurrentObj.transform.localPosition = this.underPosition;
+                            UnityEngine.Object.Destroy(this.m_taskCurrentObj);
                         }
                     }
-                    else
+                }
+                else
+                {
+                    // Snap exactly onto the current slot, since the last 16-unit step can
+                    // overshoot it.
+                    this.midPostition = this.currentPosition;
+                    this.m_taskUpObj.transform.localPosition = this.midPostition;
+                    this.m_challangeTaskHaveBeenClick = false;
+                    // Clearing the id ends this claim, so the next frame does nothing until
+                    // another claim id arrives.
+                    GlobalRef.s_ri.m_reciveTaskId = 0u;
+                    this.midPostition = this.upPosition;
+                    // The row that slid in becomes the current challenge row and joins the
+                    // grid. The next challenge, at index 1, is then parked above the panel
+                    // ready for the next claim.
+                    this.m_taskCurrentObj = this.m_taskUpObj;
+                    this.m_taskCurrentObj.transform.parent = this.m_uiGrid.transform;
+                    this.m_taskUpObj = null;
+                    if (GlobalRef.s_ri.m_challengeTaskInfoList.Count >= 2)
                     {
-                        // Snap exactly onto the current slot, since the last 16-unit step can
-                        // overshoot it.
-                        this.midPostition = this.currentPosition;
-                        this.m_taskUpObj.transform.localPosition = this.midPostition;
-                        this.m_challangeTaskHaveBeenClick = false;
-                        // Clearing the id ends this claim, so the next frame does nothing until
-                        // another claim id arrives.
-                        GlobalRef.s_ri.m_reciveTaskId = 0u;
-                        this.midPostition = this.upPosition;
-                        // The row that slid in becomes the current challenge row and joins the
-                        // grid. The next challenge, at index 1, is then parked above the panel
-                        // ready for the next claim.
-                        this.m_taskCurrentObj = this.m_taskUpObj;
-                        this.m_taskCurrentObj.transform.parent = this.m_uiGrid.transform;
-                        this.m_taskUpObj = null;
-                        if (GlobalRef.s_ri.m_challengeTaskInfoList.Count >= 2)
-                        {
-                            this.ShowTaskPrefabeMsg(GlobalRef.s_ri.m_challengeTaskInfoList[1].taskId, GlobalRef.s_ri.m_challengeTaskInfoList[1], 1);
-                        }
-                        this.m_firstTime = false;
+                        this.ShowTaskPrefabeMsg(GlobalRef.s_ri.m_challengeTaskInfoList[1].taskId, GlobalRef.s_ri.m_challengeTaskInfoList[1], 1);
                     }
+                    this.m_firstTime = false;
                 }
             }
             else
